@@ -1,0 +1,8 @@
+namespace DorraVex.Core.ViewModels.Cabinet.Reservations
+{
+    public enum ReservationClientType
+    {
+        New,
+        Exsist
+    }
+}

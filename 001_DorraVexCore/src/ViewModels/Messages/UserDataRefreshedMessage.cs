@@ -1,0 +1,11 @@
+using MvvmCross.Plugin.Messenger;
+
+namespace DorraVex.Core.ViewModels.Messages
+{
+    public class UserDataRefreshedMessage : MvxMessage
+    {
+        public UserDataRefreshedMessage(object sender) : base(sender)
+        {
+        }
+    }
+}

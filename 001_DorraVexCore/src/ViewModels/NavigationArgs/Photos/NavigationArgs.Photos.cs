@@ -1,0 +1,44 @@
+using DorraVex.Core.Data.Enums;
+using System.Collections.Generic;
+
+namespace DorraVex.Core.ViewModels.NavigationArgs.Photos
+{
+    public class PhotoDetailsNavigationArgs
+    {
+        /// <summary>
+        /// The urls come last as a params array, so callers list photo urls after the named
+        /// options; with none given, Urls is an empty array, not null.
+        /// </summary>
+        public PhotoDetailsNavigationArgs(int selectedIndex = 0, bool rotate = false, bool fromFlatDetatils = false, IEnumerable<string> comments = null, string title = null,
+            string subtitle = null,
+            PropertyType propertyType = PropertyType.Flat, params string[] urls)
+        {
+            // SelectedIndex is not checked against Urls; the receiver must handle an index out of
+            // range.
+            SelectedIndex = selectedIndex;
+            Urls = urls;
+            Rotate = rotate;
+            FromFlatDetatils = fromFlatDetatils;
+            Comments = comments;
+            Title = title;
+            Subtitle = subtitle;
+            SharePropertyType = propertyType;
+        }
+
+        public int SelectedIndex { get; }
+
+        public string[] Urls { get; }
+
+        public bool Rotate { get; }
+
+        public bool FromFlatDetatils { get; }
+
+        public IEnumerable<string> Comments { get; }
+
+        public string Title { get; }
+
+        public string Subtitle { get; }
+
+        public PropertyType SharePropertyType { get; }
+    }
+}

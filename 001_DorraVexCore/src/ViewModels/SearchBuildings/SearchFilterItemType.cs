@@ -1,0 +1,10 @@
+namespace DorraVex.Core.ViewModels.SearchBuildings
+{
+    public enum SearchFilterItemType
+    {
+        Object,
+        Area,
+        Metro,
+        Developer
+    }
+}

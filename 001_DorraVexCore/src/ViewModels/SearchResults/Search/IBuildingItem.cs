@@ -1,0 +1,8 @@
+namespace DorraVex.Core.ViewModels.SearchResults.Search
+{
+    public interface IBuildingItem
+    {
+        void Expand();
+        void Hide();
+    }
+}

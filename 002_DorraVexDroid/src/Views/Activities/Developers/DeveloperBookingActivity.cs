@@ -1,0 +1,17 @@
+using Android.App;
+using Android.Content.PM;
+using DorraVex.Core.ViewModels.Developers.Information;
+using DorraVex.Droid.Views.Activities.Abstractions;
+
+namespace DorraVex.Droid.Views.Activities.Developers
+{
+	[Activity(
+		Theme = "@style/AppTheme",
+		ScreenOrientation = ScreenOrientation.Portrait)]
+	public class DeveloperBookingActivity : BaseActivityTitled<DeveloperBookingTextViewModel>
+	{
+		public DeveloperBookingActivity() : base(Resource.Layout.developer_booking_layout)
+		{
+		}
+	}
+}

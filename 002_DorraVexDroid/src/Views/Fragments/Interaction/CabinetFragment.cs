@@ -1,0 +1,95 @@
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using AndroidX.AppCompat.App;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using DorraVex.Core.ViewModels;
+using DorraVex.Core.ViewModels.Abstractions;
+using DorraVex.Core.ViewModels.Cabinet;
+using DorraVex.Droid.Converters;
+using DorraVex.Droid.Views.Fragments.Abstractions;
+
+namespace DorraVex.Droid.Views.Fragments.Interaction
+{
+    /// <summary>
+    /// Shown as a tab page in the main activity's content pager, hosted by MainViewModel rather
+    /// than pushed into a frame.
+    /// </summary>
+    [MvxViewPagerFragmentPresentation(
+        ViewPagerResourceId = Resource.Id.content_pager,
+        ActivityHostViewModelType = typeof(MainViewModel),
+        Title = nameof(CabinetFragment))]
+    [Register(nameof(CabinetFragment))]
+    public class CabinetFragment : BaseFragmentTitled<CabinetMainViewModel>
+    {
+        #region Fields
+
+        private FrameLayout _logoView;
+
+        #endregion
+
+        #region Constructor
+
+        public CabinetFragment() : base(Resource.Layout.fragment_cabinet_main)
+        {
+            // Marks this fragment as a tab so the base class treats it as pager content.
+            IsTab = true;
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void SetupToolbarTitle()
+        {
+            // Only sets the title when the host activity has a support action bar; otherwise it is
+            // skipped silently.
+            if (Activity is AppCompatActivity { SupportActionBar: { } } appCompatActivity)
+            {
+                appCompatActivity.SupportActionBar.Title = ViewModel.Title;
+            }
+        }
+
+        #endregion
+
+        #region Protected Methods
+
+        protected override void DoOnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.DoOnViewCreated(view, savedInstanceState);
+
+            _logoView = view.FindViewById<FrameLayout>(Resource.Id.logoView);
+
+            SetupToolbarTitle();
+        }
+
+        protected override void DoBind()
+        {
+            base.DoBind();
+
+            var set = this.CreateBindingSet<CabinetFragment, CabinetMainViewModel>();
+
+            // The logo frame's visibility follows AgencyLogo through the string converter, so the
+            // frame depends on whether a logo string is present.
+            set.Bind(_logoView)
+                .For(x => x.Visibility)
+                .To(vm => vm.AgencyLogo)
+                .WithConversion(StringToVisibilityConverter.Instance);
+
+            set.Apply();
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        public override void OnResume()
+        {
+            base.OnResume();
+        }
+
+        #endregion
+    }
+}
