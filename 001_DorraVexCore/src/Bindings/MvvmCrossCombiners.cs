@@ -4,9 +4,7 @@ using MvvmCross.IoC;
 using DorraVex.Core.Converters;
 using DorraVex.Core.Data.DTO.SearchResult;
 using DorraVex.Core.Data.Enums;
-using DorraVex.Core.Data.Models;
 using DorraVex.Core.Extensions;
-using DorraVex.Core.Models;
 using DorraVex.Core.ViewModels.NavigationArgs;
 using Xamarin.Essentials;
 

@@ -1,0 +1,168 @@
+// Stand-in for MvvmCross's commands: MvxCommand and MvxAsyncCommand, plain and generic, with
+// CanExecute.
+using System;
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+namespace MvvmCross.Commands
+{
+    public interface IMvxCommand : ICommand
+    {
+        void RaiseCanExecuteChanged();
+        void Execute();
+        bool CanExecute();
+    }
+
+    public interface IMvxCommand<in T> : IMvxCommand
+    {
+        void Execute(T parameter);
+        bool CanExecute(T parameter);
+    }
+
+    public interface IMvxAsyncCommand : IMvxCommand
+    {
+        Task ExecuteAsync(object parameter = null);
+        bool IsRunning { get; }
+    }
+
+    public interface IMvxAsyncCommand<in T> : IMvxCommand<T>
+    {
+        Task ExecuteAsync(T parameter);
+    }
+
+    public abstract class MvxCommandBase
+    {
+        public event EventHandler CanExecuteChanged;
+
+        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+
+        protected static T Cast<T>(object parameter) => parameter is T typed ? typed : default;
+    }
+
+    public class MvxCommand : MvxCommandBase, IMvxCommand
+    {
+        private readonly Action _execute;
+        private readonly Func<bool> _canExecute;
+
+        public MvxCommand(Action execute, Func<bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public bool CanExecute() => _canExecute?.Invoke() ?? true;
+        public bool CanExecute(object parameter) => CanExecute();
+
+        public void Execute()
+        {
+            if (CanExecute())
+                _execute();
+        }
+
+        public void Execute(object parameter) => Execute();
+    }
+
+    public class MvxCommand<T> : MvxCommandBase, IMvxCommand<T>
+    {
+        private readonly Action<T> _execute;
+        private readonly Func<T, bool> _canExecute;
+
+        public MvxCommand(Action<T> execute, Func<T, bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public bool CanExecute(T parameter) => _canExecute?.Invoke(parameter) ?? true;
+        public bool CanExecute(object parameter) => CanExecute(Cast<T>(parameter));
+        public bool CanExecute() => CanExecute(default(T));
+
+        public void Execute(T parameter)
+        {
+            if (CanExecute(parameter))
+                _execute(parameter);
+        }
+
+        public void Execute(object parameter) => Execute(Cast<T>(parameter));
+        public void Execute() => Execute(default(T));
+    }
+
+    /// <summary>
+    /// A run that starts while another is running is skipped unless concurrent runs are allowed.
+    /// </summary>
+    public abstract class MvxAsyncCommandBase : MvxCommandBase
+    {
+        private readonly bool _allowConcurrentExecutions;
+        private int _running;
+
+        protected MvxAsyncCommandBase(bool allowConcurrentExecutions)
+        {
+            _allowConcurrentExecutions = allowConcurrentExecutions;
+        }
+
+        public bool IsRunning => _running > 0;
+
+        protected async Task Run(Func<Task> execute)
+        {
+            if (!_allowConcurrentExecutions && IsRunning)
+                return;
+            _running++;
+            RaiseCanExecuteChanged();
+            try
+            {
+                await execute();
+            }
+            finally
+            {
+                _running--;
+                RaiseCanExecuteChanged();
+            }
+        }
+
+        protected bool Allowed => _allowConcurrentExecutions || !IsRunning;
+    }
+
+    public class MvxAsyncCommand : MvxAsyncCommandBase, IMvxAsyncCommand
+    {
+        private readonly Func<Task> _execute;
+        private readonly Func<bool> _canExecute;
+
+        public MvxAsyncCommand(Func<Task> execute, Func<bool> canExecute = null, bool allowConcurrentExecutions = false)
+            : base(allowConcurrentExecutions)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public bool CanExecute() => Allowed && (_canExecute?.Invoke() ?? true);
+        public bool CanExecute(object parameter) => CanExecute();
+
+        public Task ExecuteAsync(object parameter = null) => CanExecute() ? Run(_execute) : Task.CompletedTask;
+
+        public void Execute(object parameter) => ExecuteAsync(parameter);
+        public void Execute() => ExecuteAsync();
+    }
+
+    public class MvxAsyncCommand<T> : MvxAsyncCommandBase, IMvxAsyncCommand<T>
+    {
+        private readonly Func<T, Task> _execute;
+        private readonly Func<T, bool> _canExecute;
+
+        public MvxAsyncCommand(Func<T, Task> execute, Func<T, bool> canExecute = null, bool allowConcurrentExecutions = false)
+            : base(allowConcurrentExecutions)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public bool CanExecute(T parameter) => Allowed && (_canExecute?.Invoke(parameter) ?? true);
+        public bool CanExecute(object parameter) => CanExecute(Cast<T>(parameter));
+        public bool CanExecute() => CanExecute(default(T));
+
+        public Task ExecuteAsync(T parameter) => CanExecute(parameter) ? Run(() => _execute(parameter)) : Task.CompletedTask;
+
+        public void Execute(T parameter) => ExecuteAsync(parameter);
+        public void Execute(object parameter) => ExecuteAsync(Cast<T>(parameter));
+        public void Execute() => ExecuteAsync(default(T));
+    }
+}
