@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using PCLAppConfig;
 using RestSharp;
 using RestSharp.Authenticators;
 using DorraVex.Core.Data.DTO;
@@ -515,9 +516,13 @@ namespace DorraVex.Core.Data.Services.Rest.Abstract
 			}
         }
         
+        /// <summary>
+        /// The ServerUrl app setting, when set, replaces the production address.
+        /// </summary>
         private void SetupRestClientUrl()
         {
-	        restClient.BaseUrl = new Uri("https://api01.estate-api.example/");
+	        var serverUrl = ConfigurationManager.AppSettings["ServerUrl"];
+	        restClient.BaseUrl = new Uri(string.IsNullOrWhiteSpace(serverUrl) ? "https://api01.estate-api.example/" : serverUrl);
         }
 
         /// <summary>
