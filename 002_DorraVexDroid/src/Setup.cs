@@ -136,9 +136,8 @@ namespace DorraVex.Droid
             // be registered by then.
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IMortgageRequestManager, MortgageRequestManager>();
             
-            // Interface and implementation type are the same here, so the container is asked to
-            // construct an interface.
-            Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IPushRegistrationService, IPushRegistrationService>();
+            // Built on first resolve, when sign-in registers the device for pushes.
+            Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IPushRegistrationService, PushRegistrationService>();
 
             Mvx.IoCProvider.RegisterSingleton<IUpdateService>(new UpdateService());
             Mvx.IoCProvider.RegisterSingleton<IUpdateManager>(new UpdateManager(Mvx.IoCProvider.Resolve<IUpdateService>()));

@@ -299,6 +299,7 @@ namespace DorraVex.Core.Common
         public const string CheckUpdates = "checkUpdates";
         public const string GetUpdatesInfo = "getUpdatesInfo";
         public const string GetIconID = "getIconID";
+        public const string GetNewAppInfo = "getNewAppInfo";
         #endregion
     }
 }

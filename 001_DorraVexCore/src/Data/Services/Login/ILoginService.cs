@@ -1,8 +1,6 @@
 using DorraVex.Core.Data.DTO;
 using DorraVex.Core.Data.DTO.Authorization;
 using DorraVex.Core.Data.Entity;
-using DorraVex.Core.ViewModels.Authentication;
-using DorraVex.Core.ViewModels.Register;
 using System.Threading.Tasks;
 
 namespace DorraVex.Core.Data.Services.Login
