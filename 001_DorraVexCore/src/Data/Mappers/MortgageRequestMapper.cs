@@ -5,6 +5,7 @@ using DorraVex.Core.Data.Entity;
 using DorraVex.Core.Data.Entity.Cabinet;
 using DorraVex.Core.Data.Entity.MortgageRequest;
 using DorraVex.Core.Data.Entity.MortgageRequest.Fill;
+using DorraVex.Core.Data.Entity.MortgageRequest.Question;
 using System;
 using System.Globalization;
 
@@ -455,6 +456,15 @@ namespace DorraVex.Core.Data.Mappers
                 Id = entity.Id,
                 TypeId = entity.TypeId,
                 Preview = entity.Preview
+            };
+        }
+
+        public static QuestionEntity Map(this DirectoryDto dto)
+        {
+            return new QuestionEntity
+            {
+                Id = dto.Id,
+                Name = dto.Name
             };
         }
 

@@ -7,7 +7,6 @@ using DorraVex.Core.Data.Entity.Cabinet;
 using DorraVex.Core.Data.Mappers;
 using DorraVex.Core.Data.Services.Rest.Cabinet;
 using DorraVex.Core.Resources;
-using DorraVex.Core.ViewModels.Adapter;
 using DorraVex.Core.ViewModels.Comission;
 
 namespace DorraVex.Core.Data.Managers.Cabinet

@@ -7,6 +7,7 @@ using DorraVex.Core.Data.DTO.MortgageRequest;
 using DorraVex.Core.Data.DTO.MortgageRequest.Fill;
 using DorraVex.Core.Data.Entity.MortgageRequest;
 using DorraVex.Core.Data.Entity.MortgageRequest.Fill;
+using DorraVex.Core.Data.Entity.MortgageRequest.Question;
 using DorraVex.Core.Data.Mappers;
 using DorraVex.Core.Data.Services.Rest.MortgageRequest;
 
@@ -97,6 +98,19 @@ namespace DorraVex.Core.Data.Managers.MortgageRequest
                 return false;
             }
             return await _mortgageRequestService.SetCreditData(token, creditData.Map());
+        }
+
+        /// <summary>
+        /// The ways to repay a credit, read from the "return_method" list of the mortgage
+        /// directory; empty when the directory has none.
+        /// </summary>
+        public async Task<IReadOnlyList<QuestionEntity>> GetReturnTypes()
+        {
+            var directory = await GetMortgageDirectory();
+            var returnMethods = directory.GetReturnMethod();
+            return returnMethods == null ?
+                new List<QuestionEntity>() :
+                returnMethods.Select(x => x.Map()).ToList();
         }
 
         public async Task<PersonalInfoEntity> GetPersonalInfoAsync(string token)
