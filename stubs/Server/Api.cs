@@ -81,6 +81,8 @@ namespace DorraVex.Server
         private readonly HashSet<string> _accessTokens = new HashSet<string>();
         private readonly Dictionary<string, string> _sessions = new Dictionary<string, string>();
 
+        private static readonly JsonNodeOptions CaseInsensitive = new JsonNodeOptions { PropertyNameCaseInsensitive = true };
+
         private static readonly JsonSerializerOptions JsonOptions =
             new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -138,7 +140,8 @@ namespace DorraVex.Server
             using (var reader = new StreamReader(context.Request.Body))
             {
                 var text = await reader.ReadToEndAsync();
-                body = string.IsNullOrWhiteSpace(text) ? new JsonObject() : JsonNode.Parse(text) as JsonObject ?? new JsonObject();
+                body = string.IsNullOrWhiteSpace(text) ? new JsonObject(CaseInsensitive)
+                    : JsonNode.Parse(text, CaseInsensitive) as JsonObject ?? new JsonObject(CaseInsensitive);
             }
 
             object answer;
