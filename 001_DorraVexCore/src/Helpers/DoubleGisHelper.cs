@@ -224,7 +224,7 @@ namespace DorraVex.Core.Helpers
                 var title = string.Format(template, newTitle, pin.LifeBlockEntity?.FlatsParams?.Sum(x => x.Count));
                 // For residential pins, LifeBlockEntity is read without a null check, so it must
                 // be set. A PropertyType other than Flat, Parking or Storage adds no price suffix.
-                if (pin.BuildingType == BuildingType.Residential)
+                if (pin.BuildingType == BuildingType.New)
                 {
                     if (pin.LifeBlockEntity.PropertyType == PropertyType.Flat)
                     {

@@ -1,5 +1,5 @@
 using System;
-using DorraVex.Core.Data.DTO.SearchResult.AutocompletionResponseDto;
+using static DorraVex.Core.Data.DTO.SearchResult.AutocompletionResponseDto;
 using DorraVex.Core.Data.Entity;
 
 namespace DorraVex.Core.Data.Mappers

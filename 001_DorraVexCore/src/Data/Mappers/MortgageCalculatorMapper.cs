@@ -83,7 +83,9 @@ namespace DorraVex.Core.Data.Mappers
                 {
                     Date = date,
                     Payment = item.Value.Payment,
-                    CreditLeft = item.Value.Debt,
+                    PercentPayment = item.Value.Percents,
+                    CreditPayment = item.Value.Debt,
+                    CreditLeft = item.Value.LoanBalance,
                     HasEarlyPayment = item.Value.ConversionMethod.IsNotNullNorEmpty(),
                     IsMinTerm = item.Value.ConversionMethod == "Срок кредита",
                     IsMinPayment = item.Value.ConversionMethod == "Платеж",

@@ -11,7 +11,7 @@ using DorraVex.Core.Data.DTO.MortgageSelection.BankOffers;
 using DorraVex.Core.Data.DTO.SearchObjects;
 using DorraVex.Core.Data.DTO.SearchResult;
 using DorraVex.Core.Data.DTO.SearchResult.Commission;
-using DorraVex.Core.Data.DTO.SearchResult.ConstructionDto;
+using static DorraVex.Core.Data.DTO.SearchResult.ConstructionDto;
 using DorraVex.Core.Data.Entity;
 using DorraVex.Core.Data.Entity.MortgageCalculator;
 using DorraVex.Core.Data.Entity.MortgageSelection;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using DorraVex.Core.Data.DTO.Support;
 using System.Collections.Generic;
 
 namespace DorraVex.Core.Data.DTO.SearchResult

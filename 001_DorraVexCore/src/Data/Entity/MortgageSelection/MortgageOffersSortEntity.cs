@@ -1,4 +1,5 @@
 using DorraVex.Core.ViewModels.MortgageSelection;
+using MortgageOffersSort = DorraVex.Core.ViewModels.MortgageSelection.MortgageOffersSort;
 
 namespace DorraVex.Core.Data.Entity.MortgageSelection
 {

@@ -1,5 +1,6 @@
 using System;
 using DorraVex.Core.ViewModels.MortgageSelection;
+using MortgageOffersSort = DorraVex.Core.ViewModels.MortgageSelection.MortgageOffersSort;
 
 namespace DorraVex.Core.Data.Entity.MortgageSelection
 {

@@ -48,7 +48,6 @@ using DorraVex.Core.ViewModels.Messages;
 using Xamarin.Essentials;
 using DorraVex.Core.Services.Dialogs;
 using DorraVex.Core.Services.RatingService;
-using DorraVex.Core.Data.DTO.SearchResult.ParkingPlace;
 using DorraVex.Core.Services.Analytics;
 using DorraVex.Core.Resources;
 using Microsoft.AppCenter.Crashes;
