@@ -7,6 +7,8 @@ namespace DorraVex.Server
         {
             api.Open("receiveJ", request => api.NewAccessToken());
             MapCities(api);
+            MapLogin(api);
+            MapUsers(api);
         }
     }
 }
