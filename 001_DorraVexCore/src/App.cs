@@ -1,5 +1,6 @@
 using System.Globalization;
 using MvvmCross;
+using MvvmCross.IoC;
 using MvvmCross.ViewModels;
 using PCLAppConfig;
 using PCLAppConfig.FileSystemStream;

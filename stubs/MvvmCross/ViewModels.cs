@@ -310,3 +310,60 @@ namespace MvvmCross.ViewModels
         }
     }
 }
+
+namespace MvvmCross.ViewModels
+{
+    /// <summary>
+    /// Stores an object's public string-convertible properties in a bundle and reads them back.
+    /// </summary>
+    public static class MvxBundleExtensions
+    {
+        public static void Write(this IMvxBundle bundle, object toStore)
+        {
+            if (toStore == null)
+                return;
+            foreach (var property in toStore.GetType().GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0))
+            {
+                var value = property.GetValue(toStore);
+                if (value == null || !IsSimple(property.PropertyType))
+                    continue;
+                bundle.Data[property.Name] = System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            }
+        }
+
+        public static T Read<T>(this IMvxBundle bundle) where T : new()
+        {
+            var result = new T();
+            foreach (var property in typeof(T).GetProperties().Where(p => p.CanWrite && IsSimple(p.PropertyType)))
+            {
+                if (!bundle.Data.TryGetValue(property.Name, out var text))
+                    continue;
+                var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                var value = type.IsEnum ? Enum.Parse(type, text)
+                    : System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+                property.SetValue(result, value);
+            }
+            return result;
+        }
+
+        private static bool IsSimple(Type type)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime);
+        }
+    }
+}
+
+namespace MvvmCross.Binding.Extensions
+{
+    public static class MvxEnumerableExtensions
+    {
+        public static int Count(this System.Collections.IEnumerable enumerable)
+        {
+            var count = 0;
+            foreach (var unused in enumerable)
+                count++;
+            return count;
+        }
+    }
+}

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using System.Windows.Input;
+using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using DorraVex.Core.Interceptors;
 
@@ -10,7 +10,7 @@ namespace DorraVex.Core.Commands
     /// Async command whose failures are shown to the user by ExceptionInterceptor instead of
     /// being thrown. A run that starts while another is executing is skipped.
     /// </summary>
-    public class SafeAsyncCommand : MvxNotifyPropertyChanged, ISafeAsyncCommand, ICommand
+    public class SafeAsyncCommand : MvxNotifyPropertyChanged, ISafeAsyncCommand, IMvxCommand
     {
         #region -- Fields --
 
@@ -42,7 +42,11 @@ namespace DorraVex.Core.Commands
 
         #region -- Public methods --
 
-        public bool CanExecute(object parameter) => !IsExecuting && (_canExecute?.Invoke() ?? true);
+        public bool CanExecute() => !IsExecuting && (_canExecute?.Invoke() ?? true);
+
+        public bool CanExecute(object parameter) => CanExecute();
+
+        public void Execute() => ExecuteAsync();
 
         public void Execute(object parameter) => ExecuteAsync(parameter);
 
