@@ -26,7 +26,15 @@ namespace DorraVex.Core.ViewModels.Cabinet
 
         private IArhciveClientPageViewModel selectedItem;
 
+        private IMvxCommand<IArhciveClientPageViewModel> _selectionChangedCommand;
+
         public override string Title => AppStrings.ArchiveClient;
+
+        /// <summary>
+        /// Tapping a tab selects it; the page loads through the SelectedItem setter.
+        /// </summary>
+        public IMvxCommand<IArhciveClientPageViewModel> SelectionChangedCommand => _selectionChangedCommand ??
+            (_selectionChangedCommand = new MvxCommand<IArhciveClientPageViewModel>(OnSelectionChangedExecute));
 
         public ArchiveClientViewModel(ICabinetManager cabinetManager) : base(cabinetManager)
         {

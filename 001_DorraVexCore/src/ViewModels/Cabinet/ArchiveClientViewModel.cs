@@ -19,7 +19,7 @@ namespace DorraVex.Core.ViewModels.Cabinet
         private bool _loaded;
         private bool selected;
 
-        public virtual ArhciveClientPageType Type { get; } = ArhciveClientPageType.None;
+        public virtual ArhciveClientPageType Type { get; } = ArhciveClientPageType.Unknown;
         public bool Selected { get => selected; set => SetProperty(ref selected, value); }
 
         #region Properties

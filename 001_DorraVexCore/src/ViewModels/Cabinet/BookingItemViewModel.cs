@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
 using DorraVex.Core.Common;
-using DorraVex.Core.Conrtollers.SearchResults.Params;
 using DorraVex.Core.Data.Entity.Cabinet;
 using DorraVex.Core.Data.Enums;
 using DorraVex.Core.Extensions;
