@@ -1,0 +1,22 @@
+using System.Threading.Tasks;
+using DorraVex.Core.Data.Managers.Interaction;
+
+namespace DorraVex.Core.ViewModels.Interaction
+{
+    /// <summary>
+    /// The company's showrooms: a text page like a topic's, opened without arguments.
+    /// </summary>
+    public class ShowroomsViewModel : InteractionViewModel
+    {
+        public ShowroomsViewModel(IInteractionManager interactionManager) : base(interactionManager)
+        {
+        }
+
+        public override string Title => "Шоурумы";
+
+        protected override Task<string> LoadTextAsync()
+        {
+            return interactionManager.GetShowrooms();
+        }
+    }
+}
