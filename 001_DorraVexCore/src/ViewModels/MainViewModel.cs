@@ -12,7 +12,6 @@ namespace DorraVex.Core.ViewModels
     using DorraVex.Core.ViewModels.Cabinet;
     using DorraVex.Core.ViewModels.MortgageSection;
     using DorraVex.Core.ViewModels.NavigationArgs;
-    using DorraVex.Core.ViewModels.Results;
     using DorraVex.Core.Resources;
     using Xamarin.Essentials;
     using System.Threading.Tasks;
