@@ -8,18 +8,12 @@ using MvvmCross.ViewModels;
 using MvvmCross;
 using MvvmCross.Navigation;
 using FluentValidation;
-using DorraVex.Core.Abstractions;
-using DorraVex.Core.Models;
-using DorraVex.Core.Rules;
 using Xamarin.Essentials;
 using DorraVex.Core.Extensions;
 
 using DorraVex.Core.Resources;
-using MvvmCross.Core;
 using MvvmCross.Commands;
 using MvvmCross.Base;
-using DorraVex.Core.EventModels;
-using DorraVex.Core.ViewModels.Base;
 using Newtonsoft.Json;
 using DorraVex.Core.ViewModels.Abstractions;
 using System.ComponentModel.DataAnnotations;
@@ -29,7 +23,6 @@ using DorraVex.Core.Helpers;
 using DorraVex.Core.Interceptors;
 using DorraVex.Core.Services.Dialogs;
 using DorraVex.Core.Data.DTO.MortgageCalculator;
-using DorraVex.Core.CustomControls.BottomSheets;
 
 
 namespace DorraVex.Core.ViewModels.MortgageCalculator

@@ -88,6 +88,14 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest
         public IMvxCommand DeleteCommand => _deleteComand
             ?? (_deleteComand = new MvxCommand(OnDelete));
 
+        /// <summary>
+        /// Removes the chosen flat; Send stays disabled until another one is picked.
+        /// </summary>
+        private void OnDelete()
+        {
+            Flat = null;
+        }
+
         private IMvxCommand _sendCommand;
         public IMvxCommand SendCommand => _sendCommand
             ?? (_sendCommand = new MvxAsyncCommand(OnSend, CanSend));

@@ -8,7 +8,6 @@ using DorraVex.Core.Data.Entity.MortgageRequest.Fill;
 using DorraVex.Core.Data.Managers.MortgageRequest;
 using DorraVex.Core.Extensions;
 using DorraVex.Core.Interceptors;
-using DorraVex.Core.Messages;
 using DorraVex.Core.Resources;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Filling.Items;

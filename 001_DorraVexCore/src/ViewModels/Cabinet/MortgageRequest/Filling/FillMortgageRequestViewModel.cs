@@ -19,7 +19,7 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Filling
     /// Checklist screen for one mortgage request: flat, borrower, credit details and any
     /// co-borrowers. Closing with true reports that the request was sent.
     /// </summary>
-    public class FillMortgageRequestViewModel : BasePageModel<MortgageRequestNavigationArgs>, IMvxViewModelResult<bool>
+    public class FillMortgageRequestViewModel : BasePageModel<MortgageRequestNavigationArgs>, IMvxViewModelResult<bool>, IMvxViewModel<MortgageRequestNavigationArgs, bool>
     {
         private readonly IMortgageRequestManager _mortgageRequestManager;
 

@@ -381,6 +381,25 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Filling
         public ISafeAsyncCommand NationalitySelectCommnd =>
             _nationalitySelectCommnd ??= new SafeAsyncCommand(OnNationalitySelect);
 
+        private async Task OnNationalitySelect()
+        {
+            // The directory has no nationality list, so the choice is between these fixed
+            // citizenship statuses; the chosen text is what is saved.
+            var options = new[] { "Гражданин РФ", "Иностранный гражданин", "Лицо без гражданства" }
+                .Select(nationality => new ActionSheetOption(nationality, () =>
+                {
+                    Nationality = nationality;
+                }))
+                .ToList();
+
+            var sheetConfig = new ActionSheetConfig
+            {
+                Options = options,
+                Cancel = new ActionSheetOption(AppResources.Cancel, () => { })
+            };
+            Dialog.ActionSheet(sheetConfig);
+        }
+
         public ISafeAsyncCommand SurnameChangeDateSelectCommnd => _surnameChangeDateSelectCommnd ??=
                                                                       new SafeAsyncCommand(
                                                                           OnSurnameChangeDateSelect);
