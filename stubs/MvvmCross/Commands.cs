@@ -1,6 +1,7 @@
 // Stand-in for MvvmCross's commands: MvxCommand and MvxAsyncCommand, plain and generic, with
 // CanExecute.
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
@@ -132,6 +133,14 @@ namespace MvvmCross.Commands
         {
             _execute = execute;
             _canExecute = canExecute;
+        }
+
+        /// <summary>
+        /// The token given to the work is never cancelled here.
+        /// </summary>
+        public MvxAsyncCommand(Func<CancellationToken, Task> execute, Func<bool> canExecute = null, bool allowConcurrentExecutions = false)
+            : this(() => execute(CancellationToken.None), canExecute, allowConcurrentExecutions)
+        {
         }
 
         public bool CanExecute() => Allowed && (_canExecute?.Invoke() ?? true);

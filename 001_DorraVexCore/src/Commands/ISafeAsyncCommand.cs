@@ -7,6 +7,7 @@ namespace DorraVex.Core.Commands
     /// </summary>
     public interface ISafeAsyncCommand
     {
+        void Execute();
         void Execute(object parameter);
         Task ExecuteAsync(object parameter = null);
         void RaiseCanExecuteChanged();
