@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using DorraVex.Core.Data.DTO.Cabinet.Search;
 using DorraVex.Core.Extensions;
 using DorraVex.Core.Resources;
 using MvvmCross;

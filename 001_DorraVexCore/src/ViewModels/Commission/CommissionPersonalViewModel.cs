@@ -3,7 +3,6 @@ using System.Globalization;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using DorraVex.Core.Commands;
-using DorraVex.Core.Data.DTO.Cabinet.Search;
 using DorraVex.Core.Data.Entity;
 using DorraVex.Core.Data.Enums;
 using DorraVex.Core.Data.Managers.SearchObjects;
@@ -247,7 +246,7 @@ namespace DorraVex.Core.ViewModels.Commission
             var flatStatus = _statusId.ToStatusType();
             // For these two statuses of new buildings, the percents are replaced by the commission
             // fetched with key 4 for the same date, but only when that call returns something.
-            if (_objectsNavigationArgs?.PropertyType == PropertyType.NewBuildings &&
+            if (_objectsNavigationArgs?.BuildingType == BuildingType.New &&
                 (flatStatus == StatusType.UstupkaInvestora || flatStatus == StatusType.Bron))
             {
                 var ustupkaCommissionByDate = await _searchObjectsManager.GetCommissionKVAndDate(4, date);

@@ -25,6 +25,16 @@ namespace DorraVex.Core.ViewModels.NavigationArgs.Photos
             SharePropertyType = propertyType;
         }
 
+        /// <summary>
+        /// For floor plans: floorTitles gives one caption per image and becomes Comments, header
+        /// and subheader become Title and Subtitle.
+        /// </summary>
+        public PhotoDetailsNavigationArgs(int selectedIndex, IEnumerable<string> floorTitles, string header, string subheader,
+            PropertyType propertyType, string[] imagesUrl)
+            : this(selectedIndex, false, false, floorTitles, header, subheader, propertyType, imagesUrl)
+        {
+        }
+
         public int SelectedIndex { get; }
 
         public string[] Urls { get; }

@@ -9,7 +9,6 @@ using Acr.UserDialogs;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
-using DorraVex.Core.BindingProperties;
 using DorraVex.Core.Commands;
 using DorraVex.Core.Common;
 using DorraVex.Core.Data.DTO.SearchResult;

@@ -1,6 +1,4 @@
-using DorraVex.Core.IoC;
 using DorraVex.Core.Resources;
-using DorraVex.Core.Services.Network;
 using DorraVex.Core.ViewModels.Abstractions;
 
 namespace DorraVex.Core.ViewModels.SearchResults.Complex

@@ -1,3 +1,4 @@
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
@@ -142,6 +143,18 @@ namespace DorraVex.Core.ViewModels.SearchResults.Complex
         };
 
         private readonly List<string> _entrances = new List<string>();
+
+        /// <summary>
+        /// Screen types for SortNavigationArgs.SortType, by which the sort screen picks the keys it
+        /// offers (3 drops the completion date, 5 the floor as well). Inside this class SortType
+        /// names these; the sort keys are written Data.Enums.SortType.
+        /// </summary>
+        private static class SortType
+        {
+            public const int New = 3;
+            public const int Planning = 5;
+            public const int Commercial = 6;
+        }
 
         #endregion
 
@@ -410,17 +423,17 @@ namespace DorraVex.Core.ViewModels.SearchResults.Complex
                         return "";
                     }
 
-                    return "(" + FlatEndingsTitleHelper.GetFlatForm(ListItemsCollection.Count()) + ")";
+                    return "(" + PropertyEndingsTitleHelper.GetFlatForm(ListItemsCollection.Count()) + ")";
                 }
 
                 if (ViewType == ComplexesViewType.Grid)
                 {
-                    return "(" + FlatEndingsTitleHelper.GetFlatForm(
+                    return "(" + PropertyEndingsTitleHelper.GetFlatForm(
                         GridItemsCollection.SelectMany(item => item.SectionItemsCollection)
                             .Where(cell => cell.GetType() == typeof(ComplexItemViewModel)).Count()) + ")";
                 }
 
-                return "(" + FlatEndingsTitleHelper.GetFlatForm(
+                return "(" + PropertyEndingsTitleHelper.GetFlatForm(
                     LayoutItemsCollection.SelectMany(item => item.EntranceLayoutGroupEntity.Flats).Count()) + ")";
             }
         }

@@ -24,7 +24,6 @@ using DorraVex.Core.ViewModels.NavigationArgs.Photos;
 using DorraVex.Core.ViewModels.Photos;
 using DorraVex.Core.ViewModels.Statuses;
 using MvvmCross.Plugin.Messenger;
-using DorraVex.Core.Survey;
 using Xamarin.Essentials;
 
 namespace DorraVex.Core.ViewModels.SearchResults.Search.Parkings
