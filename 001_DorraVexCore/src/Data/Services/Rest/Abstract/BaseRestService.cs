@@ -568,16 +568,16 @@ namespace DorraVex.Core.Data.Services.Rest.Abstract
         /// Shorthand for a POST with a JSON body; errors from the server are thrown.
         /// </summary>
         protected async Task<ResponseDto<T>> GetData<T>(
-			object requestDto,
+			object request,
 			string methodApi,
 			CancellationToken token = default)
 		{
-			var request = RestRequestBuilder.Create()
+			var restRequest = RestRequestBuilder.Create()
 				.SetRequestData(methodApi, Method.POST)
-				.AddJsonBody(requestDto)
+				.AddJsonBody(request)
 				.Apply();
 
-			var result = await this.ExecuteAsync<T>(request, true, false, token);
+			var result = await this.ExecuteAsync<T>(restRequest, true, false, token);
 
 			return result;
 		}
