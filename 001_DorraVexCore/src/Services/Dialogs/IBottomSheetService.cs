@@ -66,7 +66,7 @@ namespace DorraVex.Core.Services.Dialogs
         /// mean none was passed.
         /// </summary>
         void ShowAddEarlyMortgagePaymentSheet(DateTime date, Action<DateTime, int, float, bool, bool> returnResult, float rate = -1, int payment = -1, bool isMinTerm = false);
-        void ShowPresentationEnterEmailBottomSheet(Func<string, Task> returnResult, string email);
+        void ShowPresentationEnterEmailBottomSheet(Func<string, Task> returnResult, string email = null);
         /// <summary>
         /// Only an upper bound is passed in, and one int comes back.
         /// </summary>

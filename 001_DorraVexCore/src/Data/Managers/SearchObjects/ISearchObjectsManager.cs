@@ -34,11 +34,11 @@ namespace DorraVex.Core.Data.Managers.SearchObjects
 
 	    Task<ListViewSearchResultObjectsEntity> SearchObjectsStorageListAsync(SearchObjectsEntity searchObjectsEntity, int offset, int limit, CancellationToken token = default(CancellationToken));
 
-        Task<ParkingEntity> GetParkingAsync(SearchObjectsEntity searchObjectsEntity, int offset, int limit, CancellationToken token = default(CancellationToken));
+        Task<ParkingEntity> GetParkingAsync(SearchObjectsEntity searchObjectsEntity, int offset = 0, int limit = int.MaxValue, CancellationToken token = default(CancellationToken));
 
-        Task<List<GarageEntity>> GetGarageAsync(SearchObjectsEntity searchObjectsEntity, int offset, int limit, CancellationToken token = default(CancellationToken));
+        Task<List<GarageEntity>> GetGarageAsync(SearchObjectsEntity searchObjectsEntity, int offset = 0, int limit = int.MaxValue, CancellationToken token = default(CancellationToken));
 
-        Task<ListSimpleSearchResultEntity> SearchObjectsListSimpleAsync(SearchObjectsEntity searchObjectsEntity, int offset, int limit, CancellationToken token = default(CancellationToken));
+        Task<ListSimpleSearchResultEntity> SearchObjectsListSimpleAsync(SearchObjectsEntity searchObjectsEntity, int offset = 0, int limit = 20, CancellationToken token = default(CancellationToken));
 
         /// <summary>
         /// Returns two counts as a pair whose meaning is fixed by the implementation. Callers must
@@ -90,7 +90,7 @@ namespace DorraVex.Core.Data.Managers.SearchObjects
 
         Task<List<EntranceLayoutGroupEntity>> SearchObjectsEntranceLayoutAsync(SearchObjectsEntity searchObjectsEntity, int offset, int limit, bool isCommercial = false);
 
-        Task<List<EntranceLayoutListEntity>> SearchObjectsEntranceListAsync(SearchObjectsEntity searchObjectsEntity, int offset, int limit, bool isCommercial = false);
+        Task<List<EntranceLayoutListEntity>> SearchObjectsEntranceListAsync(SearchObjectsEntity searchObjectsEntity, int offset = 0, int limit = int.MaxValue, bool isCommercial = false);
 
         Task<ComplexInfoEntity> GetComplexInfoAsync(int flatId, MortgageSelectionEntity mortgageSelectionFilter = null);
 
