@@ -17,7 +17,6 @@ using DorraVex.Core.ViewModels.Developers;
 using DorraVex.Core.ViewModels.TermsOfDelivery;
 using DorraVex.Core.ViewModels.SearchBuildings;
 using DorraVex.Core.Commands;
-using DorraVex.Core.Constants;
 using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.ViewModels.LifeComplexNear

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
+using MvvmCross.ViewModels;
 using DorraVex.Core.Data.Entity;
 using DorraVex.Core.Data.Managers.Regions;
 using DorraVex.Core.Data.Managers.SearchObjects;
@@ -12,7 +13,6 @@ using DorraVex.Core.Extensions;
 using DorraVex.Core.Helpers;
 using DorraVex.Core.Interceptors;
 using DorraVex.Core.Resources;
-using DorraVex.Core.ServiceProxy.Responses;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.NavigationArgs;
 using Xamarin.Essentials;
@@ -23,7 +23,8 @@ namespace DorraVex.Core.ViewModels.Regions
     /// Region picker that shows the city's full region list and replaces it with debounced server
     /// autocompletion while a query is typed.
     /// </summary>
-    public class SelectRegionsViewModel : SelectableFeedViewModel<RegionItemViewModel>
+    public class SelectRegionsViewModel : SelectableFeedViewModel<RegionItemViewModel>,
+        IMvxViewModel<SelectRegionsNavigationArgs, List<RegionItemViewModel>>
     {
         private readonly IRegionsManager regionsManager;
         private readonly ISearchObjectsManager searchObjectsManager;
@@ -43,7 +44,7 @@ namespace DorraVex.Core.ViewModels.Regions
         private readonly Stopwatch stopwatch = new Stopwatch();
 
         public SelectRegionsViewModel(IRegionsManager regionsManager, ISearchObjectsManager searchObejctsManager)
-            : base()
+            : base(false)
         {
             this.regionsManager = regionsManager;
             searchObjectsManager = searchObejctsManager;

@@ -36,7 +36,7 @@ namespace DorraVex.Core.ViewModels.SearchApartments
     }
     public class SelectableBuildingItemViewModel : SelectableFeedItemViewModel<BuildingEntity>
     {
-        public SelectableBuildingItemViewModel(BuildingEntity entity, bool isSelected) : base(entity, entity.Name, isSelected)
+        public SelectableBuildingItemViewModel(BuildingEntity entity, bool isSelected = false) : base(entity, entity.Name, isSelected)
         {
 
         }

@@ -29,7 +29,6 @@ using DorraVex.Core.ViewModels.Messages;
 using DorraVex.Core.ViewModels.NavigationArgs;
 using DorraVex.Core.ViewModels.Regions;
 using DorraVex.Core.ViewModels.SearchBuildings.AdditionalFilters.MetroDistance;
-using DorraVex.Core.ViewModels.SearchBuildings.Type.Commercial;
 using DorraVex.Core.ViewModels.SearchResults.Search;
 using DorraVex.Core.ViewModels.Statuses;
 using DorraVex.Core.ViewModels.TermsOfDelivery;

@@ -26,7 +26,7 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
         protected abstract Task<List<IdNameDefault>> LoadIdNameDefaultableItems();
 
         public IdNameDefaultableSelectViewModel(ISearchObjectsManager searchObjectsManager)
-        : base(isMultiselect: true)
+        : base(isSingleItemSelectable: true)
         {
             _searchObjectsManager = searchObjectsManager;
             _keysDateEntityDictionary = new Dictionary<SelectableFeedItemViewModel, IdNameDefault>();

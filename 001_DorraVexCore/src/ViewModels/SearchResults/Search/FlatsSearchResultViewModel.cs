@@ -36,7 +36,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Search
         public override string Title => "КВАРТИРЫ";
 
         public string TotalSearchResultCountFormattedString => SearchObjectsEntity.BuildingType ==
-                                                               BuildingType.Floor
+                                                               BuildingType.New
             ? PropertyEndingsTitleHelper.GetFlatForm(TotalSearchResultItemsCount)
             : PropertyEndingsTitleHelper.GetPlacementForm(TotalSearchResultItemsCount) ?? "";
 
@@ -129,7 +129,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Search
         private async Task GoToStatuses()
         {
             var selected = FilterPanelViewModel.GetSelectedStatusesTypes()
-                .Select(vm=>new StatusItemViewModel(vm)).ToList();
+                .Select(vm=>new StatusItemViewModel(vm, true, "", "")).ToList();
             // Commercial searches send no pereustupka id; other types fall back to "1" when none
             // is set.
             var pereustupkaId = SearchObjectsEntity.BuildingType == BuildingType.Commercial

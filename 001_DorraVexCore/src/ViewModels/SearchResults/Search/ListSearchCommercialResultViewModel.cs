@@ -13,7 +13,6 @@ using DorraVex.Core.Extensions;
 using DorraVex.Core.Resources;
 using DorraVex.Core.ViewModels.Abstractions;
 using Xamarin.Essentials;
-using ISection = DorraVex.Core.Data.Entity.ISection;
 
 namespace DorraVex.Core.ViewModels.SearchResults.Search
 {

@@ -174,7 +174,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Search
                 return new PageContainer<LifeComplexItemViewModel>(Array.Empty<LifeComplexItemViewModel>(), TotalCount);
             }
 
-            var result = await _searchObjectsManager.SearchObjectsListSimpleAsync(SearchObjectsEntity, itemsToSkip);
+            var result = await _searchObjectsManager.SearchObjectsListSimpleAsync(SearchObjectsEntity, itemsToSkip, 20);
             
             // The not-found path applies only to the first page; an empty later page just ends
             // paging.

@@ -18,8 +18,6 @@ using DorraVex.Core.Extensions;
 using DorraVex.Core.Helpers;
 using DorraVex.Core.Resources;
 using DorraVex.Core.Services.Analytics;
-using DorraVex.Core.Services.Device;
-using DorraVex.Core.Services.Device.LocationService;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.Messages;
 using DorraVex.Core.ViewModels.NavigationArgs;
@@ -258,7 +256,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Search
 
 		public bool CheckNavigateUrl(Uri uri)
 		{
-			var baseUrl = $"https://api.studio.example/agentpn";
+			var baseUrl = DoubleGisHelper.NavigateUrl;
 			// GetLeftPart(UriPartial.Path) drops the query and fragment, so any query on this
 			// exact scheme, host and path matches.
 			return baseUrl == uri.GetLeftPart(UriPartial.Path);

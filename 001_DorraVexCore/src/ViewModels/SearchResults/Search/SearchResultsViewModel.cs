@@ -89,7 +89,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Search
 
 		public string SortText { get => sortText; set => SetProperty(ref sortText, value); }
 
-		public string FlatButtonTitle =>_buildingType == BuildingType.Old ? AppStrings.ApartmentsString : AppStrings.PlacementsString;
+		public string FlatButtonTitle =>_buildingType == BuildingType.New ? AppStrings.ApartmentsString : AppStrings.PlacementsString;
 
 		public FilterPanelViewModel FilterPanelViewModel { get; private set; }
 		public ISafeAsyncCommand SwitchToMapModeSearchResultsCommand { get; set; }

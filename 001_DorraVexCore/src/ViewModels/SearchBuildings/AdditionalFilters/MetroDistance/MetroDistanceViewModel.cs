@@ -70,7 +70,7 @@ namespace DorraVex.Core.ViewModels.SearchBuildings.AdditionalFilters.MetroDistan
         /// Multiselect is enabled in the base, but OnItemSelectedAsync keeps at most one item
         /// selected.
         /// </summary>
-        public MetroDistanceViewModel() : base(enableMultiselect: true)
+        public MetroDistanceViewModel() : base(isSingleItemSelectable: false)
         {
             ResetCommand = new MvxCommand(Reset);
         }
