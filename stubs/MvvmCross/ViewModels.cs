@@ -77,6 +77,17 @@ namespace MvvmCross.ViewModels
             RaisePropertyChanged(propertyName);
             return true;
         }
+
+        /// <summary>
+        /// The action runs after a change has been raised.
+        /// </summary>
+        protected virtual bool SetProperty<T>(ref T storage, T value, Action afterAction, [CallerMemberName] string propertyName = null)
+        {
+            if (!SetProperty(ref storage, value, propertyName))
+                return false;
+            afterAction?.Invoke();
+            return true;
+        }
     }
 
     public interface IMvxBundle

@@ -68,6 +68,14 @@ namespace DorraVex.Core.Extensions
             return decimal.TryParse(value?.Trim().ReplaceCommaWithDot(), NumberStyles.Number, CultureInfo.InvariantCulture, out result);
         }
 
+        /// <summary>
+        /// Reads a number such as a cost sent as "4500000.7" or "4500000,7".
+        /// </summary>
+        public static bool TryParseFloat(this string value, out float result)
+        {
+            return float.TryParse(value?.Trim().ReplaceCommaWithDot(), NumberStyles.Float, CultureInfo.InvariantCulture, out result);
+        }
+
         public static string ReplaceCommaWithDot(this string value) => value.Replace(',', '.');
 
         /// <summary>

@@ -18,7 +18,6 @@ using DorraVex.Core.Helpers;
 using DorraVex.Core.Resources;
 using DorraVex.Core.Services.Analytics;
 using DorraVex.Core.ViewModels.Abstractions;
-using DorraVex.Core.ViewModels.Abstractions.PageArguments;
 using DorraVex.Core.ViewModels.Messages;
 using DorraVex.Core.ViewModels.NavigationArgs;
 using DorraVex.Core.ViewModels.SearchApartments;
