@@ -9,6 +9,7 @@ namespace DorraVex.Server
             MapCities(api);
             MapLogin(api);
             MapUsers(api);
+            MapSearchObjects(api);
         }
     }
 }
