@@ -565,7 +565,7 @@ namespace DorraVex.Server
                 return false;
             if (!InList(request, "building_id", Str(building["id"])) || !InList(request, "developer", Str(complex["developer_id"])))
                 return false;
-            if (!InList(request, "status", Str(flat["status_id"])))
+            if (!InList(request, "status", Str(flat["status_id"])) || !InList(request, "flat_entrance", Str(flat["entrance"])))
                 return false;
             if (unit.Type == "flat" && !InList(request, "flat_rooms", RoomKey(unit)))
                 return false;
