@@ -708,7 +708,7 @@ namespace DorraVex.Server
         }
 
         /// <summary>
-        /// Sorts by the request's "sort" (price, area, floor, date_completion, name) and "sortd";
+        /// Sorts by the request's "sort" (totalcost, area_all, floor, date_completion, title) and "sortd";
         /// without one, in seed order.
         /// </summary>
         private static IEnumerable<Unit> Sort(IEnumerable<Unit> units, ApiRequest request)
@@ -716,11 +716,11 @@ namespace DorraVex.Server
             var descending = string.Equals(request.Text("sortd"), "desc", StringComparison.OrdinalIgnoreCase);
             Func<Unit, IComparable> key = SortKey(request) switch
             {
-                "price" => unit => unit.Cost,
-                "area" => unit => unit.Area,
+                "totalcost" => unit => unit.Cost,
+                "areaall" => unit => unit.Area,
                 "floor" => unit => unit.Floor,
                 "datecompletion" => unit => DoneOrder(unit.Building),
-                "name" => unit => $"{Str(unit.Complex["title"])} {Str(unit.Building["title"])} {Str(unit.Flat["number"]),6}",
+                "title" => unit => $"{Str(unit.Complex["title"])} {Str(unit.Building["title"])} {Str(unit.Flat["number"]),6}",
                 _ => null
             };
             if (key == null)
@@ -733,11 +733,11 @@ namespace DorraVex.Server
             var descending = string.Equals(request.Text("sortd"), "desc", StringComparison.OrdinalIgnoreCase);
             Func<IGrouping<JsonObject, Unit>, IComparable> key = SortKey(request) switch
             {
-                "price" => group => group.Min(unit => unit.Cost),
-                "area" => group => group.Min(unit => unit.Area),
+                "totalcost" => group => group.Min(unit => unit.Cost),
+                "areaall" => group => group.Min(unit => unit.Area),
                 "floor" => group => group.Min(unit => unit.Floor),
                 "datecompletion" => group => group.Min(unit => DoneOrder(unit.Building)),
-                "name" => group => Str(group.Key["title"]),
+                "title" => group => Str(group.Key["title"]),
                 _ => null
             };
             if (key == null)
