@@ -4,7 +4,7 @@
 //   run LoginCommand              runs a command of the screen on top
 //   run SelectCommand Items[2]    ... with a row of a collection as its parameter
 //   run Items[2].ToggleCommand    runs a command of a row
-//   show | screens | back | quit
+//   wait | show | screens | back | quit
 // Dialogs and bottom sheets read their answers from the following lines.
 using System;
 using System.Collections;
@@ -37,15 +37,27 @@ namespace DorraVex.Host
 
             await Settle(presenter, Mvx.IoCProvider.Resolve<IMvxAppStart>().StartAsync());
             ConsolePresenter.Render(presenter.Top, output);
+            var rendered = presenter.Version;
 
-            string line;
-            while ((line = input.NextCommand()) != null)
+            while (true)
             {
+                // A screen the app opens by itself (after a delay or a download) is shown as it
+                // comes.
+                if (!input.TryNextCommand(200, out var line))
+                {
+                    if (presenter.Version != rendered)
+                    {
+                        await Settle(presenter, Task.CompletedTask);
+                        ConsolePresenter.Render(presenter.Top, output);
+                        rendered = presenter.Version;
+                    }
+                    continue;
+                }
+                if (line == null || line.Trim() == "quit")
+                    break;
                 line = line.Trim();
                 if (line.Length == 0)
                     continue;
-                if (line == "quit")
-                    break;
                 try
                 {
                     await Settle(presenter, Execute(presenter, line, output));
@@ -55,6 +67,7 @@ namespace DorraVex.Host
                     output.WriteLine($"! {(exception.InnerException ?? exception).Message}");
                 }
                 ConsolePresenter.Render(presenter.Top, output);
+                rendered = presenter.Version;
             }
         }
 
@@ -83,6 +96,8 @@ namespace DorraVex.Host
             {
                 case "show":
                     return Task.CompletedTask;
+                case "wait":
+                    return Task.Delay(5000);
                 case "screens":
                     foreach (var screen in presenter.Screens)
                         output.WriteLine($"  {screen.GetType().Name}");
@@ -98,7 +113,7 @@ namespace DorraVex.Host
                     var command = Resolve(top, parts[1]) ?? throw new InvalidOperationException($"no command {parts[1]}");
                     return Run(command, parts.Length > 2 ? Resolve(top, parts[2]) : null);
                 default:
-                    throw new InvalidOperationException("commands: set <Property> <value> | run <Command> [<Path>] | show | screens | back | quit");
+                    throw new InvalidOperationException("commands: set <Property> <value> | run <Command> [<Path>] | wait | show | screens | back | quit");
             }
         }
 
@@ -185,16 +200,15 @@ namespace DorraVex.Host
             }) { IsBackground = true }.Start();
         }
 
-        public string NextCommand()
+        /// <summary>
+        /// False when no line came within the time; true with null once the input has ended.
+        /// </summary>
+        public bool TryNextCommand(int milliseconds, out string line)
         {
-            try
-            {
-                return _commands.Take();
-            }
-            catch (InvalidOperationException)
-            {
-                return null;
-            }
+            if (_commands.TryTake(out line, milliseconds))
+                return true;
+            line = null;
+            return _commands.IsCompleted;
         }
 
         /// <summary>
