@@ -1,5 +1,10 @@
+using System.Security.Authentication;
 using System.Threading.Tasks;
+using DorraVex.Core.Data.Managers.Login;
 using DorraVex.Core.Data.Services.Rest.Cities;
+using DorraVex.Core.Data.Services.Rest.Users;
+using DorraVex.Core.Exceptions;
+using MvvmCross;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -50,6 +55,26 @@ namespace DorraVex.Tests
 
             Assert.Null(cities);
             Assert.Empty(Preferences.Get("JWTCacheKey", string.Empty));
+        }
+    
+        [Fact]
+        public async Task EndedSessionIsForgottenAndRaised()
+        {
+            Preferences.Set("TokenCacheKey", "ended-session");
+
+            await Assert.ThrowsAsync<AuthenticationException>(() => new UsersService().GetUserInfoAsync());
+
+            Assert.Empty(Preferences.Get("TokenCacheKey", string.Empty));
+        }
+
+        [Fact]
+        public async Task ServerErrorIsRaisedWithItsMessage()
+        {
+            var login = Mvx.IoCProvider.Resolve<ILoginManager>();
+
+            var error = await Assert.ThrowsAsync<BadResponceException>(() => login.ReceiveCodeByPhoneNumberAsync("70000000000"));
+
+            Assert.Equal("Пользователь не найден", error.Message);
         }
     }
 }

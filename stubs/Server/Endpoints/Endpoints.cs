@@ -1,4 +1,5 @@
-// Stand-in for the DorraVex backend: the endpoint groups, one file per area.
+// Stand-in for the DorraVex backend: the endpoint groups, one file per area. An area's partial
+// method is written in its own file.
 namespace DorraVex.Server
 {
     public static partial class Endpoints
@@ -10,6 +11,27 @@ namespace DorraVex.Server
             MapLogin(api);
             MapUsers(api);
             MapSearchObjects(api);
+            MapSearch(api);
+            MapComplexes(api);
+            MapMortgage(api);
+            MapCabinet(api);
+            MapDevelopers(api);
+            MapInteraction(api);
+            MapStart(api);
         }
+
+        static partial void MapSearch(Api api);
+
+        static partial void MapComplexes(Api api);
+
+        static partial void MapMortgage(Api api);
+
+        static partial void MapCabinet(Api api);
+
+        static partial void MapDevelopers(Api api);
+
+        static partial void MapInteraction(Api api);
+
+        static partial void MapStart(Api api);
     }
 }
