@@ -30,6 +30,9 @@ namespace DorraVex.Server
             var app = builder.Build();
             app.MapPost("/api/{name}", (HttpContext context, string name) => api.Handle(context, name));
             app.MapPost("/api-test/{name}", (HttpContext context, string name) => api.Handle(context, name));
+            // getBlackListAgent is called with GET.
+            app.MapGet("/api/{name}", (HttpContext context, string name) => api.Handle(context, name));
+            app.MapGet("/api-test/{name}", (HttpContext context, string name) => api.Handle(context, name));
             return app;
         }
 
