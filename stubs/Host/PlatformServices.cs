@@ -189,12 +189,12 @@ namespace DorraVex.Host
 
         public void ShowAddEarlyMortgagePaymentSheet(DateTime date, Action<DateTime, int, float, bool, bool> returnResult, float rate = -1, int payment = -1, bool isMinTerm = false)
         {
-            _output.WriteLine($"[sheet] early payment: yyyy-MM-dd amount percent isPercent isMinTerm (now {date:yyyy-MM-dd} {payment} {rate} {isMinTerm})");
+            _output.WriteLine($"[sheet] early payment: yyyy-MM-dd amount percent isMinTerm remove (now {date:yyyy-MM-dd} {payment} {rate} {isMinTerm})");
             var parts = Split(_input.ReadLine());
             if (parts.Length == 5 && TryDate(parts[0], out var day) && int.TryParse(parts[1], out var amount)
                 && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var percent)
-                && bool.TryParse(parts[3], out var isPercent) && bool.TryParse(parts[4], out var minTerm))
-                returnResult(day, amount, percent, isPercent, minTerm);
+                && bool.TryParse(parts[3], out var minTerm) && bool.TryParse(parts[4], out var remove))
+                returnResult(day, amount, percent, minTerm, remove);
         }
 
         public void ShowPresentationEnterEmailBottomSheet(Func<string, Task> returnResult, string email)

@@ -154,16 +154,12 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Filling
             // it while it changes.
             var coBorrowerItems = Items.Where(arg => arg.ItemType == FillingItemType.CoBorrower).ToList();
 
-            // If no co-borrower rows exist yet, nothing is reloaded. The first co-borrower added
-            // then does not appear until the list is rebuilt some other way.
-            if (coBorrowerItems.IsNotNullNorEmpty())
-            {
-                Items.RemoveItems(coBorrowerItems);
+            // Reloaded also when there are no co-borrower rows yet, so the first one added shows.
+            Items.RemoveItems(coBorrowerItems);
 
-                await InitCoBorrowers();
+            await InitCoBorrowers();
                 
-                await CheckStatus();
-            }
+            await CheckStatus();
         }
 
         public override void ViewAppearing()
