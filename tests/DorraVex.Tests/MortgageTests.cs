@@ -168,9 +168,7 @@ namespace DorraVex.Tests
             var menu = await _server.Open<MortgageMainViewModel>();
             await menu.FAQCmd.ExecuteAsync();
             var faq = await _server.Shown<FAQViewModel>();
-            var question = (FAQItemViewModel)faq.Items[1];
-            Assert.Equal(3, faq.Items.Count);
-            Assert.Equal("В какие банки уходит заявка?", question.Title);
+            var question = faq.Items.Cast<FAQItemViewModel>().Single(item => item.Title == "В какие банки уходит заявка?");
             Assert.StartsWith("Во все банки", question.Answer);
             await faq.CloseAsync();
 

@@ -131,20 +131,6 @@ namespace DorraVex.Server
             });
             api.Open("getMortgageFile", request => GetFile(api, request, store));
 
-            api.Open("getFaqList", request => new JsonObject
-            {
-                ["faqs"] = new JsonArray(api.Table("mortgage_faq").OfType<JsonObject>().Select(faq => (JsonNode)new JsonObject
-                {
-                    ["id"] = Long(faq["id"]),
-                    ["question"] = Str(faq["question"])
-                }).ToArray())
-            });
-            api.Open("getFaq", request => new JsonObject
-            {
-                ["faq"] = api.Table("mortgage_faq").OfType<JsonObject>().FirstOrDefault(faq => Long(faq["id"]) == request.Number("FaqId"))?.DeepClone()
-                          ?? throw new ApiError(404, "Вопрос не найден")
-            });
-
             api.Open("getListVideoCategories", request => new JsonArray(api.Table("video_categories").OfType<JsonObject>()
                 .Select(category => (JsonNode)new JsonObject { ["id"] = Str(category["id"]), ["title"] = Str(category["title"]) }).ToArray()));
             api.Open("getVideoByCategory", request =>
