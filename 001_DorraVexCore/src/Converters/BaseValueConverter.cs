@@ -7,11 +7,11 @@ namespace DorraVex.Core.Converters
     /// <summary>
     /// One-way converter built from a conversion function.
     /// </summary>
-    public abstract class BaseValueConverter<TFrom, TTo> : MvxValueConverter<TFrom, TTo>
+    public class BaseValueConverter<TFrom, TTo> : MvxValueConverter<TFrom, TTo>
     {
         private readonly Func<TFrom, TTo> _convert;
 
-        protected BaseValueConverter(Func<TFrom, TTo> convert)
+        public BaseValueConverter(Func<TFrom, TTo> convert)
         {
             _convert = convert;
         }

@@ -7,10 +7,8 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using DorraVex.Droid.Adapter.ViewHolders;
 using DorraVex.Droid.Platform.Listeners;
 using MvvmCross.DroidX.RecyclerView;
-using DorraVex.Droid.UI.Interfaces;
 using AndroidX.RecyclerView.Widget;
 using DorraVex.Droid.Adapter.TemplateSelectors;
-using DorraVex.Droid.Binding.Binders;
 using DorraVex.Core.Extensions;
 
 namespace DorraVex.Droid.Adapter

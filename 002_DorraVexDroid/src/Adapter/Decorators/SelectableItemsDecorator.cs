@@ -1,7 +1,6 @@
 using Android.Graphics;
 using Android.Views;
 using DorraVex.Droid.Adapter.TemplateSelectors;
-using DorraVex.Droid.Binding.Sources;
 using AndroidX.RecyclerView.Widget;
 
 namespace DorraVex.Droid.Adapter.Decorators

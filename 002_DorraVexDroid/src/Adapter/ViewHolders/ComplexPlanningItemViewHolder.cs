@@ -17,7 +17,6 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 
 using DorraVex.Core.Resources;
 using DorraVex.Core.Services.Analytics;
-using DorraVex.Core.Services.Resource;
 using DorraVex.Core.ViewModels.SearchResults.Complex;
 using DorraVex.Droid.Extensions;
 using DorraVex.Droid.Platform.Listeners;

@@ -5,7 +5,7 @@ using MvvmCross.Binding.BindingContext;
 using DorraVex.Droid.Adapter.ViewHolders;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Android.Widget;
-using DorraVex.Droid.ImageViews.Photo;
+using ImageViews.Photo;
 using Xamarin.Essentials;
 using Bumptech.Glide.Load;
 using Bumptech.Glide.Utils;

@@ -8,7 +8,6 @@ using MvvmCross.Presenters.Hints;
 using MvvmCross.ViewModels;
 
 using DorraVex.Core.Converters;
-using DorraVex.Core.ViewModels.Complexes;
 using DorraVex.Core.ViewModels.Statuses;
 using DorraVex.Droid.Extensions;
 

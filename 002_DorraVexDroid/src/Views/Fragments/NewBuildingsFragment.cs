@@ -20,7 +20,6 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using DorraVex.Core;
 using DorraVex.Core.Data.Enums;
-using DorraVex.Core.Extensions.ViewModels;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.SearchBuildings;
 using DorraVex.Core.ViewModels.SearchBuildings.AdditionalFilters;

@@ -3,6 +3,7 @@ using Android.Content.PM;
 using DorraVex.Core.ViewModels.Developers;
 using DorraVex.Droid.Adapter.TemplateSelectors;
 using DorraVex.Droid.Adapter.ViewHolders;
+using DorraVex.Droid.Views.Activities.Base;
 
 namespace DorraVex.Droid.Views.Activities.Developers
 {

@@ -6,6 +6,7 @@ using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.Developers;
 using DorraVex.Droid.Adapter.TemplateSelectors;
 using DorraVex.Droid.Adapter.ViewHolders;
+using DorraVex.Droid.Views.Activities.Base;
 using DorraVex.Droid.Views.Activities.Abstractions;
 
 namespace DorraVex.Droid.Views.Activities.Developers

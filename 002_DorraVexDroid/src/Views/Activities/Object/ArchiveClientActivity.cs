@@ -29,9 +29,9 @@ namespace DorraVex.Droid.Views.Activities.Object
             // other view model yields null here and throws.
             switch ((vm as IArhciveClientPageViewModel).Type)
             {
-                case ArhciveClientPageType.Active:
+                case ArhciveClientPageType.TrasnactionTrue:
                     return new ArhciveClientTransactionTrueFragment();
-                case ArhciveClientPageType.Closed:
+                case ArhciveClientPageType.TrasnactionFalse:
                     return new ArhciveClientTransactionFalseFragment();
             }
 

@@ -5,7 +5,6 @@ using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using DorraVex.Core.ViewModels.Developers;
 using DorraVex.Droid.Adapter;
-using DorraVex.Droid.Controls.BindableRecyclerView;
 using DorraVex.Droid.Views.Fragments.Abstractions;
 
 namespace DorraVex.Droid.Views.Fragments.Developers

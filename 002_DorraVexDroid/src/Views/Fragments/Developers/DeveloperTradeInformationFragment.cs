@@ -8,7 +8,6 @@ using DorraVex.Core.Converters;
 using DorraVex.Core.ViewModels;
 using DorraVex.Core.ViewModels.Developers.Information;
 using DorraVex.Droid.Adapter;
-using DorraVex.Droid.Platform.Inspectables;
 using DorraVex.Droid.Views.Fragments.Abstractions;
 using Xamarin.Essentials;
 

@@ -11,7 +11,6 @@ using DorraVex.Core.ViewModels;
 using DorraVex.Core.ViewModels.SearchResults;
 using DorraVex.Droid.Adapter.TemplateSelectors;
 using DorraVex.Droid.Adapter.ViewHolders;
-using DorraVex.Droid.Adapter.ViewHolders.SearchResult;
 using DorraVex.Droid.Views.Activities.Cabinet;
 using DorraVex.Droid.Views.Fragments.Abstractions;
 using DorraVex.Droid.Views.Fragments.Interaction;

@@ -10,7 +10,6 @@ using MvvmCross.Presenters.Attributes;
 using DorraVex.Core.Helpers;
 using DorraVex.Core.ViewModels;
 using DorraVex.Core.ViewModels.Interaction;
-using DorraVex.Droid.Platform.Converters;
 using DorraVex.Droid.Views.Fragments.Abstractions;
 using DorraVex.Droid.Views.Fragments.MortgageSection;
 

@@ -17,7 +17,6 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Presenters.Attributes;
 using DorraVex.Core.Converters;
-using DorraVex.Core.IoC;
 using DorraVex.Core.ViewModels;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.SearchResults.Object.Documents;
@@ -30,7 +29,6 @@ using DorraVex.Droid.Views.Activities.Object;
 using DorraVex.Droid.Views.Fragments.Abstractions;
 using DorraVex.Droid.Views.Fragments.Interaction;
 using DorraVex.Droid.Views.Fragments.MortgageSection;
-using DorraVex.Droid.Views.Fragments.ObjectForYou;
 using FragmentManager = AndroidX.Fragment.App.FragmentManager;
 
 namespace DorraVex.Droid.Views.Fragments.Object.Documents
