@@ -27,6 +27,10 @@ namespace DorraVex.Core.ViewModels.Cabinet
 
         public MvxAsyncCommand<ClientsListItemViewModel> SelectionChangedCommand { get; }
 
+        public IMvxAsyncCommand AddClientCommand => new MvxAsyncCommand(NavigateTo<AddClientViewModel>);
+
+        public IMvxAsyncCommand ArchiveCommand => new MvxAsyncCommand(NavigateTo<ArchiveClientViewModel>);
+
         /// <summary>
         /// Evaluated on demand, so RaisePropertyChanged(nameof(IsEmpty)) must follow each
         /// replacement of Items.
