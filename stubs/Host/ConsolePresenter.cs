@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using DorraVex.Core.Commands;
+using DorraVex.Core.ViewModels.Abstractions;
 using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
 
@@ -48,13 +49,17 @@ namespace DorraVex.Host
             var previous = Top;
             previous?.ViewDisappearing();
             previous?.ViewDisappeared();
+            bool created;
             lock (_screens)
             {
-                _screens.Remove(viewModel);
+                created = !_screens.Remove(viewModel);
                 _screens.Add(viewModel);
                 Version++;
             }
             viewModel.ViewCreated();
+            // Droid's BaseActivity subscribes the page when its view is created.
+            if (created)
+                (viewModel as BasePageModel)?.DoSubscribe();
             viewModel.ViewAppearing();
             viewModel.ViewAppeared();
             return Task.FromResult(true);
@@ -72,6 +77,7 @@ namespace DorraVex.Host
             }
             viewModel.ViewDisappearing();
             viewModel.ViewDisappeared();
+            (viewModel as BasePageModel)?.DoUnsubscribe();
             viewModel.ViewDestroy();
             if (wasTop)
             {

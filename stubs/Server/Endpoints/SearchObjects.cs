@@ -420,7 +420,8 @@ namespace DorraVex.Server
                     return new JsonObject
                     {
                         ["objects"] = objects,
-                        ["count"] = blocks.Count.ToString(Invariant),
+                        // The commercial list's total is shown as the number of premises.
+                        ["count"] = (commercial ? matched.Count : blocks.Count).ToString(Invariant),
                         ["count_obj"] = blocks.Select(block => Long(block.Key["complex_id"])).Distinct().Count().ToString(Invariant)
                     };
                 }
@@ -447,7 +448,7 @@ namespace DorraVex.Server
                                 ["cost_min"] = (long)group.Min(unit => unit.Cost)
                             }
                         }).ToArray()),
-                        ["count"] = matched.Count
+                        ["count"] = complexes.Count
                     };
                 }
                 case "floors":
@@ -587,7 +588,8 @@ namespace DorraVex.Server
                     return false;
             }
 
-            if (!InRange(unit.Cost, request.Decimal("flat_cost_from"), request.Decimal("flat_cost_to")))
+            // The full cost bounds come in thousands of roubles, as the filters keep and show them.
+            if (!InRange(unit.Cost, request.Decimal("flat_cost_from") * 1000, request.Decimal("flat_cost_to") * 1000))
                 return false;
             if (!InRange(unit.Area, request.Decimal("flat_area_all_from"), request.Decimal("flat_area_all_to")))
                 return false;
@@ -665,7 +667,7 @@ namespace DorraVex.Server
             if (subwayDistance > 0 && (Long(complex["subway_distance"]) == null || Dbl(complex["subway_distance"]) > subwayDistance))
                 return false;
             var movement = request.Text("object_movement_type");
-            if (!string.IsNullOrEmpty(movement) && Str(complex["movement_type"]) != movement)
+            if (!string.IsNullOrEmpty(movement) && MovementName(complex) != movement)
                 return false;
             var location = request.Text("location");
             if (!string.IsNullOrEmpty(location) && Str(complex["location_id"]) != location)

@@ -154,7 +154,9 @@ namespace DorraVex.Core.Data.Services.Rest.Abstract
 	                }
 	                
                     _lastRequestUrl = restRequest.Resource;
-                    var response = await restClient.ExecuteTaskAsync(restRequest, token)
+                    // Cancelling stops the wait, not the request: RestSharp cancels by aborting its
+                    // HttpWebRequest, and on .NET that abort throws from the caller's Cancel().
+                    var response = await restClient.ExecuteTaskAsync(restRequest).WaitAsync(token)
 						.ConfigureAwait(false);
                     // The body is read both as an error envelope and as TResult; a set Error field
                     // decides the outcome, whatever the HTTP status.
