@@ -35,7 +35,7 @@ namespace DorraVex.Tests
                 CityId = 1,
                 PropertyType = PropertyType.Flat,
                 FlatRooms = new[] { RoomCounter.OneRoom, RoomCounter.TwoRooms },
-                FlatCostTo = 12000000
+                FlatCostTo = 12000
             };
 
             var count = await _manager.SearchObjectsCountAsync(Filter());

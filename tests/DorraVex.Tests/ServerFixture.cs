@@ -53,12 +53,12 @@ namespace DorraVex.Tests
         /// </summary>
         public void ForgetDevice()
         {
+            foreach (var screen in Presenter.Screens.Reverse())
+                Presenter.Close(screen);
             Preferences.Clear();
             Connectivity.NetworkAccess = NetworkAccess.Internet;
             Answers.Clear();
             Screen.GetStringBuilder().Clear();
-            foreach (var screen in Presenter.Screens.Reverse())
-                Presenter.Close(screen);
         }
 
         /// <summary>
