@@ -58,8 +58,8 @@ namespace DorraVex.Host
     {
         /// <summary>
         /// A fresh container with the navigation service on the given presenter, dialogs and media
-        /// on the given console, Setup's registrations, and App initialised. The app start is not
-        /// yet navigated to.
+        /// on the given console, Setup's registrations, and App initialised; a console presenter
+        /// follows the tab messages. The app start is not yet navigated to.
         /// </summary>
         public static App Compose(IMvxViewPresenter presenter, TextReader input, TextWriter output)
         {
@@ -73,6 +73,7 @@ namespace DorraVex.Host
             InitializeFirstChance(input, output);
 
             app.Initialize();
+            (presenter as ConsolePresenter)?.FollowTabNavigation(Mvx.IoCProvider.Resolve<IMvxMessenger>());
             return app;
         }
 

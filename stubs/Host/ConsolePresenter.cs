@@ -1,6 +1,7 @@
 // The start: the presenter. Each shown view model is a screen on a stack; it gets the view
 // lifecycle calls a view would make, and is written as text: its title, its public properties and
-// values (collections as numbered rows of their items' properties) and its commands.
+// values (collections as numbered rows of their items' properties) and its commands. It also does
+// the main page's part of the tab bar: a TabNavigationMessage selects that bottom tab.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,6 +11,9 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using DorraVex.Core.Commands;
+using DorraVex.Core.ViewModels;
+using DorraVex.Core.ViewModels.Messages;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
 
@@ -19,6 +23,7 @@ namespace DorraVex.Host
     {
         private const int MaxRows = 30;
         private readonly List<IMvxViewModel> _screens = new List<IMvxViewModel>();
+        private MvxSubscriptionToken _tabNavigation;
 
         /// <summary>
         /// Grows with every screen shown or closed.
@@ -81,6 +86,21 @@ namespace DorraVex.Host
             return Task.FromResult(true);
         }
 
+        /// <summary>
+        /// As the main page's tab bar does, a TabNavigationMessage selects the tab at that position
+        /// of the open main page.
+        /// </summary>
+        public void FollowTabNavigation(IMvxMessenger messenger)
+        {
+            _tabNavigation = messenger.Subscribe<TabNavigationMessage>(message =>
+            {
+                var main = Screens.OfType<MainViewModel>().LastOrDefault();
+                var tab = main?.Tabs.Keys.ElementAtOrDefault(message.TabNumber);
+                if (tab != null)
+                    main.BottomNavigationItemSelectedCommand.Execute(tab);
+            });
+        }
+
         public static void Render(object viewModel, TextWriter output)
         {
             if (viewModel == null)
@@ -93,7 +113,7 @@ namespace DorraVex.Host
             output.WriteLine();
             output.WriteLine($"=== {type.Name}: {Read(viewModel, type.GetProperty("Title"))}");
             var commands = new List<string>();
-            foreach (var property in Properties(type))
+            foreach (var property in Properties(type).Where(p => p.Name != "Title"))
             {
                 if (typeof(ICommand).IsAssignableFrom(property.PropertyType) || typeof(ISafeAsyncCommand).IsAssignableFrom(property.PropertyType))
                 {
@@ -137,8 +157,7 @@ namespace DorraVex.Host
         private static IEnumerable<PropertyInfo> Properties(Type type)
             => type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.GetIndexParameters().Length == 0 && p.CanRead
-                            && p.DeclaringType?.Assembly != typeof(MvxViewModel).Assembly
-                            && p.Name != "Title")
+                            && p.DeclaringType?.Assembly != typeof(MvxViewModel).Assembly)
                 .GroupBy(p => p.Name)
                 .Select(g => g.First())
                 .OrderBy(p => p.Name, StringComparer.Ordinal);

@@ -35,9 +35,9 @@ namespace DorraVex.Host
             var presenter = new ConsolePresenter();
             Composition.Compose(presenter, input, output);
 
-            await Settle(presenter, Mvx.IoCProvider.Resolve<IMvxAppStart>().StartAsync());
+            await Settle(presenter, () => Mvx.IoCProvider.Resolve<IMvxAppStart>().StartAsync());
             ConsolePresenter.Render(presenter.Top, output);
-            var rendered = presenter.Version;
+            var rendered = Rendered(presenter);
 
             while (true)
             {
@@ -47,9 +47,9 @@ namespace DorraVex.Host
                 {
                     if (presenter.Version != rendered)
                     {
-                        await Settle(presenter, Task.CompletedTask);
+                        await Settle(presenter, () => Task.CompletedTask);
                         ConsolePresenter.Render(presenter.Top, output);
-                        rendered = presenter.Version;
+                        rendered = Rendered(presenter);
                     }
                     continue;
                 }
@@ -60,24 +60,25 @@ namespace DorraVex.Host
                     continue;
                 try
                 {
-                    await Settle(presenter, Execute(presenter, line, output));
+                    await Settle(presenter, () => Execute(presenter, line, output));
                 }
                 catch (Exception exception)
                 {
                     output.WriteLine($"! {(exception.InnerException ?? exception).Message}");
                 }
                 ConsolePresenter.Render(presenter.Top, output);
-                rendered = presenter.Version;
+                rendered = Rendered(presenter);
             }
         }
 
         /// <summary>
-        /// Waits for the work to end, or for it to show another screen (which may wait for the
-        /// user), and then for that screen's initialisation.
+        /// Starts the work and waits for it to end, or for it to show another screen (which may
+        /// wait for the user), and then for that screen's initialisation.
         /// </summary>
-        private static async Task Settle(ConsolePresenter presenter, Task work)
+        private static async Task Settle(ConsolePresenter presenter, Func<Task> start)
         {
             var version = presenter.Version;
+            var work = start();
             var deadline = DateTime.UtcNow.AddSeconds(60);
             while (!work.IsCompleted && presenter.Version == version && DateTime.UtcNow < deadline)
                 await Task.Delay(20);
@@ -87,6 +88,13 @@ namespace DorraVex.Host
                 await Task.WhenAny(initialize, Task.Delay(30000));
             await Task.Delay(50);
         }
+
+        /// <summary>
+        /// The version written; a screen still initialising counts as not yet written, so it is
+        /// written again once it is ready.
+        /// </summary>
+        private static int Rendered(ConsolePresenter presenter)
+            => presenter.Top?.InitializeTask?.IsCompleted == false ? -1 : presenter.Version;
 
         private static Task Execute(ConsolePresenter presenter, string line, TextWriter output)
         {

@@ -1,5 +1,5 @@
-// Stand-in for the DorraVex backend: the signed-in agent, app versions, the new-app banner,
-// flat statuses, city districts and push registration.
+// Stand-in for the DorraVex backend: the signed-in agent, app versions, the new-app banner (for
+// all, or for the agents it names), flat statuses, city districts and push registration.
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -18,7 +18,14 @@ namespace DorraVex.Server
             });
             api.Open("checkUpdates", request => api.Table("versions").FirstOrDefault());
             api.Open("getUpdatesInfo", request => new JsonObject { ["versions"] = api.Table("versions").DeepClone() });
-            api.Open("getNewAppInfo", request => api.Data["new_app"]);
+            api.Open("getNewAppInfo", request =>
+            {
+                // Shown to everyone when show_banner is set, else only to the agents it names.
+                var info = (JsonObject)api.Data["new_app"].DeepClone();
+                info["show_banner"] = (bool?)info["show_banner"] == true
+                                      || (info["agent_ids"] as JsonArray)?.Any(id => (string)id == request.AgentId) == true;
+                return info;
+            });
             api.Open("getStatusFlatsList", request => api.Table("statuses"));
             api.Open("getAreaList", request => new JsonObject
             {
