@@ -137,7 +137,7 @@ namespace DorraVex.Tests
         public async Task IdeaIsSentFromTheAboutPage()
         {
             var about = await _server.Open<AboutViewModel>();
-            Assert.Equal(new[] { "2.4.0", "2.3.0" }, about.Items.Select(item => item.Title));
+            Assert.Equal(new[] { "25.2.0", "25.1.0" }, about.Items.Select(item => item.Title));
 
             await Run(about.ContactCommand);
             var idea = await _server.Shown<IdeaViewModel>();
