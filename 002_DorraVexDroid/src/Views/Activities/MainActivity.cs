@@ -22,6 +22,7 @@ namespace DorraVex.Droid.Views.Activities
     /// follow the device while it is shown.
     /// </summary>
     [Activity(
+        Name = "com.meldevo.agentpn.MainActivity",
         Label = "@string/app_name",
         MainLauncher = true,
         Theme = "@style/AppTheme",
