@@ -658,7 +658,9 @@ namespace DorraVex.Server
             if (parkingTypes.Count > 0 && !parkingTypes.Contains(Str(flat["parking_type"])))
                 return false;
             var garageSection = request.Text("garage_section");
-            if (!string.IsNullOrEmpty(garageSection) && Str(flat["garage_section"]) != garageSection)
+            // The garage screen sends the section as the parking answer names it ("Секция A").
+            if (!string.IsNullOrEmpty(garageSection) && Str(flat["garage_section"]) != garageSection
+                && $"Секция {Str(flat["garage_section"]) ?? "1"}" != garageSection)
                 return false;
 
             var subwayDistance = request.Decimal("object_subway_distance") ?? 0;
@@ -1003,7 +1005,7 @@ namespace DorraVex.Server
                 ["floors"] = Str(unit.Building["floors"]),
                 ["totalcost"] = Str(flat["totalcost"]),
                 ["totalcost_base"] = Str(flat["totalcost_base"]),
-                ["commision"] = commission == null ? null : Str(commission["percent_from"]),
+                ["commision"] = commission == null ? null : (unit.Cost * Dbl(commission["percent_from"]) / 100).ToString("0", Invariant),
                 ["area"] = Str(unit.Complex["area_name"]),
                 ["subway"] = Str(unit.Complex["subway_station_name"]),
                 ["address"] = Str(unit.Complex["address"]),

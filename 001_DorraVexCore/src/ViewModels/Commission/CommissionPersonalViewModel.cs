@@ -230,7 +230,7 @@ namespace DorraVex.Core.ViewModels.Commission
             // Without a flat id, the commission is looked up by object and date. Commercial
             // objects always take this path, even if a flat id is set.
             if (_isCommercial || _flatId is null)
-                commission = await _searchObjectsManager.GetCommissionByObjectAndDate(_objectId, true, date);
+                commission = await _searchObjectsManager.GetCommissionByObjectAndDate(_objectId, _isCommercial, date);
             else
                 commission = await _searchObjectsManager.GetCommissionByFlat(_flatId.Value, date);
 

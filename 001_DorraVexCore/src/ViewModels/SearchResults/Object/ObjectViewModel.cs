@@ -441,7 +441,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
             {
                 LifeComplexesIds = new[] { _objectEntity.Id },
                 BuildingIds = new List<int> { _buildingId },
-                Statuses = filterSettings.StatusesTypes.Select(type => type.ToIntId()).ToList(),
+                Statuses = filterSettings.StatusesTypes?.Select(type => type.ToIntId()).ToList(),
                 BuildingType = ObjectBuildingType,
             };
 
