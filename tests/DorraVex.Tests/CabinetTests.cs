@@ -7,6 +7,7 @@ using DorraVex.Core.ViewModels.Cabinet;
 using DorraVex.Core.ViewModels.Cabinet.Comparison;
 using DorraVex.Core.ViewModels.Cabinet.Deals;
 using DorraVex.Core.ViewModels.Cabinet.Reservations;
+using DorraVex.Core.ViewModels.Comission;
 using DorraVex.Core.ViewModels.NavigationArgs.Cabinet;
 using DorraVex.Core.ViewModels.NavigationArgs.Complex;
 using DorraVex.Core.ViewModels.SearchResults.Complex;
@@ -200,7 +201,7 @@ namespace DorraVex.Tests
             await payments.SelectCommand.ExecuteAsync(payments.ItemsCollection[2]);
             await payments.CloseWithSelectedDataCommand.ExecuteAsync();
             await ServerFixture.Until(() => deals.PaymentSet && deals.Items.Count == 1);
-            Assert.Equal("ЖК «Невская гавань», Корпус 1, кв. 3", deals.Items[0].Address);
+            Assert.Equal("Невская гавань, Корпус 1, кв. 3", deals.Items[0].Address);
             Assert.Equal("Ипотека", deals.Items[0].PayType);
             Assert.Equal("до 10.07.2025", deals.Items[0].Date);
         }
@@ -248,7 +249,7 @@ namespace DorraVex.Tests
             Assert.Equal("Бронирование", deal.Title);
             Assert.Equal("Срок бронирования", deal.TimeAndDateTitle);
             Assert.Equal("10.07.2025", deal.TimeAndDate);
-            Assert.Equal("ЖК «Невская гавань», Корпус 1, кв. 3", Assert.Single(deal.Flats).BuildingFlat);
+            Assert.Equal("Невская гавань, Корпус 1, кв. 3", Assert.Single(deal.Flats).BuildingFlat);
             Assert.Equal(2, deal.BanksCount);
             Assert.Equal(new[] { "Сбербанк", "ВТБ" }, deal.BankApplications.Select(bank => bank.Name));
             Assert.Equal("Одобрена", deal.BankApplications[0].Status);
@@ -275,12 +276,32 @@ namespace DorraVex.Tests
         }
 
         [Fact]
+        public async Task CommissionListShowsTodaysRatesByComplexAndFindsThemByName()
+        {
+            var cabinet = await Cabinet();
+
+            await Tap(cabinet.SelectionChangedCommand, CabinetItemType.Commission);
+            var list = await _server.Shown<CommissionListViewModel>();
+            Assert.Equal("Данные обновлены: 01.03.2025", list.DateTitle);
+            Assert.Equal(new[] { "Невская гавань", "Квартиры", "Коммерческие помещения", "Московские высоты", "Квартиры", "Коммерческие помещения",
+                "Балтийский квартал", "Остров" }, list.Items.Select(row => row.CategoryName));
+            Assert.Equal(new[] { "3.5 %", "5 %" }, list.Items.Skip(1).Take(2).Select(row => row.Percent));
+            Assert.Equal(new[] { false, true, true, false, true, true, true, true }, list.Items.Select(row => row.ShowPercent));
+
+            list.SearchText = "янтарь";
+            list.SearchCommand.Execute();
+            await ServerFixture.Until(() => list.Items.Count == 2);
+            Assert.Equal(new[] { "Балтийский квартал", "Остров" }, list.Items.Select(row => row.CategoryName));
+            Assert.All(list.Items, row => Assert.Equal("Янтарь Девелопмент", row.Developer));
+        }
+
+        [Fact]
         public async Task BookingAndTransactionHistoriesAreListed()
         {
             var cabinet = await Cabinet();
 
             var bookings = await _server.Open<BookingViewModel>();
-            var booking = bookings.Items.Single(item => item.ObjectTitle == "ЖК «Московские высоты»");
+            var booking = bookings.Items.Single(item => item.ObjectTitle == "Московские высоты");
             Assert.Equal("Студия / 24.6 м2", booking.FlatTypeArea);
             Assert.Equal("7 700 000 ₽", Plain(booking.Cost));
 
@@ -315,7 +336,7 @@ namespace DorraVex.Tests
         {
             await _server.SignIn();
             var card = await _server.Open<ComplexDetailsViewModel, ComplexDetailsNavigationArgs>(
-                new ComplexDetailsNavigationArgs(101109, "ЖК «Невская гавань»", string.Empty, string.Empty));
+                new ComplexDetailsNavigationArgs(101109, "Невская гавань", string.Empty, string.Empty));
             await card.BookCommand.ExecuteAsync();
             var form = await _server.Shown<SendReservationViewModel>();
 
@@ -388,7 +409,7 @@ namespace DorraVex.Tests
         {
             await _server.SignIn();
             var card = await _server.Open<ComplexDetailsViewModel, ComplexDetailsNavigationArgs>(
-                new ComplexDetailsNavigationArgs(101106, "ЖК «Невская гавань»", string.Empty, string.Empty));
+                new ComplexDetailsNavigationArgs(101106, "Невская гавань", string.Empty, string.Empty));
             Assert.False(card.IsFavorite);
             await card.AddToCartCommand.ExecuteAsync();
             Assert.True(card.IsFavorite);

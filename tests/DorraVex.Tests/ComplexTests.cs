@@ -7,6 +7,7 @@ using DorraVex.Core.Data.Entity.Storages;
 using DorraVex.Core.Data.Enums;
 using DorraVex.Core.Data.Managers.SearchObjects;
 using DorraVex.Core.ViewModels.Commission;
+using DorraVex.Core.ViewModels.Common;
 using DorraVex.Core.ViewModels.NavigationArgs;
 using DorraVex.Core.ViewModels.NavigationArgs.Complex;
 using DorraVex.Core.ViewModels.Photos;
@@ -32,7 +33,7 @@ namespace DorraVex.Tests
     [Collection(ServerCollection.Name)]
     public class ComplexTests
     {
-        private const string Complex = "ЖК «Невская гавань»";
+        private const string Complex = "Невская гавань";
 
         private readonly ServerFixture _server;
 
@@ -110,6 +111,35 @@ namespace DorraVex.Tests
             Assert.Equal(new[] { 6, 5, 4, 3, 2 }, plans.GridItemsCollection.Select(row => row.Floor));
             Assert.Equal(new[] { "17", "18", "19", "20" }, plans.GridItemsCollection[0].SectionItemsCollection.Select(cell => cell.Number));
             Assert.Equal("(20 квартир)", plans.FlatsInEntranceCount);
+        }
+
+        /// <summary>
+        /// A page the app links to, downloaded as the app downloads files.
+        /// </summary>
+        private static async Task<string> Page(string url)
+        {
+            var local = Path.Combine(FileSystem.CacheDirectory, "page.html");
+            await Mvx.IoCProvider.Resolve<ISearchObjectsManager>().DownloadPresentation(local, url);
+            return File.ReadAllText(local);
+        }
+
+        [Fact]
+        public async Task BookingAndDealConditionsOpenAsPagesOfTheComplexsTerms()
+        {
+            var complex = await OpenComplex();
+
+            await complex.OpenBookingRulesCommand.ExecuteAsync();
+            var booking = await _server.Shown<WebViewViewModel>();
+            Assert.Equal(("Условия бронирования", $"{Complex}, Корпус 1"), (booking.Title, booking.Subtitle));
+            Assert.Contains("Срок брони: Бесплатная бронь на 3 рабочих дня.", await Page(booking.Url));
+            await Back();
+
+            await complex.OpenDealsRulesCommand.ExecuteAsync();
+            var deals = await _server.Shown<WebViewViewModel>();
+            Assert.Equal("Условия проведения сделок", deals.Title);
+            var page = await Page(deals.Url);
+            Assert.Contains("Договор: ДДУ с эскроу-счётом.", page);
+            Assert.DoesNotContain("Срок брони", page);
         }
 
         [Fact]
@@ -207,7 +237,7 @@ namespace DorraVex.Tests
 
             await flat.ShowPresentationCommand.ExecuteAsync();
             var info = await _server.Shown<ComplexPresentationInfoViewModel>();
-            Assert.Equal($"{Complex}, Корпус 2, кв. 3", info.FlatsCollectionName);
+            Assert.Equal($"ЖК «{Complex}», Корпус 2, кв. 3", info.FlatsCollectionName);
             info.ClientName = "Иван Петров";
             await info.OpenPresentationCommand.ExecuteAsync();
 

@@ -57,7 +57,7 @@ namespace DorraVex.Tests
             var objects = (DevelopersObjectsViewModel)page.Items[3];
             page.SelectionChangedCommand.Execute(objects);
             await ServerFixture.Until(() => objects.Items.Count > 0);
-            Assert.Equal(new[] { "ЖК «Невская гавань»" }, objects.Items.Select(item => item.ComplexTitle));
+            Assert.Equal(new[] { "Невская гавань" }, objects.Items.Select(item => item.ComplexTitle));
             Assert.True(objects.Selected);
             Assert.False(offers.Selected);
         }
@@ -70,7 +70,7 @@ namespace DorraVex.Tests
             var filter = Run(developers.FilterCommand);
             var complexes = await _server.Shown<ObjectsViewModel>();
             // The residential complexes of the default city.
-            Assert.Equal(new[] { "ЖК «Невская гавань»", "ЖК «Московские высоты»" }, complexes.Objects.Select(item => item.Title));
+            Assert.Equal(new[] { "Невская гавань", "Московские высоты" }, complexes.Objects.Select(item => item.Title));
             complexes.SelectionChangedCommand.Execute(complexes.Objects[1]);
             await Run(complexes.ApplyCommand);
             await filter;
@@ -115,10 +115,10 @@ namespace DorraVex.Tests
 
             var pickComplex = Run(booking.SelectionChangedCommand, booking.Items[0]);
             var complexes = await _server.Shown<SelectDeveloperLifeComplexViewModel>();
-            Assert.Equal(new[] { "ЖК «Невская гавань»" }, complexes.ItemsCollection.Select(item => item.Title));
+            Assert.Equal(new[] { "Невская гавань" }, complexes.ItemsCollection.Select(item => item.Title));
             await complexes.SelectCommand.ExecuteAsync(complexes.ItemsCollection[0]);
             await pickComplex;
-            Assert.Equal("ЖК «Невская гавань»", booking.Items[0].Description);
+            Assert.Equal("Невская гавань", booking.Items[0].Description);
 
             var pickBuilding = Run(booking.SelectionChangedCommand, booking.Items[1]);
             var buildings = await _server.Shown<SelectBuildingViewModel>();
@@ -129,7 +129,7 @@ namespace DorraVex.Tests
 
             Assert.Equal("Корпус 2", regulations.Title);
             Assert.Contains("Одна квартира — одна бронь", regulations.Important);
-            Assert.Equal(new[] { "Порядок бронирования", "ЖК «Невская гавань»" }, regulations.Heads.Select(head => head.Header));
+            Assert.Equal(new[] { "Порядок бронирования", "Невская гавань" }, regulations.Heads.Select(head => head.Header));
             var terms = regulations.Heads[1].SubHeads.Single();
             Assert.Equal("Корпус 2", terms.SubHeader);
             Assert.Equal("Срок брони", terms.BookingRegulationInfoes[0].Title);
@@ -169,7 +169,7 @@ namespace DorraVex.Tests
             Assert.Equal("По 30 июня 2030 г.", offer.Subtitle);
             Assert.Equal("Скидка 5% на квартиры у набережной", offer.OfferTitle);
             Assert.Contains("при полной оплате", offer.Description);
-            Assert.Equal(new[] { "ЖК «Невская гавань»" }, offer.Items.Select(item => item.ComplexTitle));
+            Assert.Equal(new[] { "Невская гавань" }, offer.Items.Select(item => item.ComplexTitle));
         }
     }
 }

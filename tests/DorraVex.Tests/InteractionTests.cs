@@ -171,18 +171,19 @@ namespace DorraVex.Tests
         }
 
         [Fact]
-        public async Task StatusesStartAllOnAndOneMustStay()
+        public async Task StatusesStartAllButBronOnAndOneMustStay()
         {
             var statuses = await _server.Open<StatusViewModel, StatusNavigationArgs>(new StatusNavigationArgs
             {
                 SelectedStatuses = new List<StatusItemViewModel>()
             });
 
-            Assert.Equal(new[] { "В продаже", "Бронь", "Продана" }, statuses.ItemsCollection.Select(item => item.Text));
-            Assert.All(statuses.ItemsCollection, item => Assert.True(item.IsSelected));
+            Assert.Equal(new[] { "В продаже", "Пакетная продажа", "Уступка от инвестора", "Акция", "Переуступка", "Уступка от юрлица",
+                "Цена по запросу", "Бронь", "Продана", "В залоге" }, statuses.ItemsCollection.Select(item => item.Text));
+            Assert.Equal(new[] { "Бронь" }, statuses.ItemsCollection.Where(item => !item.IsSelected).Select(item => item.Text));
             Assert.Equal(System.Drawing.Color.FromArgb(76, 175, 80), statuses.ItemsCollection[0].DotColor);
 
-            foreach (var item in statuses.ItemsCollection.ToList())
+            foreach (var item in statuses.ItemsCollection.Where(item => item.IsSelected).ToList())
                 await statuses.SelectCommand.ExecuteAsync(item);
             await statuses.ButtonClickCommand.ExecuteAsync();
 

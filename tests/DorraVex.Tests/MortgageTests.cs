@@ -133,7 +133,7 @@ namespace DorraVex.Tests
         public async Task SelectionListsOffersSortsThemAndNarrowsThemToAMortgageType()
         {
             var offers = await _server.Open<AllMortgageOffersViewModel, AllMortgageOffersArgs>(
-                new AllMortgageOffersArgs(101103, null) { SubTitle = "ЖК «Невская гавань», кв. 3" });
+                new AllMortgageOffersArgs(101103, null) { SubTitle = "Невская гавань, кв. 3" });
             Assert.Equal(new[] { "Народный ипотечный банк", "Банк «Северный»", "Балтийский банк" }, offers.AllOffers.Select(bank => bank.BankName));
             Assert.Equal("5.8 %", offers.AllOffers[0].RateFrom.Replace(',', '.'));
 

@@ -55,7 +55,7 @@ namespace DorraVex.Tests
 
             Assert.Equal("101103", card.Id);
             Assert.Equal(101, card.ObjectId);
-            Assert.Equal("ЖК «Невская гавань»", card.ObjectTitle);
+            Assert.Equal("Невская гавань", card.ObjectTitle);
             Assert.Equal("Корпус 1", card.BuildingTitle);
             Assert.Equal("3", card.Number);
             Assert.Equal("2", card.Floor);

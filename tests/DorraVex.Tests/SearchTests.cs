@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using DorraVex.Core.Commands;
 using DorraVex.Core.Data.Entity;
 using DorraVex.Core.Helpers;
 using DorraVex.Core.ViewModels.Cities;
@@ -11,6 +12,7 @@ using DorraVex.Core.ViewModels.SearchBuildings;
 using DorraVex.Core.ViewModels.SearchBuildings.AdditionalFilters.MetroDistance;
 using DorraVex.Core.ViewModels.SearchResults.Search;
 using DorraVex.Core.ViewModels.SearchResults.Sort;
+using DorraVex.Core.ViewModels.Statuses;
 using DorraVex.Core.ViewModels.TermsOfDelivery;
 using Xunit;
 
@@ -154,7 +156,7 @@ namespace DorraVex.Tests
             await results.ShowInitialViewModelsCommand.ExecuteAsync();
             var list = (ListSearchResultViewModel)results.SelectedItem;
             await ServerFixture.Until(() => results.Title == "20 квартир" && list.ItemsCount == 2);
-            Assert.Equal(new[] { "ЖК «Невская гавань»", "ЖК «Московские высоты»" }, list.ItemsCollection.Select(complex => complex.ComplexTitle));
+            Assert.Equal(new[] { "Невская гавань", "Московские высоты" }, list.ItemsCollection.Select(complex => complex.ComplexTitle));
             Assert.Equal(new[] { "15 квартир в продаже", "5 квартир в продаже" }, list.ItemsCollection.Select(complex => complex.CountInSale));
             Assert.Equal("1", results.FilterPanelViewModel.NumberOfFilters);
             Assert.Equal("Отсортировано по возрастанию цены", results.SortText);
@@ -162,7 +164,7 @@ namespace DorraVex.Tests
             _ = results.SwitchToMapModeSearchResultsCommand.ExecuteAsync();
             var map = await _server.Shown<MapSearchResultViewModel>();
             Assert.Equal("2 ЖК, 20 квартир", map.TotalSearchResultCountFormattedString);
-            Assert.Equal(new[] { "ЖК «Невская гавань»", "ЖК «Московские высоты»" }, map.ItemsCollection.Select(pin => pin.Title));
+            Assert.Equal(new[] { "Невская гавань", "Московские высоты" }, map.ItemsCollection.Select(pin => pin.Title));
             await map.CloseCommand.ExecuteAsync();
 
             var sorting = results.SortCmd.ExecuteAsync();
@@ -172,7 +174,7 @@ namespace DorraVex.Tests
             await sorting;
 
             Assert.Equal("Отсортировано по убыванию цены", results.SortText);
-            await ServerFixture.Until(() => list.ItemsCollection.FirstOrDefault()?.ComplexTitle == "ЖК «Московские высоты»" && list.ItemsCount == 2);
+            await ServerFixture.Until(() => list.ItemsCollection.FirstOrDefault()?.ComplexTitle == "Московские высоты" && list.ItemsCount == 2);
         }
 
         [Fact]
@@ -193,7 +195,7 @@ namespace DorraVex.Tests
             await results.ShowInitialViewModelsCommand.ExecuteAsync();
             var list = (ListSearchResultViewModel)results.SelectedItem;
             await ServerFixture.Until(() => results.Title == "1 помещение" && list.ItemsCount == 1);
-            Assert.Equal("ЖК «Невская гавань»", list.ItemsCollection.Single().ComplexTitle);
+            Assert.Equal("Невская гавань", list.ItemsCollection.Single().ComplexTitle);
 
             _ = results.SwitchToMapModeSearchResultsCommand.ExecuteAsync();
             var map = await _server.Shown<MapSearchResultViewModel>();
@@ -213,7 +215,7 @@ namespace DorraVex.Tests
             _server.Answers.Add("4");
             await near.SelectRadiusCommand.ExecuteAsync();
             Assert.Equal(10000, near.SearchRadius);
-            Assert.Equal(new[] { "ЖК «Невская гавань»", "ЖК «Московские высоты»" }, near.ItemsCollection.Select(pin => pin.Title));
+            Assert.Equal(new[] { "Невская гавань", "Московские высоты" }, near.ItemsCollection.Select(pin => pin.Title));
 
             var filtering = near.FiltersCommand.ExecuteAsync();
             var filters = await _server.Shown<LCNearFiltersViewModel>();
@@ -221,7 +223,7 @@ namespace DorraVex.Tests
             await filters.ApplyFilter.ExecuteAsync();
             await filtering;
 
-            Assert.Equal("ЖК «Невская гавань»", near.ItemsCollection.Single().Title);
+            Assert.Equal("Невская гавань", near.ItemsCollection.Single().Title);
         }
 
         [Fact]
@@ -238,8 +240,26 @@ namespace DorraVex.Tests
             await search.SelectCommand.ExecuteAsync(search.ItemsCollection.Single());
             await searching;
 
-            Assert.Equal("ЖК «Московские высоты»", filter.LifeComplexesItemsCollection.Single().Name);
+            Assert.Equal("Московские высоты", filter.LifeComplexesItemsCollection.Single().Name);
             await AssertCount("20 квартир, 1 ЖК", filter);
+        }
+
+        [Fact]
+        public async Task UsualStatusesLeaveOutReservedAndSoldFlats()
+        {
+            await OpenSearchTab();
+            var filter = Screen<NewBuildingsFilterViewModel>();
+            await AssertCount("75 квартир, 2 ЖК", filter);
+
+            var choosing = ((ISafeAsyncCommand)filter.SelectStatusesCommand).ExecuteAsync();
+            var statuses = await _server.Shown<StatusViewModel>();
+            foreach (var status in statuses.ItemsCollection.Where(item => item.Text == "Продана" || item.Text == "В залоге").ToList())
+                await statuses.SelectCommand.ExecuteAsync(status);
+            await statuses.ButtonClickCommand.ExecuteAsync();
+            await choosing;
+
+            Assert.Equal(string.Empty, filter.StatusesValue);
+            await AssertCount("58 квартир, 2 ЖК", filter);
         }
 
         [Fact]
@@ -283,7 +303,7 @@ namespace DorraVex.Tests
             await near.NavigateToSectionScreen(tap);
 
             Assert.Equal((59.852, 30.32), (near.Latitude, near.Longitude));
-            Assert.Equal("ЖК «Московские высоты»", near.ItemsCollection.Single().Title);
+            Assert.Equal("Московские высоты", near.ItemsCollection.Single().Title);
         }
     }
 }

@@ -21,10 +21,38 @@ namespace DorraVex.Core.Extensions
         }
 
         /// <summary>
-        /// The server's id of a status is its position in StatusType, so Active is 0 and
-        /// UstupkaInvestora is 4. NumberExtensions.ToStatusType reads it back.
+        /// The server's id of a status: its position in StatusType, except that Prodana is 1 and
+        /// Packet is 8, as the screens compare ids ("1" is a sold flat, "6" Tochka, the price on
+        /// request). None has no id and gives -1. NumberExtensions.ToStatusType reads it back.
         /// </summary>
-        public static int ToIntId(this StatusType statusType) => (int)statusType;
+        public static int ToIntId(this StatusType statusType)
+        {
+            switch (statusType)
+            {
+                case StatusType.Active:
+                    return 0;
+                case StatusType.Prodana:
+                    return 1;
+                case StatusType.Pereustupka:
+                    return 2;
+                case StatusType.Aktsiya:
+                    return 3;
+                case StatusType.UstupkaInvestora:
+                    return 4;
+                case StatusType.UstupkaUrlitsa:
+                    return 5;
+                case StatusType.Tochka:
+                    return 6;
+                case StatusType.Bron:
+                    return 7;
+                case StatusType.Packet:
+                    return 8;
+                case StatusType.Vzaloge:
+                    return 9;
+                default:
+                    return -1;
+            }
+        }
 
         /// <summary>
         /// The stage name as the server spells it: the keys of the stage options and the deals'

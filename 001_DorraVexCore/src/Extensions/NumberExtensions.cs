@@ -38,10 +38,36 @@ namespace DorraVex.Core.Extensions
         public static string ToFullCostWithRubleString(this double cost) => $"{cost.ToFullCostString()} {Constants.RubleSymbol}";
 
         /// <summary>
-        /// The server's status id back to a StatusType (the reverse of ToIntId); an unknown id
-        /// gives None.
+        /// The server's status id back to a StatusType (the reverse of ToIntId: 1 is Prodana, 8
+        /// Packet, the others their position in StatusType); an unknown id gives None.
         /// </summary>
-        public static StatusType ToStatusType(this int statusId) =>
-            Enum.IsDefined(typeof(StatusType), statusId) ? (StatusType)statusId : StatusType.None;
+        public static StatusType ToStatusType(this int statusId)
+        {
+            switch (statusId)
+            {
+                case 0:
+                    return StatusType.Active;
+                case 1:
+                    return StatusType.Prodana;
+                case 2:
+                    return StatusType.Pereustupka;
+                case 3:
+                    return StatusType.Aktsiya;
+                case 4:
+                    return StatusType.UstupkaInvestora;
+                case 5:
+                    return StatusType.UstupkaUrlitsa;
+                case 6:
+                    return StatusType.Tochka;
+                case 7:
+                    return StatusType.Bron;
+                case 8:
+                    return StatusType.Packet;
+                case 9:
+                    return StatusType.Vzaloge;
+                default:
+                    return StatusType.None;
+            }
+        }
     }
 }

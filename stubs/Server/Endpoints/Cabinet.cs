@@ -2,7 +2,8 @@
 // archive), deals with their stages, options, periods and managers, reservation requests with the
 // credit managers of a flat, the booking and transaction history, the basket and the comparison
 // list (read from the favourites and comparison tables that SearchObjects.cs keeps), the comparison
-// result and the cabinet's blank forms.
+// result, the cabinet's blank forms and tariff card, booking applications and the list of
+// today's commissions.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -146,7 +147,7 @@ namespace DorraVex.Server
             api.Agent("sendReservationRequest", request =>
             {
                 var unit = UnitOf(api, request.Number("flat_id"), null, "Квартира не найдена");
-                if (Long(unit.Flat["status_id"]) == 3)
+                if (Long(unit.Flat["status_id"]) == SoldStatus)
                     throw new ApiError(400, "Объект уже продан");
                 var surname = request.Text("surname");
                 var name = request.Text("name");
@@ -183,6 +184,35 @@ namespace DorraVex.Server
                 });
                 api.Log.WriteLine($"[server] reservation request {id} of {unit.Id} for {surname} {name}");
                 return new JsonObject { ["status"] = true, ["message"] = $"Заявка на бронирование отправлена: {UnitTitle(unit)}" };
+            });
+            api.Agent("bookingApplication", request =>
+            {
+                var unit = UnitOf(api, request.Number("flat_id"), null, "Квартира не найдена");
+                if (Long(unit.Flat["status_id"]) == SoldStatus)
+                    throw new ApiError(400, "Объект уже продан");
+                var name = request.Text("name");
+                if (string.IsNullOrWhiteSpace(name) || string.IsNullOrWhiteSpace(request.Text("phone")))
+                    throw new ApiError(400, "Укажите имя и телефон клиента");
+                var phone = PhoneText(request.Text("phone"));
+                var clientId = request.Number("client_id") ?? 0;
+                if (clientId != 0)
+                    ClientOf(request, clientId);
+                var applications = api.Table("booking_applications");
+                var id = applications.OfType<JsonObject>().Select(item => Long(item["id"]) ?? 0).DefaultIfEmpty().Max() + 1;
+                applications.Add(new JsonObject
+                {
+                    ["id"] = id,
+                    ["agent_id"] = request.AgentId,
+                    ["flat_id"] = unit.Id,
+                    ["client_id"] = clientId,
+                    ["client_name"] = name.Trim(),
+                    ["client_phone"] = phone,
+                    ["booking_date"] = request.Text("date"),
+                    ["comment"] = request.Text("comment"),
+                    ["date"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", Invariant)
+                });
+                api.Log.WriteLine($"[server] booking application {id} of {unit.Id} for {name.Trim()}");
+                return new JsonObject { ["booking"] = new JsonObject { ["message"] = $"Заявка на бронирование принята: {UnitTitle(unit)}" } };
             });
             api.Agent("getReservationRequests", request => new JsonArray(AgentRows("reservation_requests", request)
                 .OrderByDescending(item => Str(item["date"]), StringComparer.Ordinal)
@@ -293,6 +323,44 @@ namespace DorraVex.Server
             });
             api.Agent("getMortgageBlank", request => Blank(request, "mortgage_blank"));
             api.Agent("getBankTermsBlank", request => Blank(request, "bank_terms"));
+            api.Agent("getTariffCard", request => FileUrl(request, Str((api.Data["cabinet_files"] as JsonObject)?["tariff_card"])));
+
+            #endregion
+
+            #region Commissions
+
+            // Today's commission of each complex, for flats and for premises, grouped by the app
+            // under the complex's name; a phrase looks in the names of the complex and the developer.
+            api.Agent("getCommissionNew", request =>
+            {
+                var phrase = (request.Text("phrase") ?? string.Empty).Trim();
+                var developerId = request.Number("developerId");
+                var today = Day(null);
+                var entries = api.Table("complexes").OfType<JsonObject>()
+                    .Where(complex => developerId == null || Long(complex["developer_id"]) == developerId)
+                    .Where(complex => phrase.Length == 0 || new[] { Str(complex["title"]), Str(complex["dev_header"]) }
+                        .Any(text => text != null && text.Contains(phrase, StringComparison.CurrentCultureIgnoreCase)))
+                    .SelectMany(complex => new[] { false, true }.Select(commercial => (Complex: complex, Commercial: commercial, Row: Commission(api, complex, commercial, today))))
+                    .Where(item => item.Row != null)
+                    .ToList();
+                return new JsonObject
+                {
+                    ["date"] = entries.Select(item => Str(item.Row["date_from"])).DefaultIfEmpty().Max(StringComparer.Ordinal) is string latest
+                        ? DateTime.ParseExact(latest, "yyyy-MM-dd", Invariant).ToString("dd.MM.yyyy", Invariant)
+                        : null,
+                    ["entries"] = new JsonArray(entries.Select(item => (JsonNode)new JsonObject
+                    {
+                        ["developer"] = Str(item.Complex["dev_header"]),
+                        ["developerId"] = Long(item.Complex["developer_id"]),
+                        ["category"] = Str(item.Complex["title"]),
+                        ["subCategory"] = item.Commercial ? "Коммерческие помещения" : "Квартиры",
+                        ["comission"] = Dbl(item.Row["percent_from"]),
+                        ["comissionRegions"] = null,
+                        ["comment"] = Str(item.Row["info"]),
+                        ["sortOrder"] = item.Commercial ? 2 : 1
+                    }).ToArray())
+                };
+            });
 
             #endregion
 

@@ -1,6 +1,7 @@
 // Stand-in for the DorraVex backend: what a complex's page needs beyond the cards, finishes,
 // webcams, presentations, reservations and commissions that SearchObjects.cs serves: the tree of
-// its documents (folders and files), for flats and for commercial premises.
+// its documents (folders and files), for flats and for commercial premises, and the flats' documents
+// as one text page.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -13,6 +14,19 @@ namespace DorraVex.Server
         {
             api.Open("getObjectDocumentsNative", request => Documents(api, request, false));
             api.Open("getCommercialObjectDocumentsNative", request => Documents(api, request, true));
+            api.Open("getObjectDocuments", request =>
+            {
+                var complex = ComplexOf(api, request.Number("objectId"));
+                var documents = api.Table("documents").OfType<JsonObject>()
+                    .Where(document => Long(document["complex_id"]) == Long(complex["id"]) && !Bool(document["commercial"])).ToList();
+                string FullTitle(JsonObject document)
+                {
+                    var parent = documents.FirstOrDefault(item => Long(item["id"]) == (Long(document["parent_id"]) ?? 0));
+                    return parent == null ? Str(document["title"]) : $"{FullTitle(parent)} / {Str(document["title"])}";
+                }
+                return HtmlPage($"Документы {ComplexName(complex)}", documents.Where(document => Str(document["href"]) != null)
+                    .Select(document => $"{FullTitle(document)}: {FileUrl(request, Str(document["href"]))}"));
+            });
         }
 
         /// <summary>

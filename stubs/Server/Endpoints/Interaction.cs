@@ -1,6 +1,7 @@
 // Stand-in for the DorraVex backend: the topics of working with the company, the agent's
 // questions, ideas and comments (kept for the run), the FAQ, the company's contacts and
-// showrooms, and the black list of agents.
+// showrooms, the rules for advertising the company's objects in social media, and the black list
+// of agents.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -84,6 +85,8 @@ namespace DorraVex.Server
             });
             api.Open("getShowrooms", request => HtmlPage("Шоурумы", api.Table("showrooms").OfType<JsonObject>()
                 .Select(room => $"{Str(room["name"])}: {Str(room["address"])}, {Str(room["hours"])}, тел. {Str(room["phone"])}")));
+            api.Open("getSocialMediaAdvertisingRules", request => HtmlPage("Правила рекламы в социальных сетях",
+                api.Table("advertising_rules").OfType<JsonObject>().Select((rule, index) => $"{index + 1}. {Str(rule["text"])}")));
             api.Agent("getBlackListAgent", request => api.Table("black_agents"));
         }
 

@@ -20,6 +20,11 @@ namespace DorraVex.Server
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
         /// <summary>
+        /// The status id of a sold unit (the app's StatusType.Prodana); 0 is on sale, 7 reserved.
+        /// </summary>
+        private const long SoldStatus = 1;
+
+        /// <summary>
         /// A flat, premises, parking place or storage with its building and complex.
         /// </summary>
         private sealed class Unit
@@ -172,6 +177,10 @@ namespace DorraVex.Server
                 store.Files[name] = Encoding.UTF8.GetBytes(TermsPage(complex, building));
                 return FileUrl(request, name);
             });
+            // The booking and deal conditions of a building's complex as pages of their own (the
+            // app sends the building's id as BuildingId).
+            api.Open("getBookingConditions", request => ConditionsPage(api, request, store, "booking", "Условия бронирования", "booking_regulations"));
+            api.Open("getConditionsTransactions", request => ConditionsPage(api, request, store, "deals", "Условия проведения сделок", "dealing_regulations"));
             api.Open("getObjectWebcam", request =>
             {
                 var webcams = new JsonObject();
@@ -313,7 +322,7 @@ namespace DorraVex.Server
             api.Agent("sendReservation", request =>
             {
                 var unit = UnitOf(api, request.Number("flat_id"), null, "Квартира не найдена");
-                if (Long(unit.Flat["status_id"]) == 3)
+                if (Long(unit.Flat["status_id"]) == SoldStatus)
                     throw new ApiError(400, "Объект уже продан");
                 if (string.IsNullOrWhiteSpace(request.Text("client_name")) || string.IsNullOrWhiteSpace(request.Text("client_phone")))
                     throw new ApiError(400, "Укажите имя и телефон клиента");
@@ -1057,7 +1066,7 @@ namespace DorraVex.Server
         {
             var complex = ComplexOf(api, objectId);
             var units = Units(api).Where(unit => unit.Complex == complex && unit.Type == kind).ToList();
-            var onSale = units.Where(unit => Long(unit.Flat["status_id"]) != 3).ToList();
+            var onSale = units.Where(unit => Long(unit.Flat["status_id"]) != SoldStatus).ToList();
             var buildings = units.Select(unit => unit.Building).Distinct().ToList();
             var all = BuildingsOf(api, complex).ToList();
             var cheapest = onSale.OrderBy(unit => unit.Cost).FirstOrDefault();
@@ -1293,7 +1302,7 @@ namespace DorraVex.Server
             else
             {
                 var building = BuildingOf(api, request.Number("building_id"));
-                unit = Units(api).Where(item => item.Building == building && item.Type == "flat" && Long(item.Flat["status_id"]) != 3)
+                unit = Units(api).Where(item => item.Building == building && item.Type == "flat" && Long(item.Flat["status_id"]) != SoldStatus)
                     .OrderBy(item => item.Cost).FirstOrDefault() ?? throw new ApiError(404, "В корпусе нет квартир в продаже");
             }
             if (bankOnly && request.Number("bank_id") == null)
@@ -1370,7 +1379,7 @@ namespace DorraVex.Server
         /// </summary>
         private static JsonObject MortgageMinMax(Api api)
         {
-            var flats = Units(api).Where(unit => unit.Type == "flat" && Long(unit.Flat["status_id"]) != 3).ToList();
+            var flats = Units(api).Where(unit => unit.Type == "flat" && Long(unit.Flat["status_id"]) != SoldStatus).ToList();
             var offers = flats.SelectMany(unit => Offers(api, unit, null)).ToList();
             var programs = api.Table("mortgage_programs").OfType<JsonObject>().ToList();
             if (offers.Count == 0)
@@ -1505,7 +1514,7 @@ namespace DorraVex.Server
                     var document = api.Table("documents").OfType<JsonObject>().FirstOrDefault(item => Str(item["href"]) == name);
                     var complex = document == null ? null : ComplexOf(api, Long(document["complex_id"]));
                     return new FileResult(name, Pdf(Str(document?["title"]) ?? name,
-                        complex == null ? new[] { name } : new[] { Str(complex["title"]), Str(complex["dev_header"]), Str(complex["address"]) }));
+                        complex == null ? new[] { name } : new[] { ComplexName(complex), Str(complex["dev_header"]), Str(complex["address"]) }));
                 default:
                     throw new ApiError(404, $"Файл {name} не найден");
             }
@@ -1538,7 +1547,22 @@ namespace DorraVex.Server
             lines.Add("Условия сделки:");
             lines.AddRange((terms["dealing_regulations"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
                 .Select(item => $"{Str(item["name"])}: {Str(item["description"])}"));
-            return HtmlPage($"{Str(complex["title"])}, {Str(building["title"])}", lines);
+            return HtmlPage($"{ComplexName(complex)}, {Str(building["title"])}", lines);
+        }
+
+        /// <summary>
+        /// One list of the card terms of the building's complex as a page; its link.
+        /// </summary>
+        private static string ConditionsPage(Api api, ApiRequest request, FileStore store, string kind, string title, string key)
+        {
+            var building = BuildingOf(api, request.Number("BuildingId"));
+            var complex = ComplexOf(api, Long(building["complex_id"]));
+            var lines = new List<string> { $"{ComplexName(complex)}, {Str(building["title"])}" };
+            lines.AddRange(((complex["card_terms"] as JsonObject)?[key] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+                .Select(item => $"{Str(item["name"])}: {Str(item["description"])}"));
+            var name = $"{kind}_conditions_{Long(building["id"])}.html";
+            store.Files[name] = Encoding.UTF8.GetBytes(HtmlPage(title, lines));
+            return FileUrl(request, name);
         }
 
         private static string HtmlPage(string title, IEnumerable<string> lines)
@@ -1691,8 +1715,14 @@ namespace DorraVex.Server
         private static string UnitTitle(Unit unit)
         {
             var kind = unit.Type switch { "commercial" => "помещение", "parking" => "машино-место", "pantry" => "кладовая", _ => "кв." };
-            return $"{Str(unit.Complex["title"])}, {Str(unit.Building["title"])}, {kind} {Str(unit.Flat["number"])}";
+            return $"{ComplexName(unit.Complex)}, {Str(unit.Building["title"])}, {kind} {Str(unit.Flat["number"])}";
         }
+
+        /// <summary>
+        /// A complex's title is its bare name ("Невская гавань"), as the app adds "ЖК «…»" itself;
+        /// texts the server writes name it in full.
+        /// </summary>
+        private static string ComplexName(JsonObject complex) => $"ЖК «{Str(complex["title"])}»";
 
         private static IEnumerable<long> FlatIds(ApiRequest request, string name)
             => Numbers(request.Body[name]);
