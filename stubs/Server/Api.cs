@@ -1,8 +1,9 @@
 // Stand-in for the DorraVex backend: the part every endpoint shares. Each name is served as
 // POST api/<name> and api-test/<name>; the body is the request's JSON and the answer is the
 // {"result": ...} / {"error": {"code", "message"}} envelope the core's DTOs read. Access tokens come
-// from receiveJ; an unknown one gets error 401. Endpoints for a signed-in agent also need a session
-// token (X-TOKEN) from a confirmed login; without one they answer error 105.
+// from receiveJ; an unknown one gets error 401 (file links are served without one). Endpoints for
+// a signed-in agent also need a session token (X-TOKEN) from a confirmed login; without one they
+// answer error 105.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,6 +80,7 @@ namespace DorraVex.Server
     {
         private readonly Dictionary<string, (bool NeedsSession, Func<ApiRequest, object> Handler)> _handlers =
             new Dictionary<string, (bool, Func<ApiRequest, object>)>(StringComparer.Ordinal);
+        private readonly HashSet<string> _public = new HashSet<string>(StringComparer.Ordinal);
         private readonly HashSet<string> _accessTokens = new HashSet<string>();
         private readonly Dictionary<string, string> _sessions = new Dictionary<string, string>();
 
@@ -105,6 +107,16 @@ namespace DorraVex.Server
         public void Open(string name, Func<ApiRequest, object> handler) => _handlers[name] = (false, handler);
 
         public void Agent(string name, Func<ApiRequest, object> handler) => _handlers[name] = (true, handler);
+
+        /// <summary>
+        /// Served without an access token: receiveJ itself, and the file links that image and web
+        /// views open as plain addresses.
+        /// </summary>
+        public void Public(string name, Func<ApiRequest, object> handler)
+        {
+            _handlers[name] = (false, handler);
+            _public.Add(name);
+        }
 
         public string NewAccessToken()
         {
@@ -181,7 +193,7 @@ namespace DorraVex.Server
             string agentId = null;
             lock (Lock)
             {
-                if (name != "receiveJ" && !_accessTokens.Contains(http.Headers["X-Application-J"].ToString()))
+                if (!_public.Contains(name) && !_accessTokens.Contains(http.Headers["X-Application-J"].ToString()))
                     throw new ApiError(401, "Токен доступа недействителен");
                 _sessions.TryGetValue(http.Headers["X-TOKEN"].ToString(), out agentId);
             }

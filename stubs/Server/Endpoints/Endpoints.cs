@@ -6,7 +6,7 @@ namespace DorraVex.Server
     {
         public static void MapAll(Api api)
         {
-            api.Open("receiveJ", request => api.NewAccessToken());
+            api.Public("receiveJ", request => api.NewAccessToken());
             MapCities(api);
             MapLogin(api);
             MapUsers(api);

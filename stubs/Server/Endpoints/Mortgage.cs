@@ -129,7 +129,7 @@ namespace DorraVex.Server
                     }).ToArray())
                 };
             });
-            api.Open("getMortgageFile", request => GetFile(api, request, store));
+            api.Public("getMortgageFile", request => GetFile(api, request, store));
 
             api.Open("getListVideoCategories", request => new JsonArray(api.Table("video_categories").OfType<JsonObject>()
                 .Select(category => (JsonNode)new JsonObject { ["id"] = Str(category["id"]), ["title"] = Str(category["title"]) }).ToArray()));

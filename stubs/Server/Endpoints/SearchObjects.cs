@@ -249,7 +249,7 @@ namespace DorraVex.Server
                 store.Tokens[name] = token;
                 return new JsonObject { ["url"] = FileUrl(request, name), ["token"] = token };
             });
-            api.Open("getFile", request => GetFile(api, request, store));
+            api.Public("getFile", request => GetFile(api, request, store));
 
             api.Open("getMortgageTerms2", request => MortgageOffers(api, request, store, false));
             api.Open("mortgageBanksPrograms", request => MortgageOffers(api, request, store, false));
