@@ -122,15 +122,15 @@ namespace DorraVex.Core.Extensions
                 case MoreFiltersType.Subsidies:
                     return AppStrings.SubsidiesString;
                 case MoreFiltersType.BusinessClass:
-                    return "Бизнес-класс";
+                    return AppStrings.BusinessClassFilter;
                 case MoreFiltersType.WithParking:
-                    return "С паркингом";
+                    return AppStrings.WithParkingFilter;
                 case MoreFiltersType.Business:
-                    return "Для бизнеса";
+                    return AppStrings.ForBusinessFilter;
                 case MoreFiltersType.Carlift:
                     return AppStrings.CarLift;
                 case MoreFiltersType.FamilyCarPlace:
-                    return "Семейное машино-место";
+                    return AppStrings.FamilyCarPlaceFilter;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(moreFiltersType), moreFiltersType, null);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using DorraVex.Core.Helpers;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.Extensions
 {
@@ -125,9 +126,9 @@ namespace DorraVex.Core.Extensions
                 return date;
 
             if (completion.Date <= DateTime.Today)
-                return "Сдан";
+                return AppStrings.DeliveredString;
 
-            return $"{(completion.Month - 1) / 3 + 1} кв. {completion.Year}";
+            return string.Format(AppStrings.QuarterAndYearFormat, (completion.Month - 1) / 3 + 1, completion.Year);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.Extensions
 {
@@ -14,7 +15,7 @@ namespace DorraVex.Core.Extensions
         public static async Task AlertWithDelayAsync(this IUserDialogs dialogs, string message)
         {
             await Task.Delay(AlertDelay);
-            await dialogs.AlertAsync(message, okText: "ОК");
+            await dialogs.AlertAsync(message, okText: AppStrings.Ok);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using DorraVex.Core.Extensions;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.Helpers
 {
@@ -10,35 +11,35 @@ namespace DorraVex.Core.Helpers
     /// </summary>
     public static class PropertyEndingsTitleHelper
     {
-        public static string GetFlatForm(int count) => GetForm(count, "квартира", "квартиры", "квартир");
+        public static string GetFlatForm(int count) => GetForm(count, AppStrings.FlatFormOne, AppStrings.FlatFormFew, AppStrings.FlatFormMany);
 
-        public static string GetFlatFormDevided(int count) => GetDevidedForm(count, "квартира", "квартиры", "квартир");
+        public static string GetFlatFormDevided(int count) => GetDevidedForm(count, AppStrings.FlatFormOne, AppStrings.FlatFormFew, AppStrings.FlatFormMany);
 
-        public static string GetPlacementForm(int count) => GetForm(count, "помещение", "помещения", "помещений");
+        public static string GetPlacementForm(int count) => GetForm(count, AppStrings.PlacementFormOne, AppStrings.PlacementFormFew, AppStrings.PlacementFormMany);
 
-        public static string GetPlacementFormDevided(int count) => GetDevidedForm(count, "помещение", "помещения", "помещений");
+        public static string GetPlacementFormDevided(int count) => GetDevidedForm(count, AppStrings.PlacementFormOne, AppStrings.PlacementFormFew, AppStrings.PlacementFormMany);
 
         /// <summary>
         /// Car places counted as places: "5 мест".
         /// </summary>
-        public static string GetPlaceForm(int count) => GetForm(count, "место", "места", "мест");
+        public static string GetPlaceForm(int count) => GetForm(count, AppStrings.PlaceFormOne, AppStrings.PlaceFormFew, AppStrings.PlaceFormMany);
 
-        public static string GetPlaceFormDevided(int count) => GetDevidedForm(count, "место", "места", "мест");
+        public static string GetPlaceFormDevided(int count) => GetDevidedForm(count, AppStrings.PlaceFormOne, AppStrings.PlaceFormFew, AppStrings.PlaceFormMany);
 
         /// <summary>
         /// Car places with their full name: "5 машино-мест".
         /// </summary>
-        public static string GetParkingForm(int count) => GetForm(count, "машино-место", "машино-места", "машино-мест");
+        public static string GetParkingForm(int count) => GetForm(count, AppStrings.ParkingFormOne, AppStrings.ParkingFormFew, AppStrings.ParkingFormMany);
 
-        public static string GetStorageForm(int count) => GetForm(count, "кладовая", "кладовые", "кладовых");
+        public static string GetStorageForm(int count) => GetForm(count, AppStrings.StorageFormOne, AppStrings.StorageFormFew, AppStrings.StorageFormMany);
 
-        public static string GetStorageFormDevided(int count) => GetDevidedForm(count, "кладовая", "кладовые", "кладовых");
+        public static string GetStorageFormDevided(int count) => GetDevidedForm(count, AppStrings.StorageFormOne, AppStrings.StorageFormFew, AppStrings.StorageFormMany);
 
-        public static string GetMonthForm(int count) => GetForm(count, "месяц", "месяца", "месяцев");
+        public static string GetMonthForm(int count) => GetForm(count, AppStrings.MonthFormOne, AppStrings.MonthFormFew, AppStrings.MonthFormMany);
 
-        public static string GetRecordForm(int count) => GetForm(count, "запись", "записи", "записей");
+        public static string GetRecordForm(int count) => GetForm(count, AppStrings.RecordFormOne, AppStrings.RecordFormFew, AppStrings.RecordFormMany);
 
-        public static string GetStatusForm(int count) => GetForm(count, "статус", "статуса", "статусов");
+        public static string GetStatusForm(int count) => GetForm(count, AppStrings.StatusFormOne, AppStrings.StatusFormFew, AppStrings.StatusFormMany);
 
         /// <summary>
         /// Formats the count with the template of its form; each template has a {0} for the

@@ -3,6 +3,7 @@ using DorraVex.Core.Commands;
 using DorraVex.Core.Extensions;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.NavigationArgs;
+using DorraVex.Core.Resources;
 using Xamarin.Essentials;
 
 namespace DorraVex.Core.ViewModels.Common
@@ -60,7 +61,7 @@ namespace DorraVex.Core.ViewModels.Common
             await Share.RequestAsync(new ShareTextRequest
             {
                 Uri = Url,
-                Title = "Поделиться"
+                Title = AppStrings.ShareString
             });
         }
     }

@@ -27,7 +27,7 @@ namespace DorraVex.Core.ViewModels.Contacts
         }
 
         #region Properties
-        public override string Title => "Контакты";
+        public override string Title => AppStrings.ContactsTitle;
 
         private MvxObservableCollection<ContactGroupViewModel> groups;
         public MvxObservableCollection<ContactGroupViewModel> Groups

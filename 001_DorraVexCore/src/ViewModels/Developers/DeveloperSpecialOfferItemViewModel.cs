@@ -1,5 +1,6 @@
 using DorraVex.Core.Data.Entity.Developers;
 using DorraVex.Core.Helpers;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.ViewModels.Developers
 {
@@ -28,7 +29,7 @@ namespace DorraVex.Core.ViewModels.Developers
             Description = offer.PreviewDescription;
             Image = offer.Image;
             Date = offer.DateEnd.HasValue
-                ? $"По {offer.DateEnd.Value.ToString("dd MMMM yyyy г.", CultureHelper.RuCulture)}"
+                ? string.Format(CultureHelper.RuCulture, AppStrings.SpecialOfferDateEndFormat, offer.DateEnd.Value)
                 : null;
         }
     }

@@ -28,7 +28,7 @@ namespace DorraVex.Core.ViewModels.Idea
         }
 
         #region Properties
-        public override string Title => "Есть идея?";
+        public override string Title => AppStrings.IdeaTitle;
 
         private string name;
         public string Name
@@ -75,7 +75,7 @@ namespace DorraVex.Core.ViewModels.Idea
         {
             if (string.IsNullOrWhiteSpace(Message))
             {
-                await Dialog.AlertAsync(AppResources.InputMessage, null, "ОК");
+                await Dialog.AlertAsync(AppResources.InputMessage, null, AppStrings.Ok);
                 return;
             }
 
@@ -98,11 +98,11 @@ namespace DorraVex.Core.ViewModels.Idea
 
             if (!sent)
             {
-                await Dialog.AlertAsync(AppResources.Error, null, "ОК");
+                await Dialog.AlertAsync(AppResources.Error, null, AppStrings.Ok);
                 return;
             }
 
-            await Dialog.AlertAsync("Спасибо! Ваше сообщение отправлено.", null, "ОК");
+            await Dialog.AlertAsync(AppStrings.IdeaSentMessage, null, AppStrings.Ok);
             await CloseAsync();
         }
     }

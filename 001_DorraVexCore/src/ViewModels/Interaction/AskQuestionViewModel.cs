@@ -23,7 +23,7 @@ namespace DorraVex.Core.ViewModels.Interaction
         }
 
         #region Properties
-        public override string Title => "Задать вопрос";
+        public override string Title => AppStrings.AskQuestionTitle;
 
         private string question;
         public string Question
@@ -45,7 +45,7 @@ namespace DorraVex.Core.ViewModels.Interaction
         {
             if (string.IsNullOrWhiteSpace(Question))
             {
-                await Dialog.AlertAsync("Введите вопрос", null, "ОК");
+                await Dialog.AlertAsync(AppStrings.InputQuestion, null, AppStrings.Ok);
                 return;
             }
 
@@ -67,7 +67,7 @@ namespace DorraVex.Core.ViewModels.Interaction
 
             if (!sent)
             {
-                await Dialog.AlertAsync(AppResources.Error, null, "ОК");
+                await Dialog.AlertAsync(AppResources.Error, null, AppStrings.Ok);
                 return;
             }
 

@@ -22,7 +22,7 @@ namespace DorraVex.Core.ViewModels.Interaction
             this.interactionManager = interactionManager;
         }
 
-        public override string Title => "Черный список агентов";
+        public override string Title => AppStrings.BlackAgentListTitle;
 
         private MvxObservableCollection<AgentItemViewModel> items;
         public MvxObservableCollection<AgentItemViewModel> Items

@@ -27,7 +27,7 @@ namespace DorraVex.Core.ViewModels.Interaction
         }
 
         #region Properties
-        public override string Title => "Взаимодействие";
+        public override string Title => AppStrings.InteractionTitle;
 
         private MvxObservableCollection<InteractionItemViewModel> items;
         public MvxObservableCollection<InteractionItemViewModel> Items

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using DorraVex.Core.Data.Managers.Interaction;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.ViewModels.Interaction
 {
@@ -12,7 +13,7 @@ namespace DorraVex.Core.ViewModels.Interaction
         {
         }
 
-        public override string Title => "Шоурумы";
+        public override string Title => AppStrings.ShowroomsTitle;
 
         protected override Task<string> LoadTextAsync()
         {

@@ -1,4 +1,5 @@
 using DorraVex.Core.ViewModels.Abstractions;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.ViewModels.Interaction
 {
@@ -7,8 +8,8 @@ namespace DorraVex.Core.ViewModels.Interaction
     /// </summary>
     public class ThankYouViewModel : BasePageModel
     {
-        public override string Title => "Спасибо!";
+        public override string Title => AppStrings.ThankYouTitle;
 
-        public string Text => "Ваш вопрос отправлен. Мы ответим вам в ближайшее время.";
+        public string Text => AppStrings.QuestionSentMessage;
     }
 }

@@ -61,7 +61,7 @@ namespace DorraVex.Core.ViewModels.LifeComplexNear
 
         #region Properties
 
-        public override string Title => "ЖК рядом";
+        public override string Title => AppStrings.LCNearTitle;
 
         public double Latitude
         {
@@ -193,7 +193,7 @@ namespace DorraVex.Core.ViewModels.LifeComplexNear
         private Task SelectRadiusAsync()
         {
             var items = radiuses.Select(radius =>
-                new SelectableFeedItemViewModel<string>(radius.ToString(), $"{radius} м", radius == SearchRadius));
+                new SelectableFeedItemViewModel<string>(radius.ToString(), string.Format(AppStrings.MetersFormat, radius), radius == SearchRadius));
 
             Mvx.IoCProvider.Resolve<IBottomSheetService>().ShowListBottomSheet(items, ApplyRadiusAsync);
 

@@ -10,7 +10,7 @@ namespace DorraVex.Core.ViewModels.Login
 {
     public partial class TrialViewModel
     {
-        public override string Title => "Пробный доступ";
+        public override string Title => AppStrings.TrialTitle;
 
         /// <summary>
         /// Sends the form as a trial request; every field is required. The page closes once the
@@ -20,7 +20,7 @@ namespace DorraVex.Core.ViewModels.Login
         {
             if (!Connectivity.NetworkAccess.HasConnection())
             {
-                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, "ОК");
+                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, AppStrings.Ok);
                 return;
             }
 
@@ -33,7 +33,7 @@ namespace DorraVex.Core.ViewModels.Login
             if (string.IsNullOrWhiteSpace(City) || string.IsNullOrWhiteSpace(Name) ||
                 string.IsNullOrWhiteSpace(Phone) || string.IsNullOrWhiteSpace(Email))
             {
-                Dialog.Alert("Заполните все поля", null, "ОК");
+                Dialog.Alert(AppStrings.FillAllFields, null, AppStrings.Ok);
                 return;
             }
 
@@ -56,11 +56,11 @@ namespace DorraVex.Core.ViewModels.Login
 
             if (!isSent)
             {
-                await Dialog.AlertAsync("Не удалось отправить заявку. Попробуйте позже.", null, "ОК");
+                await Dialog.AlertAsync(AppStrings.TrialRequestFailMessage, null, AppStrings.Ok);
                 return;
             }
 
-            await Dialog.AlertAsync("Заявка на пробный доступ отправлена. Мы свяжемся с вами.", null, "ОК");
+            await Dialog.AlertAsync(AppStrings.TrialRequestSuccessMessage, null, AppStrings.Ok);
             await NavigationService.Close(this);
         }
     }

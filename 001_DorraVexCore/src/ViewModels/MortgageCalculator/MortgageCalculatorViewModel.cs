@@ -257,20 +257,20 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
 
         private string GetSumError()
         {
-            return _sum < 0 ? "Стоимость не может быть отрицательной" : string.Empty;
+            return _sum < 0 ? AppStrings.SumNegativeError : string.Empty;
         }
 
         private string GetInitialPaymentError()
         {
             if (_initialPayment < 0)
             {
-                return "Первоначальный взнос не может быть отрицательным";
+                return AppStrings.InitialPaymentNegativeError;
             }
 
             // With the whole price paid up front there is nothing left to borrow.
             if (_initialPayment > 0 && _sum > 0 && _initialPayment >= _sum)
             {
-                return "Первоначальный взнос должен быть меньше стоимости недвижимости";
+                return AppStrings.InitialPaymentTooLargeError;
             }
 
             return string.Empty;
@@ -280,12 +280,12 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
         {
             if (_creditTerm < 0)
             {
-                return "Срок кредита не может быть отрицательным";
+                return AppStrings.CreditTermNegativeError;
             }
 
             if (_creditTerm > MaxCreditTerm)
             {
-                return $"Срок кредита не может быть больше {MaxCreditTerm} мес.";
+                return string.Format(AppStrings.CreditTermTooLargeFormat, MaxCreditTerm);
             }
 
             return string.Empty;
@@ -300,17 +300,17 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
 
             if (_rate == null)
             {
-                return "Неверный формат ставки";
+                return AppStrings.RateWrongFormat;
             }
 
             if (_rate <= 0)
             {
-                return "Ставка должна быть больше 0";
+                return AppStrings.RateNotPositiveError;
             }
 
             if (_rate > MaxRate)
             {
-                return $"Ставка не может быть больше {MaxRate} %";
+                return string.Format(AppStrings.RateTooLargeFormat, MaxRate);
             }
 
             return string.Empty;
@@ -323,17 +323,17 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
         {
             if (_sum == null)
             {
-                return "Укажите стоимость недвижимости";
+                return AppStrings.InputPropertyCost;
             }
 
             if (_creditTerm == null)
             {
-                return "Укажите срок кредита";
+                return AppStrings.InputCreditTerm;
             }
 
             if (_rateString.IsNullOrEmpty())
             {
-                return "Укажите процентную ставку";
+                return AppStrings.InputRate;
             }
 
             return new[] { SumError, InitialPaymentError, CreditTermError, RateError }
@@ -414,7 +414,7 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
         {
             if (!Connectivity.NetworkAccess.HasConnection())
             {
-                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, "ОК");
+                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, AppStrings.Ok);
                 return;
             }
 
@@ -431,7 +431,7 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
 
             if (banks.IsNullOrEmpty())
             {
-                Dialog.Alert("Нет банков для выбора", null, "ОК");
+                Dialog.Alert(AppStrings.NoBanksMessage, null, AppStrings.Ok);
                 return;
             }
 
@@ -467,13 +467,13 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
         {
             if (_bank == null)
             {
-                Dialog.Alert("Сначала выберите банк", null, "ОК");
+                Dialog.Alert(AppStrings.SelectBankFirst, null, AppStrings.Ok);
                 return;
             }
 
             if (!Connectivity.NetworkAccess.HasConnection())
             {
-                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, "ОК");
+                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, AppStrings.Ok);
                 return;
             }
 
@@ -492,7 +492,7 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
 
             if (programs.IsNullOrEmpty())
             {
-                Dialog.Alert("У банка нет ипотечных программ", null, "ОК");
+                Dialog.Alert(AppStrings.NoMortgageProgramsMessage, null, AppStrings.Ok);
                 return;
             }
 
@@ -547,7 +547,7 @@ namespace DorraVex.Core.ViewModels.MortgageCalculator
             var error = GetFirstError();
             if (error.IsNotNullNorEmpty())
             {
-                Dialog.Alert(error, null, "ОК");
+                Dialog.Alert(error, null, AppStrings.Ok);
                 return;
             }
 

@@ -69,7 +69,7 @@ namespace DorraVex.Core.ViewModels.Photos
 
             if (!Connectivity.NetworkAccess.HasConnection())
             {
-                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, "ОК");
+                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, AppStrings.Ok);
                 return;
             }
 
@@ -98,13 +98,13 @@ namespace DorraVex.Core.ViewModels.Photos
                     await Share.RequestAsync(new ShareFileRequest
                     {
                         File = new ShareFile(localPath),
-                        Title = "Поделиться"
+                        Title = AppStrings.ShareString
                     });
                 }
             }
             catch (Exception e)
             {
-                Dialog.Alert(e.Message, null, "ОК");
+                Dialog.Alert(e.Message, null, AppStrings.Ok);
             }
             finally
             {

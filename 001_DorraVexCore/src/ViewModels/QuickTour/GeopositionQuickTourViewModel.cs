@@ -1,3 +1,5 @@
+using DorraVex.Core.Resources;
+
 namespace DorraVex.Core.ViewModels.QuickTour
 {
     /// <summary>
@@ -5,9 +7,9 @@ namespace DorraVex.Core.ViewModels.QuickTour
     /// </summary>
     public class GeopositionQuickTourViewModel : QuickTourItemViewModel
     {
-        public override string Title => "Объекты рядом с вами";
+        public override string Title => AppStrings.GeopositionQuickTourTitle;
 
         public override string Description =>
-            "Разрешите доступ к геопозиции, чтобы видеть жилые комплексы рядом с вами и расстояние до них.";
+            AppStrings.GeopositionQuickTourDescription;
     }
 }

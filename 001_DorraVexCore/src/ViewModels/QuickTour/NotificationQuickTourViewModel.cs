@@ -1,3 +1,5 @@
+using DorraVex.Core.Resources;
+
 namespace DorraVex.Core.ViewModels.QuickTour
 {
     /// <summary>
@@ -5,9 +7,9 @@ namespace DorraVex.Core.ViewModels.QuickTour
     /// </summary>
     public class NotificationQuickTourViewModel : QuickTourItemViewModel
     {
-        public override string Title => "Будьте в курсе";
+        public override string Title => AppStrings.NotificationQuickTourTitle;
 
         public override string Description =>
-            "Разрешите уведомления, чтобы узнавать о бронированиях, сделках и новых акциях застройщиков.";
+            AppStrings.NotificationQuickTourDescription;
     }
 }

@@ -17,7 +17,7 @@ namespace DorraVex.Core.ViewModels.QuickTour
         private string _changes;
         private bool _isClosed;
 
-        public override string Title => "Что нового";
+        public override string Title => AppStrings.UpdateInfoTitle;
 
         /// <summary>
         /// For example "Версия 2.4.0".

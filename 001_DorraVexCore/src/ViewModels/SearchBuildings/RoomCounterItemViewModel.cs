@@ -2,6 +2,7 @@ using System;
 using DorraVex.Core.Converters;
 using DorraVex.Core.Data.Enums;
 using DorraVex.Core.ViewModels.Abstractions;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.ViewModels.SearchBuildings
 {
@@ -51,7 +52,7 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
         private static string GetText(RoomCounter roomCounter, bool isEuroType)
         {
             var text = RoomCounterToStringConverter.Convert(roomCounter);
-            return isEuroType && roomCounter != RoomCounter.Studio ? text + "Е" : text;
+            return isEuroType && roomCounter != RoomCounter.Studio ? text + AppStrings.EuroRoomSuffix : text;
         }
     }
 }

@@ -102,7 +102,7 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
 
             if (!Connectivity.NetworkAccess.HasConnection())
             {
-                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, "ОК");
+                Dialog.Alert(AppStrings.NoInternetConnectionMessage, null, AppStrings.Ok);
                 return;
             }
 

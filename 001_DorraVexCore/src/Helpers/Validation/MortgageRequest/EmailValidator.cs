@@ -1,4 +1,5 @@
 using FluentValidation;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.Helpers.Validation.MortgageRequest
 {
@@ -15,8 +16,8 @@ namespace DorraVex.Core.Helpers.Validation.MortgageRequest
             RuleLevelCascadeMode = CascadeMode.Stop;
 
             RuleFor(emailObject => emailObject.Email)
-                .NotEmpty().WithMessage("Не указан e-mail")
-                .Matches(EmailPattern).WithMessage("Неверный формат e-mail");
+                .NotEmpty().WithMessage(AppStrings.EmailNotSpecified)
+                .Matches(EmailPattern).WithMessage(AppStrings.EmailWrongFormat);
         }
     }
 }

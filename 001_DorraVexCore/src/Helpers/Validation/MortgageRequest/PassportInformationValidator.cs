@@ -1,4 +1,5 @@
 using FluentValidation;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.Helpers.Validation.MortgageRequest
 {
@@ -18,36 +19,36 @@ namespace DorraVex.Core.Helpers.Validation.MortgageRequest
 
             // "4012" and "40 12" both pass.
             RuleFor(passport => passport.SerialNumber)
-                .NotEmpty().WithMessage("Не указана серия паспорта")
-                .Matches(@"^\d{2}\s?\d{2}$").WithMessage("Серия паспорта должна состоять из 4 цифр");
+                .NotEmpty().WithMessage(AppStrings.PassportSeriesNotSpecified)
+                .Matches(@"^\d{2}\s?\d{2}$").WithMessage(AppStrings.PassportSeriesWrongFormat);
 
             RuleFor(passport => passport.PasportNumber)
-                .NotEmpty().WithMessage("Не указан номер паспорта")
-                .Matches(@"^\d{6}$").WithMessage("Номер паспорта должен состоять из 6 цифр");
+                .NotEmpty().WithMessage(AppStrings.PassportNumberNotSpecified)
+                .Matches(@"^\d{6}$").WithMessage(AppStrings.PassportNumberWrongFormat);
 
             RuleFor(passport => passport.Code)
-                .NotEmpty().WithMessage("Не указан код подразделения")
-                .Matches(@"^\d{6}$").WithMessage("Код подразделения должен состоять из 6 цифр");
+                .NotEmpty().WithMessage(AppStrings.SubdivisionCodeNotSpecified)
+                .Matches(@"^\d{6}$").WithMessage(AppStrings.SubdivisionCodeWrongFormat);
 
             if (isInnRequired)
             {
                 RuleFor(passport => passport.Inn)
-                    .NotEmpty().WithMessage("Не указан ИНН");
+                    .NotEmpty().WithMessage(AppStrings.InnNotSpecified);
             }
 
             RuleFor(passport => passport.Inn)
-                .Matches(@"^\d{12}$").WithMessage("ИНН должен состоять из 12 цифр")
+                .Matches(@"^\d{12}$").WithMessage(AppStrings.InnWrongFormat)
                 .When(passport => !string.IsNullOrEmpty(passport.Inn));
 
             if (isSnilsRequired)
             {
                 RuleFor(passport => passport.Snils)
-                    .NotEmpty().WithMessage("Не указан СНИЛС");
+                    .NotEmpty().WithMessage(AppStrings.SnilsNotSpecified);
             }
 
             // "12345678901" and "123456789 01" both pass.
             RuleFor(passport => passport.Snils)
-                .Matches(@"^\d{9}\s?\d{2}$").WithMessage("СНИЛС должен состоять из 11 цифр")
+                .Matches(@"^\d{9}\s?\d{2}$").WithMessage(AppStrings.SnilsWrongFormat)
                 .When(passport => !string.IsNullOrEmpty(passport.Snils));
         }
     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using FluentValidation;
+using DorraVex.Core.Resources;
 
 namespace DorraVex.Core.Helpers.Validation.MortgageRequest
 {
@@ -18,16 +19,16 @@ namespace DorraVex.Core.Helpers.Validation.MortgageRequest
         {
             RuleLevelCascadeMode = CascadeMode.Stop;
 
-            RuleFor(person => person.Name).NotEmpty().WithMessage("Имя");
-            RuleFor(person => person.Surname).NotEmpty().WithMessage("Фамилия");
-            RuleFor(person => person.Patronymic).NotEmpty().WithMessage("Отчество");
+            RuleFor(person => person.Name).NotEmpty().WithMessage(AppStrings.FirstNameString);
+            RuleFor(person => person.Surname).NotEmpty().WithMessage(AppStrings.SurnameString);
+            RuleFor(person => person.Patronymic).NotEmpty().WithMessage(AppStrings.PatronymicString);
             // The phone field starts as the "7 " prefix, which is not empty but still not a number.
             RuleFor(person => person.Phone)
-                .NotEmpty().WithMessage("Телефон")
-                .Must(phone => phone.Count(char.IsDigit) == PhoneDigitsCount).WithMessage("Телефон");
-            RuleFor(person => person.Birthday).NotEmpty().WithMessage("Дата рождения");
-            RuleFor(person => person.PaymentForm).NotEmpty().WithMessage("Форма оплаты");
-            RuleFor(person => person.Gender).NotEmpty().WithMessage("Пол");
+                .NotEmpty().WithMessage(AppStrings.PhoneString)
+                .Must(phone => phone.Count(char.IsDigit) == PhoneDigitsCount).WithMessage(AppStrings.PhoneString);
+            RuleFor(person => person.Birthday).NotEmpty().WithMessage(AppStrings.BirthdayString);
+            RuleFor(person => person.PaymentForm).NotEmpty().WithMessage(AppStrings.PaymentFormString);
+            RuleFor(person => person.Gender).NotEmpty().WithMessage(AppStrings.Gender);
         }
     }
 }

@@ -50,7 +50,7 @@ namespace DorraVex.Core.ViewModels.SearchApartments.Search
 
         #region Properties
 
-        public override string Title => "Поиск квартиры";
+        public override string Title => AppStrings.SearchApartmentTitle;
 
         public string ComplexString => AppStrings.SelectionComplex;
 
@@ -118,7 +118,7 @@ namespace DorraVex.Core.ViewModels.SearchApartments.Search
         {
             if (selectedComplex.IsNull())
             {
-                await Dialog.AlertAsync("Сначала выберите ЖК");
+                await Dialog.AlertAsync(AppStrings.SelectComplexFirst);
                 return;
             }
 
@@ -157,13 +157,13 @@ namespace DorraVex.Core.ViewModels.SearchApartments.Search
         {
             if (selectedComplex.IsNull())
             {
-                await Dialog.AlertAsync("Сначала выберите ЖК");
+                await Dialog.AlertAsync(AppStrings.SelectComplexFirst);
                 return;
             }
 
             if (!int.TryParse(FlatNumber?.Trim(), out var number))
             {
-                await Dialog.AlertAsync("Укажите номер квартиры");
+                await Dialog.AlertAsync(AppStrings.InputApartmentNumber);
                 return;
             }
 

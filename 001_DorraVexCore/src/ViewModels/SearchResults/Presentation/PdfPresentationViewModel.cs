@@ -83,7 +83,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Presentation
             }
             else
             {
-                Dialog.Alert(AppResources.Error, null, "ОК");
+                Dialog.Alert(AppResources.Error, null, AppStrings.Ok);
             }
 
             Loading = false;
@@ -114,7 +114,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Presentation
             }
 
             await Clipboard.SetTextAsync(_shortPresentationUrls.First());
-            Dialog.Toast("Ссылка скопирована");
+            Dialog.Toast(AppStrings.LinkCopied);
         }
 
         private async Task SharePresentation()
@@ -132,16 +132,17 @@ namespace DorraVex.Core.ViewModels.SearchResults.Presentation
             if (_navigationArgs.AddAccompanyingTextToShare && flatsInfo.Length == 1)
             {
                 var flat = flatsInfo.First();
-                messageToShare = $"В продолжение нашего разговора высылаю Вам информацию по {flat.Type} {flat.Area} м² в жилом комплексе «{flat.ObjectTitle}», {flat.BuildingTitle}, {flat.FlatNumber}\n{shortUrlsToShare}";
+                messageToShare = string.Format(AppStrings.PresentationShareFlatFormat,
+                    flat.Type, flat.Area, flat.ObjectTitle, flat.BuildingTitle, flat.FlatNumber, shortUrlsToShare);
             }
             else if (_navigationArgs.AddAccompanyingTextToShare)
             {
                 var flatsList = string.Join("\n",
-                    flatsInfo.Select(flat => $"  - ЖК «{flat.ObjectTitle}», {flat.BuildingTitle}, {flat.FlatNumber}"));
-                messageToShare = $"В продолжение нашего разговора направляю Вам информацию по:\n{flatsList}\n{shortUrlsToShare}";
+                    flatsInfo.Select(flat => string.Format(AppStrings.PresentationShareFlatItemFormat, flat.ObjectTitle, flat.BuildingTitle, flat.FlatNumber)));
+                messageToShare = string.Format(AppStrings.PresentationShareFlatsFormat, flatsList, shortUrlsToShare);
             }
 
-            await Share.RequestAsync(messageToShare, "Поделиться");
+            await Share.RequestAsync(messageToShare, AppStrings.ShareString);
             Mvx.IoCProvider.Resolve<IRatingService>().RateTriggerFire("presentation_share");
         }
 
