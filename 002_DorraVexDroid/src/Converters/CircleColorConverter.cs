@@ -37,7 +37,7 @@ namespace DorraVex.Droid.Converters
             int.TryParse(b, out var blue);
             // Pure white uses the circle_white resource instead of a plain fill.
             if (red == 255 && green == 255 && blue == 255)
-                return Platform.CurrentActivity.GetDrawable(Resource.Drawable.circle_white);
+                return Xamarin.Essentials.Platform.CurrentActivity.GetDrawable(Resource.Drawable.circle_white);
 
             return new ColorDrawable(new Color(red, green, blue));
         }

@@ -15,13 +15,13 @@ namespace DorraVex.Droid.Converters
         {
             switch (value)
             {
-                case SearchFilterItemType.Location:
+                case SearchFilterItemType.Area:
                     return Resource.Drawable.marker_outline;
-                case SearchFilterItemType.ObjectType:
+                case SearchFilterItemType.Object:
                     return Resource.Drawable.statuses;
-                case SearchFilterItemType.Text:
+                case SearchFilterItemType.Developer:
                     return Resource.Drawable.magnify;
-                case SearchFilterItemType.Chips:
+                case SearchFilterItemType.Metro:
                     return Resource.Drawable.image_outline;
 
                 // -1 is returned for types with no icon. It is not a valid resource id, so callers

@@ -129,11 +129,11 @@ namespace DorraVex.Droid.Adapter.ViewHolders
 
         public PropertyType IconType
         {
-            // Only Parkings and Storages change anything. Any other value leaves visibility as
+            // Only Parking and Storage change anything. Any other value leaves visibility as
             // last set, which on a recycled holder may be the previous item's state.
             set
             {
-                if (value == PropertyType.Parkings)
+                if (value == PropertyType.Parking)
                 {
                     parkingIcon.Visibility = ViewStates.Visible;
                     storageIcon.Visibility = ViewStates.Invisible;
@@ -141,7 +141,7 @@ namespace DorraVex.Droid.Adapter.ViewHolders
                     // columns stay aligned.
                     typeTextView.Visibility = ViewStates.Invisible;
                 }
-                if (value == PropertyType.Storages)
+                if (value == PropertyType.Storage)
                 {
                     parkingIcon.Visibility = ViewStates.Invisible;
                     storageIcon.Visibility = ViewStates.Visible;

@@ -31,7 +31,7 @@ namespace DorraVex.Droid.Views.Activities.Abstractions
         {
             base.OnCreate(bundle);
 
-            Platform.Init(this, bundle);
+            Xamarin.Essentials.Platform.Init(this, bundle);
 
             // A resourceId of zero or less skips the layout, leaving the subclass to set its own
             // view.
@@ -76,7 +76,7 @@ namespace DorraVex.Droid.Views.Activities.Abstractions
         {
             // Xamarin.Essentials must see every permission answer, or its pending permission
             // requests never finish.
-            Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
     }

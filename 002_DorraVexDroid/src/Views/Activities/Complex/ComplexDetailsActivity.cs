@@ -339,10 +339,10 @@ namespace DorraVex.Droid.Views.Activities.Complex
 			dealTermsTextView.Text = AppStrings.DealTermsString;
             bookingTermsTextView.Text = AppStrings.BookingRegulations;
 			// The branches below are ordered so that later ones override earlier ones. A parking
-			// place or storeroom first gets the placement label and then its own label. A house
-			// gets the booking text back, but SetAllCaps(false) from the else branch stays in
+			// place or storeroom first gets the placement label and then its own label. A commercial
+			// unit gets the booking text back, but SetAllCaps(false) from the else branch stays in
 			// effect.
-			if (ViewModel.PropertyType == PropertyType.Flat && ViewModel.PropertyBuildingType == BuildingType.Apartment)
+			if (ViewModel.PropertyType == PropertyType.Flat && ViewModel.PropertyBuildingType == BuildingType.New)
 			{
 				apartmentStaticNumberTextView.Text = AppStrings.ApartmentNumberString;
 				actionButton.Text = AppStrings.BookingString;
@@ -361,13 +361,14 @@ namespace DorraVex.Droid.Views.Activities.Complex
 				apartmentStaticNumberTextView.Text = AppStrings.CarPlaceNumberString;
 			}
 
-			if (ViewModel.PropertyType == PropertyType.Storeroom)
+			if (ViewModel.PropertyType == PropertyType.Storage)
 			{
 				apartmentStaticNumberTextView.Text = AppStrings.StorageNumberString;
 			}
 
-			// In a house the action button always reads as booking, whatever the property type.
-			if(ViewModel.PropertyBuildingType == BuildingType.House)
+			// In a commercial building the action button always reads as booking, whatever the
+			// property type.
+			if(ViewModel.PropertyBuildingType == BuildingType.Commercial)
 			{
 				actionButton.Text = AppStrings.BookingString;
 			}
@@ -383,7 +384,7 @@ namespace DorraVex.Droid.Views.Activities.Complex
 		/// </summary>
 		void HideViews()
 		{
-			if (ViewModel.PropertyBuildingType == BuildingType.Apartment)
+			if (ViewModel.PropertyBuildingType == BuildingType.New)
 			{
 				// In apartment buildings, only flats show the room areas, balcony, finishing and
 				// axis rows.
@@ -403,7 +404,7 @@ namespace DorraVex.Droid.Views.Activities.Complex
 					parkingParamsLayout.Visibility = ViewStates.Visible;
 					ceilingHeightLayout.Visibility = ViewStates.Gone;
 				}
-				if(ViewModel.PropertyType == PropertyType.Storeroom)
+				if(ViewModel.PropertyType == PropertyType.Storage)
 				{
 					shareButton.Visibility = ViewStates.Gone;
 				}

@@ -226,10 +226,10 @@ namespace DorraVex.Droid.Views.Activities.Complex
             // LeftRoomArrowVisible/RightRoomArrowVisible bindings in DoBind set its real state.
             roomsCountRightImageButton.Visibility = ViewStates.Invisible;
 
-            // Houses have no view switcher, empty-floor toggle or sort bar. These are hidden with
+            // Commercial complexes have no view switcher, empty-floor toggle or sort bar. These are hidden with
             // Gone, so they take no layout space, rather than Invisible. This runs before DoBind,
             // so any binding that later drives one of these views can show it again.
-            if (ViewModel.BuildingType == BuildingType.House) 
+            if (ViewModel.BuildingType == BuildingType.Commercial) 
             {
                 menuItemViewSelector.Visibility = ViewStates.Gone;
                 emptyFloorsButton.Visibility = ViewStates.Gone;

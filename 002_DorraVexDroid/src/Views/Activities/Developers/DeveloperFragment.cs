@@ -34,13 +34,13 @@ namespace DorraVex.Droid.Views.Activities.Developers
 			var type = (vm as IDeveloperPageViewModel).Type;
 			switch (type)
 			{
-				case PageType.PageSpecialOffer:
+				case PageType.SpecialOffers:
 					return new DeveloperSpecialOffersFragment();
-				case PageType.PageBooking:
+				case PageType.Booking:
 					return new DeveloperBookingFragment();
-				case PageType.PageTradeInformation:
+				case PageType.DealsMaking:
 					return new DeveloperTradeInformationFragment();
-				case PageType.ObjectsPage:
+				case PageType.Objects:
 					return new DeveloperObjectsFragment();
 			}
 			// Any page type not listed above falls back to the special-offers page.

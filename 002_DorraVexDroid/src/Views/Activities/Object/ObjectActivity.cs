@@ -65,9 +65,9 @@ namespace DorraVex.Droid.Views.Activities.Object
             // Настройка RecyclerView для горизонтальной прокрутки
             finishingRecycler.SetLayoutManager(new LinearLayoutManager(view.Context, LinearLayoutManager.Horizontal, false));
 
-            // Trade objects have no flat details, building name or finishing block, so those
+            // Commercial objects have no flat details, building name or finishing block, so those
             // sections are removed from layout entirely.
-            if (ViewModel.ObjectBuildingType == BuildingType.TradeObject)
+            if (ViewModel.ObjectBuildingType == BuildingType.Commercial)
             {
                 view.FindViewById(Resource.Id.obj_view_flat_details).Visibility = ViewStates.Gone;
                 view.FindViewById(Resource.Id.obj_view_building_name_ll).Visibility = ViewStates.Gone; // название строения (условия рассрочки, субсидии)

@@ -172,7 +172,7 @@ namespace DorraVex.Droid.Views.Fragments.Object.Documents
             _progressBar = view.FindViewById<ProgressBar>(Resource.Id.progress_bar);
             // The loader client uses the same progress bar the image path hides, so one spinner
             // serves both modes.
-            _webView.SetWebViewClient(new WebViewClientWithLoader(_progressBar, isNeedToIntercept: true));
+            _webView.SetWebViewClient(new WebViewClientWithLoader(_progressBar, canNavigateOtherLinks: false));
 
             imageView = view.FindViewById<ImageViews.Photo.PhotoView>(Resource.Id.photoview);
             imageView.SetOnTouchListener(new ViewOnTouchListener(OnImageViewTouched));
