@@ -22,7 +22,7 @@ namespace DorraVex.Droid.Views.Fragments.Interaction
 	[Register("InteractionFragment")]
     public class InteractionFragment : BaseFragmentTitled<InteractionListViewModel>
 	{
-		public InteractionFragment() : base(Resource.Layout.fragment_interaction)
+		public InteractionFragment() : base(Resource.Layout.fragment_interaction_list)
 		{
 		}
 	}
