@@ -4,7 +4,9 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.App;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
+using DorraVex.Core.Data.Enums;
 using DorraVex.Core.ViewModels;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.Cabinet;
@@ -27,6 +29,7 @@ namespace DorraVex.Droid.Views.Fragments.Interaction
         #region Fields
 
         private FrameLayout _logoView;
+        private Button _transactionsButton;
 
         #endregion
 
@@ -61,6 +64,7 @@ namespace DorraVex.Droid.Views.Fragments.Interaction
             base.DoOnViewCreated(view, savedInstanceState);
 
             _logoView = view.FindViewById<FrameLayout>(Resource.Id.logoView);
+            _transactionsButton = view.FindViewById<Button>(Resource.Id.cabinet_transactions_button);
 
             SetupToolbarTitle();
         }
@@ -77,6 +81,14 @@ namespace DorraVex.Droid.Views.Fragments.Interaction
                 .For(x => x.Visibility)
                 .To(vm => vm.AgencyLogo)
                 .WithConversion(StringToVisibilityConverter.Instance);
+
+            // The transactions have no command of their own: the menu's SelectionChangedCommand
+            // opens them, with the item type as a typed parameter, which a layout would pass as a
+            // string. The other menu buttons and texts are bound in the layout.
+            set.Bind(_transactionsButton)
+                .For(v => v.BindClick())
+                .To(vm => vm.SelectionChangedCommand)
+                .CommandParameter(CabinetItemType.Transactions);
 
             set.Apply();
         }

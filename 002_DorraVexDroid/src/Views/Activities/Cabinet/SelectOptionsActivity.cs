@@ -1,0 +1,45 @@
+using Android.App;
+using Android.Content.PM;
+using Android.Views;
+using DorraVex.Core.ViewModels.Cabinet.Deals;
+using DorraVex.Core.ViewModels.Abstractions;
+using DorraVex.Droid.Adapter.TemplateSelectors;
+using DorraVex.Droid.Adapter.ViewHolders;
+using DorraVex.Droid.Views.Activities.Base;
+
+namespace DorraVex.Droid.Views.Activities.Cabinet
+{
+    /// <summary>
+    /// Picks the deposit/act or payment options the deal list is filtered by. The list and the
+    /// apply button come from its base; the toolbar's reset item runs ResetCommand.
+    /// </summary>
+    [Activity(
+        Theme = "@style/AppTheme",
+        ScreenOrientation = ScreenOrientation.Portrait)]
+    public class SelectOptionsActivity : BaseSelectableListActivity<SelectOptionsViewModel, SelectableFeedItemViewModel>
+    {
+        protected override TemplateSelector GetTemplateSelector()
+        {
+            return new TemplateSelector()
+                .AddElement<SelectableFeedItemViewModel, SelectableFeedItemViewHolder>(Resource.Layout.selectable_feed_item_layout);
+        }
+
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            MenuInflater.Inflate(Resource.Menu.menu_reset, menu);
+
+            return base.OnCreateOptionsMenu(menu);
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            if (item.ItemId == Resource.Id.menu_item_reset)
+            {
+                ExecuteCommand(vm => vm.ResetCommand);
+                return true;
+            }
+
+            return base.OnOptionsItemSelected(item);
+        }
+    }
+}
