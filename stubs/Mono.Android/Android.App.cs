@@ -45,7 +45,6 @@ namespace Android.App
         public Activity() { }
         protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public Window Window => null;
-        public Intent Intent => null;
         public string Title { get; set; }
         public bool IsFinishing => false;
         public bool IsDestroyed => false;
@@ -95,9 +94,6 @@ namespace Android.App
             public Builder(Context context) { }
             public Builder SetMessage(string message) => this;
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
-            public AlertDialog Create() => null;
             public AlertDialog Show() => null;
         }
     }

@@ -19,7 +19,6 @@ namespace Android.Content
         public virtual PM.PackageManager PackageManager => null;
         public Graphics.Color GetColor(int id) => default;
         public Drawable GetDrawable(int id) => null;
-        public string GetString(int resId) => null;
     }
 
     public class ContextWrapper : Context
@@ -131,10 +130,8 @@ namespace Android.Content.Res
 {
     public class Resources : Java.Lang.Object
     {
-        public virtual Configuration Configuration => null;
         public virtual Util.DisplayMetrics DisplayMetrics => null;
         public Graphics.Color GetColor(int id) => default;
-        public Drawable GetDrawable(int id) => null;
         public string GetResourceEntryName(int resid) => null;
         public int GetDimensionPixelSize(int id) => 0;
 

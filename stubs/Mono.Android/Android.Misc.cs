@@ -80,7 +80,6 @@ namespace Android.Animation
 
         public class AnimatorUpdateEventArgs : EventArgs
         {
-            public ValueAnimator Animation => null;
         }
     }
 }

@@ -9,7 +9,6 @@ namespace Android.Runtime
 
     public interface IJavaObject : IDisposable
     {
-        IntPtr Handle { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Constructor | AttributeTargets.Property | AttributeTargets.Field)]

@@ -26,8 +26,6 @@ namespace Android.Text
 
     public class TextChangedEventArgs : EventArgs
     {
-        public System.Collections.Generic.IEnumerable<char> Text => null;
-        public int Start => 0;
     }
 
     public class AfterTextChangedEventArgs : EventArgs

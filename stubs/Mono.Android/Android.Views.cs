@@ -37,13 +37,6 @@ namespace Android.Views
 
     public class KeyEvent : Java.Lang.Object
     {
-        public KeyEventActions Action => default;
-    }
-
-    public enum KeyEventActions
-    {
-        Down = 0,
-        Up = 1,
     }
 
     public class MotionEvent : Java.Lang.Object
@@ -74,8 +67,6 @@ namespace Android.Views
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public virtual bool Enabled { get; set; }
         public virtual bool Selected { get; set; }
-        public int Width => 0;
-        public int Height => 0;
         public int MeasuredWidth => 0;
         public int MeasuredHeight => 0;
         public float Rotation { get; set; }
@@ -89,7 +80,6 @@ namespace Android.Views
         public bool ClipToOutline { get; set; }
         public ViewOutlineProvider OutlineProvider { get; set; }
         public IViewParent Parent => null;
-        public Java.Lang.Object Tag { get; set; }
         public T FindViewById<T>(int id) where T : View => null;
         public virtual void SetBackgroundColor(Color color) { }
         public virtual void SetBackgroundResource(int resid) { }
@@ -104,13 +94,6 @@ namespace Android.Views
 
         public class LongClickEventArgs : EventArgs
         {
-            public bool Handled { get; set; }
-        }
-        public event EventHandler<TouchEventArgs> Touch;
-
-        public class TouchEventArgs : EventArgs
-        {
-            public bool Handled { get; set; }
         }
 
         public interface IOnClickListener : IJavaObject
@@ -130,10 +113,8 @@ namespace Android.Views
         void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
     }
 
-    public abstract class ViewGroup : View, IViewParent
+    public abstract class ViewGroup : View
     {
-        IViewParent IViewParent.Parent => null;
-        public void RequestDisallowInterceptTouchEvent(bool disallowIntercept) { }
         protected ViewGroup(Context context) : base(context) { }
         protected ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
@@ -148,7 +129,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public LayoutParams(int width, int height) { }
-            public int Width { get; set; }
             public int Height { get; set; }
         }
 
@@ -162,8 +142,6 @@ namespace Android.Views
     public class LayoutInflater : Java.Lang.Object
     {
         public static LayoutInflater From(Context context) => null;
-        public View Inflate(int resource, ViewGroup root) => null;
-        public View Inflate(int resource, ViewGroup root, bool attachToRoot) => null;
     }
 
     public class Window : Java.Lang.Object
@@ -173,7 +151,6 @@ namespace Android.Views
 
     public interface IMenu : IJavaObject
     {
-        IMenuItem FindItem(int id);
         int Size();
         IMenuItem GetItem(int index);
     }

@@ -88,7 +88,6 @@ namespace Android.Widget
     public class CheckedTextView : TextView
     {
         public CheckedTextView(Context context) : base(context) { }
-        public bool Checked { get; set; }
     }
 
     public class ImageView : View
@@ -165,23 +164,17 @@ namespace Android.Widget
         public int Max { get; set; }
     }
 
-    public abstract class AbsSeekBar : ProgressBar
-    {
-        protected AbsSeekBar(Context context) : base(context) { }
-    }
-
-    public class SeekBar : AbsSeekBar
+    public class SeekBar : ProgressBar
     {
         public SeekBar(Context context) : base(context) { }
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
 
         public class ProgressChangedEventArgs : EventArgs
         {
-            public int Progress => 0;
         }
     }
 
-    public class RatingBar : AbsSeekBar
+    public class RatingBar : ProgressBar
     {
         public RatingBar(Context context) : base(context) { }
         public float Rating { get; set; }

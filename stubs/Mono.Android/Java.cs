@@ -24,9 +24,7 @@ namespace Java.Lang
 
     public sealed class String : Object, ICharSequence
     {
-        private readonly string value;
-        public String(string value) { this.value = value; }
-        public override string ToString() => value;
+        public String(string value) { }
     }
 
     public sealed class StringBuilder : Object

@@ -65,7 +65,6 @@ namespace MvvmCross.Binding.BindingContext
         public MvxFluentBindingDescription<TTarget, TSource> WithConversion<TValueConverter>(object converterParameter = null)
             where TValueConverter : IMvxValueConverter => this;
         public MvxFluentBindingDescription<TTarget, TSource> ByCombining(Combiners.IMvxValueCombiner combiner, params string[] properties) => this;
-        public MvxFluentBindingDescription<TTarget, TSource> OneWay() => this;
         public MvxFluentBindingDescription<TTarget, TSource> TwoWay() => this;
         public MvxFluentBindingDescription<TTarget, TSource> OneTime() => this;
         public MvxFluentBindingDescription<TTarget, TSource> CommandParameter(object parameter) => this;

@@ -40,7 +40,6 @@ namespace MvvmCross.DroidX.RecyclerView
     {
         IEnumerable ItemsSource { get; set; }
         ICommand ItemClick { get; set; }
-        IMvxTemplateSelector ItemTemplateSelector { get; set; }
     }
 
     public class MvxRecyclerAdapter : AndroidX.RecyclerView.Widget.RecyclerView.Adapter, IMvxRecyclerAdapter

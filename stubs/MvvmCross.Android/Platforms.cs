@@ -62,7 +62,6 @@ namespace MvvmCross.Presenters.Attributes
     public abstract class MvxBasePresentationAttribute : Attribute
     {
         public Type ViewType { get; set; }
-        public Type ViewModelType { get; set; }
     }
 }
 
@@ -104,7 +103,6 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
     public interface IMvxAndroidBindingContext : IMvxBindingContext, IMvxLayoutInflaterHolder
     {
         IMvxLayoutInflaterHolder LayoutInflaterHolder { get; set; }
-        View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
     }
 
     public class MvxAndroidBindingContext : MvxTaskBasedBindingContext, IMvxAndroidBindingContext
@@ -145,16 +143,10 @@ namespace MvvmCross.Platforms.Android.Binding
 
 namespace MvvmCross.Platforms.Android.Binding.Views
 {
-    public class MvxListItemView : FrameLayoutView
+    public class MvxListItemView : global::Android.Widget.FrameLayout
     {
         public MvxListItemView(Context context, IMvxLayoutInflaterHolder layoutInflaterHolder, object dataContext, ViewGroup parent, int templateId) : base(context) { }
         public View Content => null;
-    }
-
-    // MvxListItemView's Android base, a frame.
-    public class FrameLayoutView : global::Android.Widget.FrameLayout
-    {
-        public FrameLayoutView(Context context) : base(context) { }
     }
 
     public static class MvxAttributeHelpers

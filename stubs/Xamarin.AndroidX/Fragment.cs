@@ -42,7 +42,7 @@ namespace AndroidX.Fragment.App
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults) { }
     }
 
-    public class FragmentActivity : AndroidX.Core.App.ComponentActivity
+    public class FragmentActivity : Activity
     {
         public FragmentActivity() { }
         protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
@@ -73,12 +73,6 @@ namespace AndroidX.Fragment.App
 
 namespace AndroidX.Core.App
 {
-    public class ComponentActivity : Activity
-    {
-        public ComponentActivity() { }
-        protected ComponentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-    }
-
     public static class ActivityCompat
     {
         public static void RequestPermissions(Activity activity, string[] permissions, int requestCode) { }

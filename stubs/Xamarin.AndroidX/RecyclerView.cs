@@ -94,7 +94,6 @@ namespace AndroidX.RecyclerView.Widget
         public const int Vertical = 1;
         public LinearLayoutManager(Context context) { }
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { }
-        public virtual int Orientation { get; set; }
         public virtual int FindLastVisibleItemPosition() => 0;
         public virtual int FindLastCompletelyVisibleItemPosition() => 0;
     }

@@ -30,7 +30,6 @@ namespace Android.Gms.Maps
 
         public interface IOnCameraIdleListener : IJavaObject
         {
-            void OnCameraIdle();
         }
 
         public interface IOnMarkerClickListener : IJavaObject
@@ -116,7 +115,6 @@ namespace Android.Gms.Maps.Utils.Clustering
         public void SetOnClusterItemClickListener(IOnClusterItemClickListener listener) { }
         public void AddItem(Java.Lang.Object item) { }
         public void ClearItems() { }
-        public void OnCameraIdle() { }
         public bool OnMarkerClick(Marker marker) => false;
 
         public interface IOnClusterItemClickListener : IJavaObject
