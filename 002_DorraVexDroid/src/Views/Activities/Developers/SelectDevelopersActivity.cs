@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content.PM;
+using Android.Views;
 using DorraVex.Core.ViewModels.Developers;
 using DorraVex.Droid.Adapter.TemplateSelectors;
 using DorraVex.Droid.Adapter.ViewHolders;
@@ -16,6 +17,24 @@ namespace DorraVex.Droid.Views.Activities.Developers
 		{
 			return new TemplateSelector()
 				.AddElement<SelectableDeveloperItemViewModel, SelectableFeedItemViewHolder>(Resource.Layout.selectable_feed_item_layout);
+		}
+
+		public override bool OnCreateOptionsMenu(IMenu menu)
+		{
+			MenuInflater.Inflate(Resource.Menu.menu_reset, menu);
+
+			return base.OnCreateOptionsMenu(menu);
+		}
+
+		public override bool OnOptionsItemSelected(IMenuItem item)
+		{
+			if (item.ItemId == Resource.Id.menu_item_reset)
+			{
+				ExecuteCommand(vm => vm.ResetCommand);
+				return true;
+			}
+
+			return base.OnOptionsItemSelected(item);
 		}
 	}
 }
