@@ -1,8 +1,10 @@
 // The start: the console program that stands where Android starts DorraVex (MainApplication,
 // Setup, the app start). It composes the app, navigates to the app start and then reads lines:
 //   set Phone 9001234567          sets a property of the screen on top
+//   set SelectedItem Items[1]     ... to a row where the value is a path
 //   run LoginCommand              runs a command of the screen on top
 //   run SelectCommand Items[2]    ... with a row of a collection as its parameter
+//   run ChangeDateCommand 2025-03-01  ... or with text of the parameter's type
 //   run Items[2].ToggleCommand    runs a command of a row
 //   wait | show | screens | back | quit
 // Dialogs and bottom sheets read their answers from the following lines.
@@ -119,9 +121,9 @@ namespace DorraVex.Host
                     return Task.CompletedTask;
                 case "run" when parts.Length >= 2:
                     var command = Resolve(top, parts[1]) ?? throw new InvalidOperationException($"no command {parts[1]}");
-                    return Run(command, parts.Length > 2 ? Resolve(top, parts[2]) : null);
+                    return Run(command, parts.Length > 2 ? Value(top, parts[2], ParameterType(command)) : null);
                 default:
-                    throw new InvalidOperationException("commands: set <Property> <value> | run <Command> [<Path>] | wait | show | screens | back | quit");
+                    throw new InvalidOperationException("commands: set <Property> <value or Path> | run <Command> [<Path or value>] | wait | show | screens | back | quit");
             }
         }
 
@@ -161,8 +163,9 @@ namespace DorraVex.Host
             return target;
         }
 
-        private static void Set(object target, string path, string text)
+        private static void Set(object screen, string path, string text)
         {
+            var target = screen;
             var dot = path.LastIndexOf('.');
             if (dot > 0)
             {
@@ -171,12 +174,30 @@ namespace DorraVex.Host
             }
             var property = target?.GetType().GetProperty(path, BindingFlags.Public | BindingFlags.Instance)
                            ?? throw new InvalidOperationException($"no property {path}");
-            var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-            object value = text.Length == 0 && type != typeof(string) ? null
+            property.SetValue(target, Value(screen, text, property.PropertyType));
+        }
+
+        /// <summary>
+        /// The parameter type of a generic command (MvxCommand&lt;T&gt;, MvxAsyncCommand&lt;T&gt;), or null.
+        /// </summary>
+        private static Type ParameterType(object command)
+            => command.GetType().GetInterfaces()
+                .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IMvxCommand<>))
+                ?.GetGenericArguments()[0];
+
+        /// <summary>
+        /// A typed value: what a path from the screen resolves to (Items[1], Tabs[4].Key), else the
+        /// text converted to the type: an enum member's name, a number, a yyyy-MM-dd date.
+        /// </summary>
+        private static object Value(object screen, string text, Type type)
+        {
+            if (Resolve(screen, text) is object row && (type == null || type.IsInstanceOfType(row)))
+                return row;
+            type = type == null ? typeof(string) : Nullable.GetUnderlyingType(type) ?? type;
+            return text.Length == 0 && type != typeof(string) ? null
                 : type.IsEnum ? Enum.Parse(type, text, true)
                 : type == typeof(DateTime) ? DateTime.ParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture)
                 : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-            property.SetValue(target, value);
         }
     }
 
