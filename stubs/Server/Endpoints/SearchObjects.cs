@@ -535,7 +535,7 @@ namespace DorraVex.Server
                                 sizes[size.Key.ToString(Invariant)] = new JsonObject
                                 {
                                     ["area_all"] = size.Key.ToString(Invariant),
-                                    ["flats"] = new JsonArray(size.OrderBy(unit => unit.Id).Select(unit => (JsonNode)ParkingRow(api, request, unit)).ToArray())
+                                    ["flats"] = new JsonArray(size.OrderBy(unit => unit.Id).Select(unit => (JsonNode)InThousands(ParkingRow(api, request, unit))).ToArray())
                                 };
                             sections[section.Key] = sizes;
                         }
@@ -866,6 +866,7 @@ namespace DorraVex.Server
                 ["area_all_max"] = units.Max(unit => unit.Area),
                 ["area_all_min"] = units.Min(unit => unit.Area),
                 ["date_completion"] = DoneText(building),
+                ["completion_type"] = Str(building["completion_type"]),
                 ["dev_header"] = Str(complex["dev_header"]),
                 ["flats"] = RoomGroups(units)
             };
@@ -955,6 +956,16 @@ namespace DorraVex.Server
             });
         }
 
+        /// <summary>
+        /// A garage group's prices, which the app shows in thousands of roubles ("1 500 тыс.руб").
+        /// </summary>
+        private static JsonObject InThousands(JsonObject row)
+        {
+            foreach (var name in new[] { "totalcost", "totalcost_base" })
+                row[name] = (Dbl(row[name]) / 1000).ToString(Invariant);
+            return row;
+        }
+
         private static JsonObject FloorCell(Api api, ApiRequest request, Unit unit)
         {
             return StatusFields(api, unit, new JsonObject
@@ -1042,7 +1053,7 @@ namespace DorraVex.Server
                 ["parking_type"] = ParkingTypeName(flat),
                 ["car_lift"] = Bool(flat["car_lift"]),
                 ["car_lift_price"] = Str(flat["car_lift_price"]),
-                ["num_rooms"] = RoomsText(unit),
+                ["num_rooms"] = Bool(flat["studio"]) ? "C" : Str(flat["num_rooms"]),
                 ["dev_header"] = Str(unit.Complex["dev_header"]),
                 ["building_presentation"] = Str(unit.Building["presentation"]) == null ? null : FileUrl(request, Str(unit.Building["presentation"])),
                 ["presentation"] = unit.Type != "commercial" || presentation == null ? null : FileUrl(request, Str(presentation["file"])),
@@ -1073,6 +1084,9 @@ namespace DorraVex.Server
             var presentations = new JsonObject();
             foreach (var presentation in (complex["presentations"] as JsonObject ?? new JsonObject()))
                 presentations[presentation.Key] = FileUrl(request, Str(presentation.Value));
+            // A building's own presentation is looked up by the building's id.
+            foreach (var building in all.Where(building => Str(building["presentation"]) != null))
+                presentations[Str(building["id"])] = FileUrl(request, Str(building["presentation"]));
             var buildingsObject = new JsonObject();
             foreach (var building in buildings)
                 buildingsObject[Str(building["id"])] = new JsonObject
@@ -1769,9 +1783,13 @@ namespace DorraVex.Server
         private static string RoomKey(Unit unit) => RoomGroup(unit) == "studio" ? "flat_studio" : $"flat_room_{RoomGroup(unit)}";
 
         /// <summary>
-        /// Rooms as the entrance views show them: "C" for a studio, else the number.
+        /// Rooms as the entrance views (floors, layouts, entrance lists) send them: "C" for a studio;
+        /// the rooms of a flat or premises in the form the complex page keys its room types by
+        /// ("2к"); the bare number for storages and parking places, which that page doesn't list.
         /// </summary>
-        private static string RoomsText(Unit unit) => Bool(unit.Flat["studio"]) ? "C" : Str(unit.Flat["num_rooms"]);
+        private static string RoomsText(Unit unit) => Bool(unit.Flat["studio"]) ? "C"
+            : unit.Type == "flat" || unit.Type == "commercial" ? $"{Str(unit.Flat["num_rooms"])}к"
+            : Str(unit.Flat["num_rooms"]);
 
         private static string MovementName(JsonObject complex) => Str(complex["movement_type"]) switch
         {
