@@ -113,6 +113,26 @@ namespace DorraVex.Tests
             Assert.Equal("(20 квартир)", plans.FlatsInEntranceCount);
         }
 
+        [Fact]
+        public async Task PlansPageShowsTheLayoutsOfATwoRoomType()
+        {
+            var plans = await Run<ComplexesViewModel>((await OpenComplex()).FlatsClickCommand);
+            var choosing = plans.SelectViewTypeCommand.ExecuteAsync();
+            var viewTypes = await _server.Shown<SelectComplexesViewTypeViewModel>();
+            await viewTypes.SelectCommand.ExecuteAsync(viewTypes.ItemsCollection.Single(item => item.ComplexesViewType == ComplexesViewType.Planning));
+            await choosing;
+            await ServerFixture.Until(() => !plans.Loading);
+
+            plans.IncreaseRoomsCountFilterCommand.Execute();
+            plans.IncreaseRoomsCountFilterCommand.Execute();
+
+            Assert.Equal("2-комн.", plans.RoomTypeTitle);
+            Assert.True(plans.IsPlanningViewVisible);
+            Assert.Equal("Кв. 3", plans.LayoutItemsCollection.Single().FlatNumber);
+            Assert.Equal("5 кв. от 13 300 000 ₽", Plain(plans.LayoutItemsCollection.Single().FlatsAndCostTitle));
+            Assert.Equal("(5 квартир)", plans.FlatsInEntranceCount);
+        }
+
         /// <summary>
         /// A page the app links to, downloaded as the app downloads files.
         /// </summary>
@@ -415,6 +435,17 @@ namespace DorraVex.Tests
             await Back();
 
             Assert.True((await _server.Open<RecentViewedFlatsViewModel>()).IsEmpty);
+        }
+
+        [Fact]
+        public async Task RecentFlatIsListedByItsNumberNotItsFloor()
+        {
+            await _server.SignIn();
+            await OpenFlat(101103);
+
+            var recent = (await _server.Open<RecentViewedFlatsViewModel>()).ItemsCollection[0];
+            Assert.Equal("Кв. 3", recent.FlatNumber);
+            Assert.Equal("2", recent.FloorPosition);
         }
     }
 }

@@ -38,13 +38,13 @@ namespace DorraVex.Core.ViewModels.SearchResults.Complex
         public ComplexItemViewModel(RecentFlatEntity recentFlatEntity) : this()
         {
             // A recent flat has no floor group, so one is made from it; the floor number goes into
-            // both Number and FloorPosition.
+            // FloorPosition.
             this.EntranceFloorGroupEntity = new EntranceFloorGroupEntity
             {
                 Id = recentFlatEntity.ObjectId,
                 AreaAll = recentFlatEntity.AreaAll,
                 Image = recentFlatEntity.Image,
-                Number = recentFlatEntity.Floor.ToString(),
+                Number = recentFlatEntity.Number,
                 RoomType = recentFlatEntity.NumRooms,
                 FloorPosition = recentFlatEntity.Floor.ToString(),
                 TotalCost = recentFlatEntity.TotalCost,
