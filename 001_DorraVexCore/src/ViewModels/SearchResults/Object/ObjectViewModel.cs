@@ -448,6 +448,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
             LifeBlockEntity lifeBlock = new LifeBlockEntity
             {
                 ComplexTitle = _subtitle,
+                CompletionType = _objectEntity.CompletionType,
             };
 
             // Opens the complex's flat list, filtered to this one complex and building.
