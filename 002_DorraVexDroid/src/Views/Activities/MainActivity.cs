@@ -16,7 +16,7 @@ using DorraVex.Droid.Views.Fragments.Abstractions;
 namespace DorraVex.Droid.Views.Activities
 {
     /// <summary>
-    /// The launcher and the host of every screen presented for MainViewModel: the five bottom tabs
+    /// The host of every screen presented for MainViewModel (the splash opens it): the five bottom tabs
     /// are pages of its pager, and the screens opened inside a tab go into that tab's fragment.
     /// It stays in portrait; OrientationEventListener lets a screen such as the document viewer
     /// follow the device while it is shown.
@@ -24,7 +24,6 @@ namespace DorraVex.Droid.Views.Activities
     [Activity(
         Name = "com.meldevo.agentpn.MainActivity",
         Label = "@string/app_name",
-        MainLauncher = true,
         Theme = "@style/AppTheme",
         ScreenOrientation = ScreenOrientation.Portrait,
         ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize,
