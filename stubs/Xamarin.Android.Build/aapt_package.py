@@ -69,8 +69,9 @@ def designer(droid, r_java, namespace):
         files[(folder.split('-')[0], name.split('.')[0].lower())] = name.split('.')[0]
     lines = ['// Generated at build time from aapt\'s R (stubs/Xamarin.Android.Build); not committed.',
              'namespace %s' % namespace, '{', '    public partial class Resource', '    {']
+    classes = r_classes(r_java)
     for xamarin, kind in TYPES.items():
-        fields = r_classes(r_java).get(kind)
+        fields = classes.get(kind)
         if not fields:
             continue
         lines += ['        public partial class %s' % xamarin, '        {']

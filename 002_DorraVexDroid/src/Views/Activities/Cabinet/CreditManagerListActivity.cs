@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content.PM;
-using Android.Views;
 using DorraVex.Core.Data.Entity;
 using DorraVex.Core.ViewModels.Cabinet.Reservations;
 using DorraVex.Core.ViewModels.Abstractions;
@@ -18,7 +17,7 @@ namespace DorraVex.Droid.Views.Activities.Cabinet
     [Activity(
         Theme = "@style/AppTheme",
         ScreenOrientation = ScreenOrientation.Portrait)]
-    public class CreditManagerListActivity : BaseSelectableListActivity<CreditManagerListViewModel, SelectableFeedItemViewModel<CreditManagerEntity>>
+    public class CreditManagerListActivity : ResettableSelectableListActivity<CreditManagerListViewModel, SelectableFeedItemViewModel<CreditManagerEntity>>
     {
         protected override TemplateSelector GetTemplateSelector()
         {
@@ -26,22 +25,6 @@ namespace DorraVex.Droid.Views.Activities.Cabinet
                 .AddElement<SelectableFeedItemViewModel<CreditManagerEntity>, SelectableFeedItemViewHolder>(Resource.Layout.selectable_feed_item_layout);
         }
 
-        public override bool OnCreateOptionsMenu(IMenu menu)
-        {
-            MenuInflater.Inflate(Resource.Menu.menu_reset, menu);
-
-            return base.OnCreateOptionsMenu(menu);
-        }
-
-        public override bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item.ItemId == Resource.Id.menu_item_reset)
-            {
-                ExecuteCommand(vm => vm.ResetCommand);
-                return true;
-            }
-
-            return base.OnOptionsItemSelected(item);
-        }
+        protected override void Reset() => ExecuteCommand(vm => vm.ResetCommand);
     }
 }

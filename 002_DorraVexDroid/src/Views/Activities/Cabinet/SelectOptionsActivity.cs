@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content.PM;
-using Android.Views;
 using DorraVex.Core.ViewModels.Cabinet.Deals;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Droid.Adapter.TemplateSelectors;
@@ -16,7 +15,7 @@ namespace DorraVex.Droid.Views.Activities.Cabinet
     [Activity(
         Theme = "@style/AppTheme",
         ScreenOrientation = ScreenOrientation.Portrait)]
-    public class SelectOptionsActivity : BaseSelectableListActivity<SelectOptionsViewModel, SelectableFeedItemViewModel>
+    public class SelectOptionsActivity : ResettableSelectableListActivity<SelectOptionsViewModel, SelectableFeedItemViewModel>
     {
         protected override TemplateSelector GetTemplateSelector()
         {
@@ -24,22 +23,6 @@ namespace DorraVex.Droid.Views.Activities.Cabinet
                 .AddElement<SelectableFeedItemViewModel, SelectableFeedItemViewHolder>(Resource.Layout.selectable_feed_item_layout);
         }
 
-        public override bool OnCreateOptionsMenu(IMenu menu)
-        {
-            MenuInflater.Inflate(Resource.Menu.menu_reset, menu);
-
-            return base.OnCreateOptionsMenu(menu);
-        }
-
-        public override bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item.ItemId == Resource.Id.menu_item_reset)
-            {
-                ExecuteCommand(vm => vm.ResetCommand);
-                return true;
-            }
-
-            return base.OnOptionsItemSelected(item);
-        }
+        protected override void Reset() => ExecuteCommand(vm => vm.ResetCommand);
     }
 }

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content.PM;
-using Android.Views;
 using DorraVex.Core.ViewModels.Cabinet.Deals;
 using DorraVex.Droid.Adapter.TemplateSelectors;
 using DorraVex.Droid.Adapter.ViewHolders.Cabinet;
@@ -15,7 +14,7 @@ namespace DorraVex.Droid.Views.Activities.Cabinet
     [Activity(
         Theme = "@style/AppTheme",
         ScreenOrientation = ScreenOrientation.Portrait)]
-    public class SelectStagesActivity : BaseSelectableListActivity<SelectStagesViewModel, StageItemViewModel>
+    public class SelectStagesActivity : ResettableSelectableListActivity<SelectStagesViewModel, StageItemViewModel>
     {
         protected override TemplateSelector GetTemplateSelector()
         {
@@ -23,22 +22,6 @@ namespace DorraVex.Droid.Views.Activities.Cabinet
                 .AddElement<StageItemViewModel, SelectableStageViewHolder>(Resource.Layout.item_cabinet_deals_stage_selectable);
         }
 
-        public override bool OnCreateOptionsMenu(IMenu menu)
-        {
-            MenuInflater.Inflate(Resource.Menu.menu_reset, menu);
-
-            return base.OnCreateOptionsMenu(menu);
-        }
-
-        public override bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item.ItemId == Resource.Id.menu_item_reset)
-            {
-                ExecuteCommand(vm => vm.ResetCommand);
-                return true;
-            }
-
-            return base.OnOptionsItemSelected(item);
-        }
+        protected override void Reset() => ExecuteCommand(vm => vm.ResetCommand);
     }
 }

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content.PM;
-using Android.Views;
 using DorraVex.Core.ViewModels.MoreFilters;
 using DorraVex.Droid.Adapter.TemplateSelectors;
 using DorraVex.Droid.Adapter.ViewHolders;
@@ -11,7 +10,7 @@ namespace DorraVex.Droid.Views.Activities.MoreFilters
     [Activity(
         Theme = "@style/AppTheme",
         ScreenOrientation = ScreenOrientation.Portrait)]
-    public class SelectMoreFiltersActivity : BaseSelectableListActivity<SelectMoreFiltersViewModel, SelectableMoreFilterItemViewModel>
+    public class SelectMoreFiltersActivity : ResettableSelectableListActivity<SelectMoreFiltersViewModel, SelectableMoreFilterItemViewModel>
     {
         protected override TemplateSelector GetTemplateSelector()
         {
@@ -19,22 +18,6 @@ namespace DorraVex.Droid.Views.Activities.MoreFilters
                 .AddElement<SelectableMoreFilterItemViewModel, SelectableFeedItemViewHolder>(Resource.Layout.selectable_feed_item_layout);
         }
 
-        public override bool OnCreateOptionsMenu(IMenu menu)
-        {
-            MenuInflater.Inflate(Resource.Menu.menu_reset, menu);
-
-            return base.OnCreateOptionsMenu(menu);
-        }
-
-        public override bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item.ItemId == Resource.Id.menu_item_reset)
-            {
-                ExecuteCommand(vm => vm.ResetCommand);
-                return true;
-            }
-
-            return base.OnOptionsItemSelected(item);
-        }
+        protected override void Reset() => ExecuteCommand(vm => vm.ResetCommand);
     }
 }

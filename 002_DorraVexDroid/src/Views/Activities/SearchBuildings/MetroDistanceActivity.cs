@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content.PM;
-using Android.Views;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.SearchBuildings.AdditionalFilters.MetroDistance;
 using DorraVex.Droid.Adapter.TemplateSelectors;
@@ -12,7 +11,7 @@ namespace DorraVex.Droid.Views.Activities.SearchBuildings
     [Activity(
         Theme = "@style/AppTheme",
         ScreenOrientation = ScreenOrientation.Portrait)]
-    public class MetroDistanceActivity : BaseSelectableListActivity<MetroDistanceViewModel, SelectableFeedItemViewModel>
+    public class MetroDistanceActivity : ResettableSelectableListActivity<MetroDistanceViewModel, SelectableFeedItemViewModel>
     {
         protected override TemplateSelector GetTemplateSelector()
         {
@@ -20,22 +19,6 @@ namespace DorraVex.Droid.Views.Activities.SearchBuildings
                 .AddElement<SelectableFeedItemViewModel, SelectableFeedItemViewHolder>(Resource.Layout.selectable_feed_item_layout);
         }
 
-        public override bool OnCreateOptionsMenu(IMenu menu)
-        {
-            MenuInflater.Inflate(Resource.Menu.menu_reset, menu);
-
-            return base.OnCreateOptionsMenu(menu);
-        }
-
-        public override bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item.ItemId == Resource.Id.menu_item_reset)
-            {
-                ExecuteCommand(vm => vm.ResetCommand);
-                return true;
-            }
-
-            return base.OnOptionsItemSelected(item);
-        }
+        protected override void Reset() => ExecuteCommand(vm => vm.ResetCommand);
     }
 }

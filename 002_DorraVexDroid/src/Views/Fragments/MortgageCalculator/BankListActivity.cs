@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Content.PM;
-using Android.Views;
 using DorraVex.Core.ViewModels.MortgageCalculator;
 using DorraVex.Core.ViewModels.MortgageCalculator.Items;
 using DorraVex.Droid.Adapter.TemplateSelectors;
@@ -12,7 +11,7 @@ namespace DorraVex.Droid.Views.Fragments.MortgageCalculator
     [Activity(
         Theme = "@style/AppTheme",
         ScreenOrientation = ScreenOrientation.Portrait)]
-    public class BankListActivity : BaseSelectableListActivity<BankListViewModel, BankItemViewModel>
+    public class BankListActivity : ResettableSelectableListActivity<BankListViewModel, BankItemViewModel>
     {
         protected override TemplateSelector GetTemplateSelector()
         {
@@ -20,22 +19,6 @@ namespace DorraVex.Droid.Views.Fragments.MortgageCalculator
                 .AddElement<BankItemViewModel, SelectableFeedItemViewHolder>(Resource.Layout.item_bank);
         }
 
-        public override bool OnCreateOptionsMenu(IMenu menu)
-        {
-            MenuInflater.Inflate(Resource.Menu.menu_reset, menu);
-
-            return base.OnCreateOptionsMenu(menu);
-        }
-
-        public override bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item.ItemId == Resource.Id.menu_item_reset)
-            {
-                ExecuteCommand(vm => vm.ResetCommand);
-                return true;
-            }
-
-            return base.OnOptionsItemSelected(item);
-        }
+        protected override void Reset() => ExecuteCommand(vm => vm.ResetCommand);
     }
 }
