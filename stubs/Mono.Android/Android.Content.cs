@@ -19,6 +19,7 @@ namespace Android.Content
         public virtual PM.PackageManager PackageManager => null;
         public Graphics.Color GetColor(int id) => default;
         public Drawable GetDrawable(int id) => null;
+        public string GetString(int resId) => null;
     }
 
     public class ContextWrapper : Context

@@ -123,6 +123,7 @@ namespace Android.Views
         public int ChildCount => 0;
         public View GetChildAt(int index) => null;
         public virtual void AddView(View child) { }
+        public virtual void AddView(View child, int index) { }
         public virtual void RemoveView(View view) { }
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 

@@ -27,6 +27,7 @@ namespace AndroidX.Fragment.App
         public View View => null;
         public FragmentManager ChildFragmentManager => null;
         public FragmentManager ParentFragmentManager => null;
+        public Fragment ParentFragment => null;
         public bool IsVisible => false;
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;

@@ -24,6 +24,7 @@ namespace Google.Android.Material.BottomNavigation
     {
         public BottomNavigationView(Context context) : base(context) { }
         public IMenu Menu => null;
+        public int SelectedItemId { get; set; }
         public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
 
         public class NavigationItemSelectedEventArgs : EventArgs

@@ -442,11 +442,12 @@ namespace DorraVex.Tests
         public async Task RecentFlatIsListedByItsNumberNotItsFloor()
         {
             await _server.SignIn();
-            await OpenFlat(101103);
+            await OpenFlat(101105);
 
             var recent = (await _server.Open<RecentViewedFlatsViewModel>()).ItemsCollection[0];
-            Assert.Equal("Кв. 3", recent.FlatNumber);
-            Assert.Equal("2", recent.FloorPosition);
+            Assert.Equal("Кв. 5", recent.FlatNumber);
+            Assert.Equal("3", recent.FloorPosition);
+            Assert.Equal("Студия / 24.6м²", recent.RoomTypeAndAreaTitle);
         }
     }
 }

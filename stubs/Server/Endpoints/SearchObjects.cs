@@ -994,7 +994,7 @@ namespace DorraVex.Server
                 ["floor"] = unit.Floor,
                 ["floors"] = Str(unit.Building["floors"]),
                 ["studio"] = Bool(unit.Flat["studio"]),
-                ["num_rooms"] = Str(unit.Flat["num_rooms"]),
+                ["num_rooms"] = Bool(unit.Flat["studio"]) ? "C" : Str(unit.Flat["num_rooms"]),
                 ["totalcost"] = unit.Cost,
                 ["number"] = Str(unit.Flat["number"]),
                 ["totalcost_base"] = Dbl(unit.Flat["totalcost_base"]),

@@ -7,7 +7,9 @@ using Google.Android.Material.BottomNavigation;
 using MvvmCross;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters;
+using MvvmCross.Plugin.Messenger;
 using DorraVex.Core.ViewModels;
+using DorraVex.Core.ViewModels.Messages;
 using DorraVex.Droid.Navigation;
 using DorraVex.Droid.Utils;
 using DorraVex.Droid.Views.Activities.Abstractions;
@@ -32,6 +34,7 @@ namespace DorraVex.Droid.Views.Activities
     {
         private ViewPager _viewPager;
         private BottomNavigationView _bottomNavigationView;
+        private MvxSubscriptionToken _tabNavigationToken;
 
         public MainActivity() : base(Resource.Layout.activity_main)
         {
@@ -72,6 +75,21 @@ namespace DorraVex.Droid.Views.Activities
             set.Apply();
         }
 
+        protected override void DoSubscribe()
+        {
+            base.DoSubscribe();
+
+            _tabNavigationToken = Mvx.IoCProvider.Resolve<IMvxMessenger>().SubscribeOnMainThread<TabNavigationMessage>(OnTabNavigation);
+        }
+
+        protected override void DoUnsubscribe()
+        {
+            _tabNavigationToken?.Dispose();
+            _tabNavigationToken = null;
+
+            base.DoUnsubscribe();
+        }
+
         protected override void DoOnDestroy()
         {
             _bottomNavigationView.NavigationItemSelected -= OnNavigationItemSelected;
@@ -96,6 +114,16 @@ namespace DorraVex.Droid.Views.Activities
             }
 
             e.Handled = true;
+        }
+
+        /// <summary>
+        /// A view model asks for the bottom tab at that position (the basket, or the search to
+        /// change the filters): selecting its menu item runs the bound command and shows its page,
+        /// as the user's tap does.
+        /// </summary>
+        private void OnTabNavigation(TabNavigationMessage message)
+        {
+            _bottomNavigationView.SelectedItemId = _bottomNavigationView.Menu.GetItem(message.TabNumber).ItemId;
         }
 
         /// <summary>

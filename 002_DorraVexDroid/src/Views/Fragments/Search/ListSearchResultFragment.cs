@@ -41,6 +41,7 @@ public class ListSearchResultFragment : BaseFragment<ListSearchResultViewModel>
     protected override void DoOnViewCreated(View view, Bundle savedInstanceState)
     {
         base.DoOnViewCreated(view, savedInstanceState);
+        (ParentFragment as SearchResultsFragment)?.AddPage(ViewModel);
 
         var recyclerView = view.FindViewById<CustomPageableRecyclerView>(Resource.Id.recyclerView);
         recyclerView.Adapter = new RecycleViewBindableAdapter((IMvxAndroidBindingContext)BindingContext);
