@@ -14,7 +14,6 @@ namespace Android.App
         public string Name { get; set; }
         public string Label { get; set; }
         public string Theme { get; set; }
-        public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public bool Exported { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }

@@ -6,13 +6,13 @@ using DorraVex.Droid.Views.Activities.Abstractions;
 namespace DorraVex.Droid.Views.Activities
 {
     /// <summary>
-    /// The launcher and the app start: SplashViewModel picks the first screen once it appears.
+    /// The app start, which the launcher opens through the manifest's icon aliases (ChangeIconService
+    /// switches them): SplashViewModel picks the first screen once it appears.
     /// NoHistory drops it from the back stack once the next screen opens.
     /// </summary>
     [Activity(
         Name = "com.meldevo.agentpn.SplashActivity",
         Label = "@string/app_name",
-        MainLauncher = true,
         NoHistory = true,
         Theme = "@style/AppTheme",
         ScreenOrientation = ScreenOrientation.Portrait)]
