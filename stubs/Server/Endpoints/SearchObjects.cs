@@ -994,7 +994,7 @@ namespace DorraVex.Server
                 ["floor"] = unit.Floor,
                 ["floors"] = Str(unit.Building["floors"]),
                 ["studio"] = Bool(unit.Flat["studio"]),
-                ["num_rooms"] = Bool(unit.Flat["studio"]) ? "C" : Str(unit.Flat["num_rooms"]),
+                ["num_rooms"] = Rooms(unit.Flat),
                 ["totalcost"] = unit.Cost,
                 ["number"] = Str(unit.Flat["number"]),
                 ["totalcost_base"] = Dbl(unit.Flat["totalcost_base"]),
@@ -1053,7 +1053,7 @@ namespace DorraVex.Server
                 ["parking_type"] = ParkingTypeName(flat),
                 ["car_lift"] = Bool(flat["car_lift"]),
                 ["car_lift_price"] = Str(flat["car_lift_price"]),
-                ["num_rooms"] = Bool(flat["studio"]) ? "C" : Str(flat["num_rooms"]),
+                ["num_rooms"] = Rooms(flat),
                 ["dev_header"] = Str(unit.Complex["dev_header"]),
                 ["building_presentation"] = Str(unit.Building["presentation"]) == null ? null : FileUrl(request, Str(unit.Building["presentation"])),
                 ["presentation"] = unit.Type != "commercial" || presentation == null ? null : FileUrl(request, Str(presentation["file"])),
@@ -1783,13 +1783,19 @@ namespace DorraVex.Server
         private static string RoomKey(Unit unit) => RoomGroup(unit) == "studio" ? "flat_studio" : $"flat_room_{RoomGroup(unit)}";
 
         /// <summary>
+        /// Rooms as the flat card and the recently viewed list send them: "C" for a studio, else
+        /// the number.
+        /// </summary>
+        private static string Rooms(JsonObject flat) => Bool(flat["studio"]) ? "C" : Str(flat["num_rooms"]);
+
+        /// <summary>
         /// Rooms as the entrance views (floors, layouts, entrance lists) send them: "C" for a studio;
         /// the rooms of a flat or premises in the form the complex page keys its room types by
         /// ("2к"); the bare number for storages and parking places, which that page doesn't list.
         /// </summary>
-        private static string RoomsText(Unit unit) => Bool(unit.Flat["studio"]) ? "C"
-            : unit.Type == "flat" || unit.Type == "commercial" ? $"{Str(unit.Flat["num_rooms"])}к"
-            : Str(unit.Flat["num_rooms"]);
+        private static string RoomsText(Unit unit) => !Bool(unit.Flat["studio"]) && (unit.Type == "flat" || unit.Type == "commercial")
+            ? $"{Str(unit.Flat["num_rooms"])}к"
+            : Rooms(unit.Flat);
 
         private static string MovementName(JsonObject complex) => Str(complex["movement_type"]) switch
         {
