@@ -25,7 +25,7 @@ namespace DorraVex.Core.Data.Mappers
                 FlatImage = dto.FlatImage,
                 Floor = dto.Floor,
                 FloorImage = dto.FloorImage,
-                Floors = dto.Floor,
+                Floors = dto.Floors,
                 IsStudio = dto.IsStudio,
                 Latitude = dto.Latitude,
                 Longitude = dto.Longitude,
