@@ -143,13 +143,13 @@ namespace DorraVex.Core.Data.Mappers
         /// </summary>
         public static PersonalInfoDto Map(this PersonalInfoEntity entity)
         {
-            var birthday = entity.Birthday.ToString(DateFormat);
+            var birthday = entity.Birthday.ToString(DateFormat, CultureInfo.InvariantCulture);
 
             string surnameChangeDate = null;
 
             if (entity.SurnameChangeDate.HasValue)
             {
-                surnameChangeDate = entity.SurnameChangeDate.Value.ToString(DateFormat);
+                surnameChangeDate = entity.SurnameChangeDate.Value.ToString(DateFormat, CultureInfo.InvariantCulture);
             }
 
             return new PersonalInfoDto
@@ -331,7 +331,7 @@ namespace DorraVex.Core.Data.Mappers
                 IssuedBy = entity.IssuedBy,
                 KodPodrazd = entity.KodPodrazd,
                 AddressReg = entity.AddressReg,
-                DateOfIssue = entity.DateOfIssue?.ToString(DateFormat) ?? string.Empty,
+                DateOfIssue = entity.DateOfIssue?.ToString(DateFormat, CultureInfo.InvariantCulture) ?? string.Empty,
                 ActualAdress = entity.ActualAdress,
                 Inn = entity.Inn,
                 Snils = entity.Snils
@@ -514,9 +514,9 @@ namespace DorraVex.Core.Data.Mappers
                 SeriaDoc = entity.SeriaDoc,
                 NumDoc = entity.NumDoc,
                 IssuedBy = entity.IssuedBy,
-                DateOfIssue = entity.DateOfIssue?.ToString(DateFormat) ?? string.Empty,
+                DateOfIssue = entity.DateOfIssue?.ToString(DateFormat, CultureInfo.InvariantCulture) ?? string.Empty,
                 KodPodrazd = entity.KodPodrazd,
-                Birthday = entity.Birthday?.ToString(DateFormat) ?? string.Empty,
+                Birthday = entity.Birthday?.ToString(DateFormat, CultureInfo.InvariantCulture) ?? string.Empty,
                 Sex = entity.Sex,
                 Phone = entity.Phone,
                 Email = entity.Email,
