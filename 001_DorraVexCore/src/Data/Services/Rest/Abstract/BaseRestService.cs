@@ -173,8 +173,9 @@ namespace DorraVex.Core.Data.Services.Rest.Abstract
 							throw new AuthenticationException(errorResponse.Error.ErrorMessage);
 						}
 
-						// Code 401 means the access token expired; get a new one and try again.
-						if (errorResponse.Error.ErrorCode == 401)
+						// Code 401 means the access token expired; get a new one and try again. The
+						// token request itself is not retried, since it would only ask for itself.
+						if (errorResponse.Error.ErrorCode == 401 && !restRequest.Resource.Contains("receiveJ"))
 						{
 							await GetJWTAsync();
 							continue;
