@@ -61,7 +61,7 @@ namespace DorraVex.Core.Helpers
                             <body>
                                 <div id='map' style='width:100%;'></div>
                             </body>
-                        </html>", pinUrl, pinUrl2x, lat, lon, lat, lon);
+                        </html>", pinUrl, pinUrl2x, lat.CoordToString(), lon.CoordToString(), lat.CoordToString(), lon.CoordToString());
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace DorraVex.Core.Helpers
             foreach (var pin in pins)
             {
                 // Coordinates are written in DG order, [lat, lon].
-                stringBuilder.Append(string.Format(@"markers.addLayer(DG.marker([{0}, {1}], {{icon:icon}}));", pin.Latitude, pin.Longitude));
+                stringBuilder.Append(string.Format(@"markers.addLayer(DG.marker([{0}, {1}], {{icon:icon}}));", pin.Latitude.CoordToString(), pin.Longitude.CoordToString()));
             }
             return string.Format(@"<!DOCTYPE html>
                         <html>
@@ -144,7 +144,7 @@ namespace DorraVex.Core.Helpers
                             <body>
                                 <div id='map' style='width:100%;'></div>
                             </body>
-                        </html>", centerLat, centerLon, pinUrl, pinUrl2x, stringBuilder);
+                        </html>", centerLat.CoordToString(), centerLon.CoordToString(), pinUrl, pinUrl2x, stringBuilder);
         }
 
         /// <summary>
