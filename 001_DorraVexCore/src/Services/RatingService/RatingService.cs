@@ -73,8 +73,8 @@ namespace DorraVex.Core.Services.RatingService
                 });
             }
 
-            // Above 3 marks the app rated and opens the store review. Below 4 opens the comment
-            // page instead.
+            // Any star count marks the app rated. Above 3 opens the store review, below 4 the
+            // comment page instead.
             if (msg.Rating > 3)
             {
                 Preferences.Set("AppRated", true);
@@ -93,6 +93,7 @@ namespace DorraVex.Core.Services.RatingService
 
             if (msg.Rating < 4)
             {
+                Preferences.Set("AppRated", true);
                 Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<LeaveCommentViewModel, int>(msg.Rating);
             }
         }
