@@ -227,6 +227,8 @@ namespace DorraVex.Core.ViewModels.Abstractions
             
             TotalCount = pageContainer.TotalCount;
             ItemsCollection.AddRange(pageContainer.Items);
+            IsFeedInited = true;
+            RaisePropertyChanged(() => NoData);
             RaisePropertyChanged(() => IsEmpty);
             RaisePropertyChanged(() => IsNotEmpty);
             RaisePropertyChanged(() => HasNextPage);
