@@ -102,8 +102,14 @@ namespace DorraVex.Core.ViewModels.Abstractions
                 return;
 
             Reloading = true;
-            await ReloadContent();
-            Reloading = false;
+            try
+            {
+                await ReloadContent();
+            }
+            finally
+            {
+                Reloading = false;
+            }
         }
 
         private async Task OnMoreExecute()
@@ -115,11 +121,16 @@ namespace DorraVex.Core.ViewModels.Abstractions
 
             LoadingMore = true;
 
-            // LoadingMore stays true if LoadMoreContent throws, which blocks any further
-            // load-more.
-            await LoadMoreContent();
-
-            LoadingMore = false;
+            // LoadingMore is cleared even if LoadMoreContent throws, so later load-more calls
+            // still run.
+            try
+            {
+                await LoadMoreContent();
+            }
+            finally
+            {
+                LoadingMore = false;
+            }
         }
 
         private void HandleTimerCallback(object state)
