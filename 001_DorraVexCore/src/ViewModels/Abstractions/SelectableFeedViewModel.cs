@@ -112,12 +112,18 @@ namespace DorraVex.Core.ViewModels.Abstractions
         }
 
         /// <summary>
-        /// Builds the result from the IsSelected flags of the visible items, not from
-        /// SelectedItems.
+        /// Builds the result from the IsSelected flags of the items (in multi mode with a query,
+        /// all items, including those hidden by the query), not from SelectedItems.
         /// </summary>
         protected virtual async Task CloseWithSelectedDataAsync()
         {
-            var data = ItemsCollection.Where(vm => vm.IsSelected).ToList();
+            IEnumerable<TSelectableItemViewModel> source = ItemsCollection;
+            if (!IsSingleItemSelectable && !string.IsNullOrEmpty(Query) && OriginalSource != null)
+            {
+                source = OriginalSource;
+            }
+
+            var data = source.Where(vm => vm.IsSelected).ToList();
             await NavigationService.Close(this, data);
         }
 
