@@ -112,9 +112,12 @@ namespace DorraVex.Core.ViewModels.Cabinet
             });
 
             // If the request failed inside the interceptor, Items may still be null here.
-            SelectedItem.LoadContentIfNeeded(Items
-                .Where(x => x.Transaction == (SelectedItem.Type == ArhciveClientPageType.TrasnactionTrue))
-                .ToList());
+            if (Items != null)
+            {
+                SelectedItem.LoadContentIfNeeded(Items
+                    .Where(x => x.Transaction == (SelectedItem.Type == ArhciveClientPageType.TrasnactionTrue))
+                    .ToList());
+            }
 
             Loading = false;
         }
