@@ -90,9 +90,9 @@ namespace DorraVex.Core.ViewModels.Cabinet
                     ? new List<BookingItemViewModel>()
                     : entities.Select(x => new BookingItemViewModel(x, ParkingOrStorageSelectedMethod)).ToList();
 
-                // Items is assigned on the main thread, so IsEmpty just after may still see the
-                // old collection.
-                InvokeOnMainThread(() => Items = new MvvmCross.ViewModels.MvxObservableCollection<BookingItemViewModel>(viewModels));
+                // Items is assigned on the main thread and awaited, so IsEmpty below sees the new
+                // collection.
+                await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(() => Items = new MvvmCross.ViewModels.MvxObservableCollection<BookingItemViewModel>(viewModels));
             });
 
             // Runs even when the interceptor swallowed an error or there was no connection, so it
