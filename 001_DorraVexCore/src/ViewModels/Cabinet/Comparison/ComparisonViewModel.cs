@@ -193,7 +193,10 @@ namespace DorraVex.Core.ViewModels.Cabinet.Comparison
             {
                 await Dialog.AlertAsync(e.Message, okText: "ОК");
             }
-            Loading = false;
+            finally
+            {
+                Loading = false;
+            }
         }
 
         public override async void ViewAppearing()
