@@ -349,8 +349,8 @@ namespace DorraVex.Core.ViewModels.Cabinet.Deals
                 ).ToList();
             });
             
-            // Periods stays null if the request failed. SelectPeriod enumerates Periods, so a
-            // failed load here makes the following SelectPeriod call throw.
+            // Periods stays null if the request failed. SelectPeriod then skips the selection
+            // marks and still applies the period.
             if (Periods.IsNotNullNorEmpty())
             {
                 if (Periods.Any(item => item.Entity.ApiString == "all"))
@@ -392,7 +392,7 @@ namespace DorraVex.Core.ViewModels.Cabinet.Deals
 
             // An empty result keeps the previous sort, but the request and label are still rebuilt
             // from it.
-            if (result.Count != 0)
+            if (result != null && result.Count != 0)
             {
                 _currentSort = result.FirstOrDefault();
                 SortAscension = _currentSort.Ascension;
@@ -542,7 +542,7 @@ namespace DorraVex.Core.ViewModels.Cabinet.Deals
             // in total. On 15.03 "month" covers 16.02–15.03.
             if (obj.IsCustom == false)
             {
-                foreach (var period in Periods)
+                foreach (var period in Periods ?? Enumerable.Empty<SelectableFeedItemViewModel<PeriodEntity>>())
                 {
                     if (period.Entity.ApiString == obj.Period.ApiString)
                         period.IsSelected = true;
@@ -596,7 +596,7 @@ namespace DorraVex.Core.ViewModels.Cabinet.Deals
             }
             else
             {
-                foreach (var period in Periods)
+                foreach (var period in Periods ?? Enumerable.Empty<SelectableFeedItemViewModel<PeriodEntity>>())
                 {
                     period.IsSelected = false;
                 }
