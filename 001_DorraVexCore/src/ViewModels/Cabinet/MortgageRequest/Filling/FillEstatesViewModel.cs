@@ -140,7 +140,7 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Filling
                 {
                         // Blocks adding while a load or save is running, so Items is not changed
                         // mid-operation.
-                        if (Loading) return;
+                        if (Loading || Items == null) return;
                         // Numbering uses the current count, so after deletions a title can repeat
                         // an existing one.
                         var title = $"{_title} ({Items.Count})";
