@@ -252,7 +252,8 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Filling
                 SelectedDate = DateOfIssue != null ? DateOfIssue.Value : DateTime.Now,
                 OnAction = d =>
                 {
-                    DateOfIssue = d.SelectedDate;
+                    if (d.Ok)
+                        DateOfIssue = d.SelectedDate;
                 }
             };
 
