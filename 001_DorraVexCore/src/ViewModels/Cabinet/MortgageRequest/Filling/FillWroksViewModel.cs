@@ -102,8 +102,8 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Filling
         public void DeleteWorkHandler(FillingWorkItemViewModel itemViewModel)
         {
             // Fire-and-forget: the caller gets control back at once, and errors are left to
-            // ExceptionInterceptor. Items.Remove then runs on a thread-pool thread.
-            Task.Run(() => DeleteWork(itemViewModel));
+            // ExceptionInterceptor. Items.Remove then runs on the caller's thread.
+            _ = DeleteWork(itemViewModel);
         }
 
         private async Task DeleteWork(FillingWorkItemViewModel itemViewModel)
