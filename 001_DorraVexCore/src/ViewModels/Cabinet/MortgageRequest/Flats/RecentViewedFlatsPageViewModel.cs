@@ -49,8 +49,9 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Flats
 
             Loading = true;
             
-            // loaded takes the interceptor's result, so the early offline return still counts as
-            // loaded if Intercept reports the delegate finished without throwing.
+            // loaded takes the interceptor's result only when the list was actually fetched, so the
+            // early offline return leaves it false.
+            var fetched = false;
             loaded = await ExceptionInterceptor.Intercept(async () =>
             {
                 if (!Connectivity.NetworkAccess.HasConnection())
@@ -66,7 +67,8 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Flats
                 // Items is replaced as a whole on the main thread because the bound collection
                 // must not change from the background continuation.
                 InvokeOnMainThread(() => Items = new MvxObservableCollection<FlatItem>(items));
-            });
+                fetched = true;
+            }) && fetched;
 
             Loading = false;
         }
