@@ -11,6 +11,7 @@ using Xamarin.Essentials;
 using DorraVex.Core.ViewModels.Abstractions;
 using DorraVex.Core.ViewModels.Cabinet.MortgageRequest.Filling;
 using DorraVex.Core.Data.Managers.Cabinet;
+using DorraVex.Core.Interceptors;
 
 namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest
 {
@@ -68,7 +69,8 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest
             if (Connectivity.NetworkAccess.HasConnection())
             {
                 // Without a connection the fields stay empty and Loading is never set.
-                await LoadData();
+                // A failed load is reported and leaves the fields empty.
+                await ExceptionInterceptor.Intercept(LoadData);
             }
             else
             {
@@ -81,28 +83,32 @@ namespace DorraVex.Core.ViewModels.Cabinet.MortgageRequest
         {
             Loading = true;
 
-            // This call sits outside any exception interceptor, so a failure here propagates to
-            // the caller and leaves Loading true.
-            var result = await _mortgageRequestManager.GetMortgageRegInfo(_token);
-
-            if (result != null)
+            try
             {
-                var clientEntity = await _cabinetManager.GetClientAsync(result.ClientId);
-                // A missing client record leaves Phone null, while FullName still comes from the
-                // registration info.
-                Phone = clientEntity?.Phone;
-                FullName = result.FullName;
+                // A failure here propagates to the caller, with Loading cleared.
+                var result = await _mortgageRequestManager.GetMortgageRegInfo(_token);
 
-                var compinfo = await _searchObjectsManager.GetComplexInfoAsync(result.FlatId);
+                if (result != null)
+                {
+                    var clientEntity = await _cabinetManager.GetClientAsync(result.ClientId);
+                    // A missing client record leaves Phone null, while FullName still comes from the
+                    // registration info.
+                    Phone = clientEntity?.Phone;
+                    FullName = result.FullName;
 
-                var localizableString = _localizationService.GetLocalizableString("AppStrings", "FlatViewedItemFormat");
+                    var compinfo = await _searchObjectsManager.GetComplexInfoAsync(result.FlatId);
 
-                // The flat line is built from the localized format with four slots: object title,
-                // entrance, floor and number.
-                Flat = string.Format(localizableString, compinfo.ObjectTitle, compinfo.Entrance, compinfo.Floor, compinfo.Number);
+                    var localizableString = _localizationService.GetLocalizableString("AppStrings", "FlatViewedItemFormat");
+
+                    // The flat line is built from the localized format with four slots: object title,
+                    // entrance, floor and number.
+                    Flat = string.Format(localizableString, compinfo.ObjectTitle, compinfo.Entrance, compinfo.Floor, compinfo.Number);
+                }
             }
-
-            Loading = false;
+            finally
+            {
+                Loading = false;
+            }
         }
 
         public override void Prepare(MortgageRequestNavigationArgs parameter)
