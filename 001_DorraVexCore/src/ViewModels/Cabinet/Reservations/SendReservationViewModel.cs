@@ -648,7 +648,7 @@ namespace DorraVex.Core.ViewModels.Cabinet.Reservations
             DatePromptConfig datePromptConfig = new DatePromptConfig
             {
                 SelectedDate = DateOfIssue ?? DateTime.Now,
-                OnAction = result => DateOfIssue = result.SelectedDate,
+                OnAction = result => { if (result.Ok) DateOfIssue = result.SelectedDate; },
                 iOSPickerStyle = iOSPickerStyle.Wheels
             };
 
