@@ -134,11 +134,14 @@ namespace DorraVex.Core.ViewModels.Comission
                 lastQueryTime = stopwatch.ElapsedMilliseconds;
             }
 
-            // The token only stops the task from starting. Once the delay begins, it is not
-            // observed, so a cancelled search can still finish and overwrite Items.
+            // The token is checked after the delay and again before Items is replaced, so a
+            // cancelled search does not overwrite Items.
+            var token = searchCTS.Token;
             Task.Run(async () =>
             {
                 await Task.Delay(SearchDelay);
+                if (token.IsCancellationRequested)
+                    return;
                 await ExceptionInterceptor.Intercept(async () =>
                 {
                     var result = await _cabinetManager.GetCommissionList(SearchText);
@@ -146,7 +149,9 @@ namespace DorraVex.Core.ViewModels.Comission
                     // visible items.
                     var searchItems = result.Items.IsNullOrEmpty() ? new List<CommissionListItemViewModel>() : result.Items.ToList();
 
-                    await MainThread.InvokeOnMainThreadAsync(() => { Items.ReplaceWith(searchItems); });
+                    if (token.IsCancellationRequested)
+                        return;
+                    await MainThread.InvokeOnMainThreadAsync(() => { if (!token.IsCancellationRequested) Items.ReplaceWith(searchItems); });
                     await RaisePropertyChanged(nameof(IsEmpty));
                 });
             }, searchCTS.Token);
