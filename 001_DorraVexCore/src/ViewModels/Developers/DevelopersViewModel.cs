@@ -73,7 +73,7 @@ namespace DorraVex.Core.ViewModels.Developers
 
         /// <summary>
         /// Reloads only when the selection actually changed: cleared, set for the first time, or
-        /// containing a complex not in the previous set.
+        /// differing from the previous set by an added or removed complex.
         /// </summary>
         private async Task OnFilterExecute()
         {
@@ -87,7 +87,8 @@ namespace DorraVex.Core.ViewModels.Developers
             // it only if something was selected before.
             if ((result != null && !result.Any() && !selectedObjects.IsNullOrEmpty())
                 || (!result.IsNullOrEmpty() && selectedObjects.IsNullOrEmpty())
-                || (!result.IsNullOrEmpty() && !selectedObjects.IsNullOrEmpty() && !result.All(obj => selectedObjects.Any(sobj => sobj.Id == obj.Id))))
+                || (!result.IsNullOrEmpty() && !selectedObjects.IsNullOrEmpty() && (!result.All(obj => selectedObjects.Any(sobj => sobj.Id == obj.Id))
+                    || !selectedObjects.All(sobj => result.Any(obj => obj.Id == sobj.Id)))))
             {
                 selectedObjects = result;
                 // An empty selection falls back to the unfiltered list instead of asking the
