@@ -165,7 +165,7 @@ namespace DorraVex.Core.ViewModels.Developers
         {
             item.IsSelected = !item.IsSelected;
 
-            var complex = allComplexes.FirstOrDefault(complex => complex.Id == item.Id);
+            var complex = allComplexes?.FirstOrDefault(complex => complex.Id == item.Id);
             if (complex != null)
                 complex.IsSelected = item.IsSelected;
         }
@@ -181,7 +181,7 @@ namespace DorraVex.Core.ViewModels.Developers
                 selectableObject.IsSelected = false;
 
             // Clears the full list as well, since the returned selection is read from it.
-            foreach (var selectableObject in allComplexes)
+            foreach (var selectableObject in allComplexes ?? new List<ObjectItemViewModel>())
                 selectableObject.IsSelected = false;
         }
         #endregion
@@ -215,11 +215,11 @@ namespace DorraVex.Core.ViewModels.Developers
                 lastQueryTime = stopwatch.ElapsedMilliseconds;
             }
 
-            // The token only stops the task if it has not started yet; once the delay is running,
-            // cancelling does not end it.
+            // The token also ends the delay, so a cancelled search never reaches the server.
+            var token = searchCTS.Token;
             Task.Run(async () =>
             {
-                await Task.Delay(SearchDelay);
+                await Task.Delay(SearchDelay, token);
 
                 await ExceptionInterceptor.Intercept(async () =>
                 {
@@ -229,6 +229,8 @@ namespace DorraVex.Core.ViewModels.Developers
 
                     var cityId = AppSettings.CityObject?.Id ?? 1;
                     var complexes = await searchObjectsManager.GetAutocompletionWithTypeAsync(query, cityId, AutocompletionEntityType.Object);
+                    if (token.IsCancellationRequested || query != QueryString?.ToLower())
+                        return;
 
                     var searchItems = complexes.IsNullOrEmpty()
                         ? new List<ObjectItemViewModel>()
@@ -241,7 +243,7 @@ namespace DorraVex.Core.ViewModels.Developers
 
         private void OnCleanQueryExecute()
         {
-            SetItems(allComplexes);
+            SetItems(allComplexes ?? new List<ObjectItemViewModel>());
         }
         #endregion
         #endregion
@@ -258,11 +260,11 @@ namespace DorraVex.Core.ViewModels.Developers
                 Id = autocompletionEntity.Id,
                 Name = autocompletionEntity.Name
             };
-            // Shows as selected only when it was selected on entry; toggles made during this visit
-            // are kept in allComplexes, not here.
+            // Takes the current state from allComplexes, falling back to the selection on entry.
             var item = new ObjectItemViewModel(lifeComplex)
             {
-                IsSelected = selectedObjects != null && selectedObjects.Any(obj => obj.Id == autocompletionEntity.Id)
+                IsSelected = allComplexes?.FirstOrDefault(obj => obj.Id == autocompletionEntity.Id)?.IsSelected
+                    ?? (selectedObjects != null && selectedObjects.Any(obj => obj.Id == autocompletionEntity.Id))
             };
             return item;
         }
