@@ -292,9 +292,9 @@ namespace DorraVex.Core.ViewModels.LifeComplexNear
             if (developersItems.IsNotNullNorEmpty())
             {
                 DevelopersItemsCollection.AddRange(developersItems);
-                // This stores the caller's own list instance, so later adds and removes in this
-                // screen act on that list.
-                _filterSettings.Developers = parameter.Developers;
+                // This copies the caller's entries into the screen's own list, so later adds and
+                // removes in this screen do not act on the caller's list.
+                _filterSettings.Developers.ReplaceWith(parameter.Developers);
             }
 
             var moreFiltersItems = parameter.MoreFiltersTypes
@@ -321,7 +321,7 @@ namespace DorraVex.Core.ViewModels.LifeComplexNear
 
             if (parameter.RoomCounters.IsNotNullNorEmpty())
             {
-                _filterSettings.RoomCounters = parameter.RoomCounters;
+                _filterSettings.RoomCounters.ReplaceWith(parameter.RoomCounters);
             }
 
             if (parameter.TermsOfDelivery.IsNotNull())
