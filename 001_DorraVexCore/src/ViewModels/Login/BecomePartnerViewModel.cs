@@ -68,9 +68,9 @@ namespace DorraVex.Core.ViewModels.Login
             var response = await _loginManager.GetBecomePartnerLinkAsync();
             // Url is a fixed address; the response only supplies title and image.
             Url = "https://partners.example/agency/";
-            // Title is read without a null check, so a null response throws here, before the
-            // null-conditional on the image line is reached, and Loading stays true.
-            TextTitle = response.Title;
+            // Title and image are read with null-conditionals, so a null response leaves them null
+            // and Loading is still reset.
+            TextTitle = response?.Title;
             ImageLink = response?.Image;
                 
             Loading = false;
