@@ -163,8 +163,8 @@ namespace DorraVex.Core.ViewModels.Login
                                   : getCitiesTask.Result
                                                  .FirstOrDefault();
 
-            // When no city resolves, a fixed fallback city is stored, but the navigation args
-            // below still get the null defaultCity.
+            // When no city resolves, a fixed fallback city is stored and also passed in the
+            // navigation args below.
             var city = defaultCity ?? new CityEntity
             {
                 Id = 1,
@@ -178,7 +178,7 @@ namespace DorraVex.Core.ViewModels.Login
             var navigationArgs = new SearchBuildingsNavigationArgs
             {
                 UserInfoEntity = getUserInfoTask.Result,
-                CityEntity = defaultCity,
+                CityEntity = city,
             };
 
             // Must finish before the branch below, since it sets _hasStories.
