@@ -37,6 +37,7 @@ namespace DorraVex.Core.ViewModels.Login
             {
                 SetProperty(ref loginData, value);
                 RaisePropertyChanged(() => CanReceiveCode);
+                RaisePropertyChanged(() => ShowClearButton);
                 ReceiveCodeCommand.RaiseCanExecuteChanged();
             }
         }
