@@ -64,9 +64,9 @@ namespace DorraVex.Core.ViewModels.MortgageSection.Memos
 
 		private void ShowSectionDetailsAsyncMethod(List<MemoItemViewModel> childrens, MemoItemViewModel parent, bool isBank)
 		{
-			// The parent's isBank flag selects which flat list to edit, so children always land in
+			// The flat list that contains the parent is the one edited, so children always land in
 			// the list that holds their parent.
-			var viewModel = isBank ? Banks : Sections;
+			var viewModel = Banks.Contains(parent) ? Banks : Sections;
 			var parentIndex = viewModel.IndexOf(parent);
 			foreach (var child in childrens)
 			{
@@ -82,7 +82,7 @@ namespace DorraVex.Core.ViewModels.MortgageSection.Memos
 		/// </summary>
 		private void HideSectionDetailsAsyncMethod(List<MemoItemViewModel> childrens, MemoItemViewModel parent, bool isBank)
 		{
-			var viewModel = isBank ? Banks : Sections;
+			var viewModel = Banks.Contains(parent) ? Banks : Sections;
 			var parentIndex = viewModel.IndexOf(parent);
 
 			parentIndex++;
