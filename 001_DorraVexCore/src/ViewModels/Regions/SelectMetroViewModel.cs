@@ -144,9 +144,6 @@ namespace DorraVex.Core.ViewModels.Regions
             }
 
             var searchText = Query.ToLower();
-            // This search uses the city from the app settings, falling back to 1, rather than the
-            // cityId passed in Prepare.
-            var cityId = AppSettings.CityObject?.Id ?? 1;
 
             var queryResult = await searchObjectsManager
                 .GetAutocompletionWithTypeAsync(searchText, cityId, AutocompletionEntityType.Metro, false, token);
