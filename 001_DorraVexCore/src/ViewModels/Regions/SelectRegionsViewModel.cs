@@ -152,9 +152,6 @@ namespace DorraVex.Core.ViewModels.Regions
             }
 
             var query = Query.ToLower();
-            // The city comes from the app settings, falling back to 1, not from the cityId passed
-            // in Prepare.
-            var cityId = AppSettings.CityObject?.Id ?? 1;
             var allItems = await searchObjectsManager.GetAutocompletionWithTypeAsync(query, cityId, AutocompletionEntityType.Area, false, token);
 
             var searchItems = allItems.IsNullOrEmpty()
