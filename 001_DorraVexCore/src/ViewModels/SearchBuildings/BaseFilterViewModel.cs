@@ -184,10 +184,12 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
         public IMvxCommand UniqueAdvantagesCommand { get; }
         public IMvxCommand<AdditionalFilters.TextIdItemViewModel> DeleteUniqueAdvantagesCommand { get; }
 
+        private string _showResultsButtonTitle;
+
         public virtual string ShowResultsButtonTitle
         {
-            get => AppStrings.ShowString;
-            protected set => ShowResultsButtonTitle = value;
+            get => _showResultsButtonTitle ?? AppStrings.ShowString;
+            protected set => SetProperty(ref _showResultsButtonTitle, value);
         }
 
         public string CityString => AppStrings.CityString;
@@ -619,10 +621,14 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
                     RaisePropertyChanged(() => AnySelectedMetro);
                     break;
                 case SearchFilterItemType.Developer:
-                    var developerEntity = new DeveloperEntity {Id = result.Id, Name = result.Title};
+                    var developerEntity = FilterSettings.Developers?.FirstOrDefault(item => item.Name == result.Title)
+                                          ?? new DeveloperEntity {Id = result.Id, Name = result.Title};
                     if (FilterSettings.Developers.IsNotNull())
                     {
-                        FilterSettings.Developers.Add(developerEntity);   
+                        if (!FilterSettings.Developers.Contains(developerEntity))
+                        {
+                            FilterSettings.Developers.Add(developerEntity);
+                        }
                     }
                     else
                     {
@@ -633,8 +639,8 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
                     // Here only FilterSettings.ClearStatuses is called, so the floors label and
                     // the statuses label are left as they are.
                     FilterSettings.ClearStatuses();
-                    // A developer whose name is already shown gets no second chip, although the
-                    // entity is still added to FilterSettings.Developers above.
+                    // A developer whose name is already shown gets no second chip, and an
+                    // already stored entity is reused rather than added again above.
                     if (DevelopersItemsCollection.IsNotNull() && 
                         DevelopersItemsCollection.FirstOrDefault(item => item.Entity.Name == result.Title) == null)
                     {
@@ -1061,10 +1067,6 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
         private void ApplyPriceFilter(int from, int to)
         {
             Mvx.IoCProvider.Resolve<IAnalyticsService>().Report("page_main_field_FlatCostRUB");
-            FilterSettings.PriceFrom = from;
-            FilterSettings.PriceTo = to;
-            PreferencesProvider.SaveFilterSettings(FilterSettings, SearchBuildingType, false);
-            ClearStatuses();
 
             // For a reversed range, only the alert is shown, and the label and cached bounds keep
             // their previous values.
@@ -1073,6 +1075,11 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
                 Dialog.Alert("Максимальная цена должна быть больше минимальной");
                 return;
             }
+
+            FilterSettings.PriceFrom = from;
+            FilterSettings.PriceTo = to;
+            PreferencesProvider.SaveFilterSettings(FilterSettings, SearchBuildingType, false);
+            ClearStatuses();
 
             SetPrice(from, to);
         }
