@@ -653,21 +653,19 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
                 roomCounterViewModel.IsSelected = settings.RoomCounters.Contains(roomCounterViewModel.RoomCounter);
             }
 
+            _moreFiltersItemsCollection = settings.MoreFiltersTypesFlats.IsNotNullNorEmpty()
+                ? settings.MoreFiltersTypesFlats.Select(vm => new SearchFilterMoreFilterItemViewModel(vm, DeleteMoreFilterCommand)).ToList()
+                : new List<SearchFilterMoreFilterItemViewModel>();
+
+            _moreFiltersItemsCollectionParkings = settings.MoreFiltersTypesParkings.IsNotNullNorEmpty()
+                ? settings.MoreFiltersTypesParkings.Select(vm => new SearchFilterMoreFilterItemViewModel(vm, DeleteMoreFilterCommand)).ToList()
+                : new List<SearchFilterMoreFilterItemViewModel>();
+
             if (_searchPropertyType == PropertyType.Flat)
             {
-                _moreFiltersItemsCollection = settings.MoreFiltersTypesFlats.IsNotNullNorEmpty()
-                    ? settings.MoreFiltersTypesFlats.Select(vm => new SearchFilterMoreFilterItemViewModel(vm, DeleteMoreFilterCommand)).ToList()
-                    : new List<SearchFilterMoreFilterItemViewModel>();
-                
                 MortgageSelectionValue = settings.MortgageSelection.IsNullOrDefault() 
                     ? AppStrings.NoSpecified 
                     : AppStrings.Specified;
-            }
-            else if (_searchPropertyType == PropertyType.Parking)
-            {
-                _moreFiltersItemsCollectionParkings = settings.MoreFiltersTypesParkings.IsNotNullNorEmpty()
-                    ? settings.MoreFiltersTypesParkings.Select(vm => new SearchFilterMoreFilterItemViewModel(vm, DeleteMoreFilterCommand)).ToList()
-                    : new List<SearchFilterMoreFilterItemViewModel>();
             }
             
             if (settings.Finishes.IsNotNullNorEmpty())
