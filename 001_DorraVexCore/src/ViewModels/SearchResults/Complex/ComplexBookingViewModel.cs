@@ -41,6 +41,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Complex
 
         private async Task OnSendExec()
         {
+            var ownsLoading = false;
             try
             {
                 // The connectivity check runs before the Loading guard, so every tap while offline
@@ -57,6 +58,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Complex
                 // Set before validation so the finally block always resets it, including on
                 // validation early returns.
                 Loading = true;
+                ownsLoading = true;
 
                 if (string.IsNullOrEmpty(ClientName))
                 {
@@ -107,7 +109,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Complex
             }
             finally
             {
-                Loading = false;
+                if (ownsLoading) Loading = false;
             }
         }
 
