@@ -784,7 +784,14 @@ namespace DorraVex.Core.ViewModels.SearchResults.Complex
                     var mapImage = await _searchObjectsManager.GetObjectMapImageAsync(getInfoTask.Result.ObjectId, getInfoTask.Result.BuildingId);
                     if (mapImage.IsNotNullNorEmpty())
                     {
-                        Items.Add(new ImagePlanItemViewModel(mapImage, ItemSelectedAsync));
+                        InvokeOnMainThread(() =>
+                        {
+                            if (Items == null)
+                            {
+                                Items = new MvxObservableCollection<ImagePlanItemViewModel>();
+                            }
+                            Items.Add(new ImagePlanItemViewModel(mapImage, ItemSelectedAsync));
+                        });
                     }
 
                     // The finish-order option is taken from the entity for flats only. Other types
