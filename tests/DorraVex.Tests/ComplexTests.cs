@@ -223,7 +223,7 @@ namespace DorraVex.Tests
             Assert.Equal("Разрешительная документация - Разрешение на строительство", document.Title);
             Assert.Contains($"[open url] {document.Url}", _server.Screen.ToString());
             await document.DownloadAndShareFileAsync();
-            var saved = File.ReadAllText(Path.Combine(FileSystem.AppDataDirectory, document.Title));
+            var saved = File.ReadAllText(Path.Combine(FileSystem.AppDataDirectory, document.Title + ".pdf"));
             Assert.StartsWith("%PDF", saved);
             Assert.Contains("Razreshenie na stroitelstvo", saved);
             await Back();

@@ -24,6 +24,8 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object.Documents
 
         string _url;
 
+        string _fileName;
+
         ICommand _downloadCommand;
 
         public override string Title { get => _title; set => SetProperty(ref _title, value); }
@@ -65,6 +67,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object.Documents
         public void Prepare(DocumentNavigationArgs parameter)
         {
             IsLocalFile = parameter.IsLocalFile;
+            _fileName = parameter.Title;
 
             // The extension is cut from the displayed title, e.g. "Plan.v2.pdf" becomes "Plan.v2".
             if (parameter.Title.Contains("."))
@@ -162,8 +165,8 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object.Documents
 
             if (!IsLocalFile)
             {
-                // The extension was removed from Title, so the saved file has no extension.
-                string localPath = Path.Combine(FileSystem.AppDataDirectory, Path.GetFileName(Title));
+                // The original title keeps its extension, so the saved file can be opened by type.
+                string localPath = Path.Combine(FileSystem.AppDataDirectory, Path.GetFileName(_fileName));
 
                 Action<Stream> action = (streamFromWriter) =>
                 {
