@@ -111,11 +111,13 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
 
 			// _loaded takes the interceptor's result, so a run that fails can be retried on the
 			// next call.
+			var offline = false;
 			_loaded = await ExceptionInterceptor.Intercept(async () =>
 			{
 				// With no connection the user is warned and no request is made.
 				if (Connectivity.NetworkAccess.HasConnection() is false)
 				{
+					offline = true;
 					await Dialog.AlertWithDelayAsync(AppStrings.NoInternetConnectionMessage);
 					return;
 				}
@@ -153,7 +155,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
 
 				//--> Update ui
 				InvokeOnMainThread(() => Items = new MvxObservableCollection<FinishItemViewModel>(viewModels), true);
-			});
+			}) && !offline;
 
 			action?.Invoke(false);
 		}
