@@ -259,7 +259,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
             {
                 var viewModels = new MvxObservableCollection<ObjectPhotoItemViewModel>();
 
-                foreach (var crutch in _allFinishings)
+                foreach (var crutch in _allFinishings ?? Enumerable.Empty<FinishingResponseListDto>())
                 {
                     if (crutch.Title == Title)
                     {
