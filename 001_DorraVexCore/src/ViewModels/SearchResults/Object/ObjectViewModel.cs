@@ -233,7 +233,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
                 var buildingPresentation = _objectEntity.Presentations.FirstOrDefault(aaa =>
                     aaa.Key == _buildingId.ToString() && !string.IsNullOrEmpty(aaa.Value));
 
-                return true;
+                return !string.IsNullOrEmpty(buildingPresentation.Value);
             }
         }
 
@@ -576,6 +576,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
             if (!Connectivity.NetworkAccess.HasConnection())
             {
                 await Dialog.AlertWithDelayAsync(AppStrings.NoInternetConnectionMessage);
+                Loading = false;
                 return;
             }
 
@@ -668,11 +669,11 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
 
             InvokeOnMainThread(() =>
             {
-                // When the entity has no photo list, the null-conditional passes null to the
-                // collection constructor.
+                // When the entity has no photo list, the collection starts empty.
                 Photos = new MvxObservableCollection<ImagePlanItemViewModel>(_objectEntity.Photos
                     ?.Select(
-                        x => new ImagePlanItemViewModel(x, OnSelectionChangedExecute, true) { }));
+                        x => new ImagePlanItemViewModel(x, OnSelectionChangedExecute, true) { })
+                    ?? Enumerable.Empty<ImagePlanItemViewModel>());
             }, true);
 
             // Set after Photos so the indicator is computed against the new list. With 3 photos it
