@@ -62,19 +62,24 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
             }
 
             Loading = true;
-            // Resolves the manager from the container on each load rather than using the injected
-            // field.
-            var techDescDto = await Mvx.IoCProvider.Resolve<ISearchObjectsManager>()
-                                                   .GetTechnicalDescription(_buidingId);
-
-            // A null array keeps Items as it was, so the list may stay null.
-            if (techDescDto.Array != null)
+            try
             {
-                Items = new MvxObservableCollection<NameValuePair>(techDescDto.Array);
+                // Resolves the manager from the container on each load rather than using the injected
+                // field.
+                var techDescDto = await Mvx.IoCProvider.Resolve<ISearchObjectsManager>()
+                                                       .GetTechnicalDescription(_buidingId);
+
+                // A null array keeps Items as it was, so the list may stay null.
+                if (techDescDto.Array != null)
+                {
+                    Items = new MvxObservableCollection<NameValuePair>(techDescDto.Array);
+                }
             }
-              
-            // Not reached if the request throws, leaving Loading set.
-            Loading = false;
+            finally
+            {
+                // Reached even if the request throws, so Loading is always cleared.
+                Loading = false;
+            }
         }
 
     }
