@@ -93,6 +93,9 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
 
         void OpenBuildingsBottomSheet()
         {
+            if (_webcameras == null)
+                return;
+
             var bottomSheetService = Mvx.IoCProvider.Resolve<IBottomSheetService>();
 
             // Marks the current camera as selected; value and label are both the title. The list
