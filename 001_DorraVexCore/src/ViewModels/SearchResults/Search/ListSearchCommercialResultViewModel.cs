@@ -77,12 +77,13 @@ namespace DorraVex.Core.ViewModels.SearchResults.Search
             }
 
             var models = result.Objects.Select(x => new LifeBlockCommercialItemViewModel(x, new SafeAsyncCommand(() => ShowSectionDetailsAsync(x))));
-            // Uses the server's total rather than this page's size, so the last-page check depends
-            // on the overall count: a total of 15 with none loaded gives 15, while 25 keeps paging
-            // open.
+            // Uses the server's total, and this page's size once a page comes back short, so the
+            // last-page check depends on both: a total of 15 with none loaded gives 15, while 25
+            // keeps paging open until a page returns fewer than 20 items.
             var count = result.ObjectsTotalCount;
             TotalSearchResultItemsCount = count;
-            var totalCount = count < 20 ? ItemsCount + count : int.MaxValue;
+            var pageItemsCount = result.Objects.Count();
+            var totalCount = count < 20 ? ItemsCount + count : pageItemsCount < 20 ? ItemsCount + pageItemsCount : int.MaxValue;
             return models.ToPageContainer(totalCount);
         }
         
