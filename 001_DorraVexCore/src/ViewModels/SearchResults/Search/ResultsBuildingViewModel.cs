@@ -221,6 +221,9 @@ namespace DorraVex.Core.ViewModels.SearchResults.Search
                 }
 
                 Items.Clear();
+                _expadedItems = 0;
+                _allExpanded = false;
+                await RaisePropertyChanged(nameof(ExpandButtonTitle));
                 Items.AddRange(searchResult.Objects.Select(x => new LifeBlockItemViewModel(x, ShowSectionDetailsAsyncMethod,
                     HideSectionDetailsAsyncMethod, NavigateToStoragesAsyncMethod, _searchObjectsEntity)));
             }
