@@ -137,7 +137,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Search
                 args.SortType = 2;
             }
 			var result = await NavigationService.Navigate<SortViewModel, SortNavigationArgs, List<SortItemViewModel>>(args);
-			if (result.Count != 0)
+			if (result != null && result.Count != 0)
 			{
 				_currentSort = result.FirstOrDefault();
 				SortAscension = _currentSort.Ascension;
