@@ -188,7 +188,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Storage
         }
 
         /// <summary>
-        /// On no connection the method returns with Loading still true and the previous data left
+        /// On no connection the method clears Loading and returns with the previous data left
         /// in place.
         /// </summary>
         public override async Task LoadDataAsync()
@@ -198,6 +198,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Storage
             if (!Connectivity.NetworkAccess.HasConnection())
             {
                 await Dialog.AlertWithDelayAsync(Resources.AppStrings.NoInternetConnectionMessage);
+                Loading = false;
                 return;
             }
 
@@ -222,6 +223,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Storage
 
             ProduceEntrancesList();
             CurrentEntrance = _entrancesList.FirstOrDefault();
+            CorpusIndex = _corpuses.Keys.ToList().IndexOf(CurrentCorpus);
 
             ApplyFilter();
             Loading = false;
@@ -253,8 +255,8 @@ namespace DorraVex.Core.ViewModels.SearchResults.Storage
         }
 
         /// <summary>
-        /// CorpusIndex and EntrancePosition must be in range before this runs: an empty corpus map
-        /// or entrance list throws on the index. Example: with 3 corpuses at index 2, only the left
+        /// CorpusIndex must be in range before this runs: an empty corpus map throws on the index;
+        /// an empty entrance list leaves no current entrance. Example: with 3 corpuses at index 2, only the left
         /// corpus arrow shows.
         /// </summary>
         private void ApplyFilter()
@@ -263,7 +265,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Storage
             ProduceEntrancesList();
             // The entrance list is rebuilt for the new corpus before it is indexed; this is why
             // callers reset EntrancePosition to 0 when they change corpus.
-            CurrentEntrance = _entrancesList[EntrancePosition];
+            CurrentEntrance = _entrancesList.ElementAtOrDefault(EntrancePosition);
             Items.Clear();
             Items.AddRange(_corpuses[CurrentCorpus].Where(item =>
                 item.EntranceLayoutGroupEntity.EntranceName == CurrentEntrance));
@@ -290,7 +292,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Storage
             
             // An empty result keeps the current sort, but the query is still rebuilt and the data
             // loaded again.
-            if (selectedSortItem.Count != 0)
+            if (selectedSortItem != null && selectedSortItem.Count != 0)
             {
                 _currentSort = selectedSortItem.FirstOrDefault();
                 SortAscension = _currentSort.Ascension;
