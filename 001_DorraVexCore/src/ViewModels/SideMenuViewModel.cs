@@ -184,10 +184,11 @@ namespace DorraVex.Core.ViewModels
         {
             Mvx.IoCProvider.Resolve<IAnalyticsService>().Report("menu_more_SelectCity");
             var cities = await NavigationService.Navigate<SelectCityViewModel, CityEntity, List<CityItemViewModel>>(_selectedCity);
-            // Cancelling the picker gives a null list, and the message then carries a null city.
+            // Cancelling the picker gives a null list, and no city is then taken.
             var cityEntity = cities?.FirstOrDefault()?.Entity;
-            // Published even when null, so all listeners, this one included, clear their
-            // selection.
+            if (cityEntity == null)
+                return;
+            // Published to all listeners, this one included, so they update their selection.
             Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new CityChangedMessage(this, cityEntity));
         }
     }
