@@ -101,6 +101,9 @@ namespace DorraVex.Core.ViewModels.SpecialOffers
             // The filter is replaced with whatever the picker returns, and offers are reloaded for
             // it. An empty result makes the next load request offers with an empty developer id
             // array.
+            if (itemsResult == null)
+                return;
+
             DevelopersItemsCollection.Clear();
             var result = itemsResult.Select(vm => new SearchFilterDeveloperItemViewModel(vm.Entity, null));
             DevelopersItemsCollection.AddRange(result);
