@@ -162,6 +162,7 @@ namespace DorraVex.Core.ViewModels
                     if (!Connectivity.NetworkAccess.HasConnection())
                     {
                         await Dialog.AlertWithDelayAsync(AppStrings.NoInternetConnectionMessage);
+                        await NavigateTo<MainViewModel>();
                         return;
                     }
 
