@@ -129,7 +129,7 @@ namespace DorraVex.Droid.Adapter
         protected virtual bool IsFooterPosition(int position)
         {
             // Footer sits right after the last item: a header and 5 items put it at 6.
-            return position == ItemsSource.Count() + (UseHeader ? 1 : 0);
+            return position == ItemsSource.Count() + (UseHeader && (ShowHeaderWhenEmpty || ItemsSource.Count() > 0) ? 1 : 0);
         }
 
         public HeaderFooterAdapter(IMvxBindingContext bindingContext) : base((IMvxAndroidBindingContext)bindingContext)
@@ -217,12 +217,10 @@ namespace DorraVex.Droid.Adapter
                         }
                         break;
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Move:
-                        // One move is notified per item, with both positions looked up by item.
+                        // One move is notified per item, with both positions taken from the event indexes.
                         for (var i = 0; i < ev.NewItems.Count; i++)
                         {
-                            var oldItem = ev.OldItems[i];
-                            var newItem = ev.NewItems[i];
-                            this.NotifyItemMoved(this.GetViewPosition(oldItem), this.GetViewPosition(newItem));
+                            this.NotifyItemMoved(this.GetViewPosition(ev.OldStartingIndex + i), this.GetViewPosition(ev.NewStartingIndex + i));
                         }
                         break;
                     case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
