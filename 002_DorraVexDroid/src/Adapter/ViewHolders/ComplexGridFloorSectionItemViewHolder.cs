@@ -21,6 +21,7 @@ namespace DorraVex.Droid.Adapter.ViewHolders
 
         public ComplexGridFloorSectionItemViewHolder(View view, IMvxAndroidBindingContext context, ComplexGridRecyclerViewOnScrollListener onScrollListener) : base(view, context)
         {
+            recyclerView.AddOnScrollListener(onScrollListener);
         }
 
         public RecyclerView NestedRecyclerView
