@@ -23,6 +23,8 @@ namespace DorraVex.Droid.Adapter.ViewHolders
 
         private PhotoView imageView;
         private FrameLayout rotationView;
+        private string defaultDimensionRatio;
+        private float defaultRotation;
 
         #endregion
 
@@ -65,13 +67,18 @@ namespace DorraVex.Droid.Adapter.ViewHolders
         {
             set
             {
-                // A false value changes nothing.
+                // A false value restores the frame's ratio and rotation from the layout.
                 if (value)
                 {
                     ((rotationView.LayoutParameters) as ConstraintLayout.LayoutParams).DimensionRatio = "1:1";
                     // A square ratio lets the frame keep the same box after it is turned 90
                     // degrees.
                     rotationView.Rotation = 90;
+                }
+                else
+                {
+                    ((rotationView.LayoutParameters) as ConstraintLayout.LayoutParams).DimensionRatio = defaultDimensionRatio;
+                    rotationView.Rotation = defaultRotation;
                 }
             }
         }
@@ -86,6 +93,8 @@ namespace DorraVex.Droid.Adapter.ViewHolders
 
             imageView = view.FindViewById<PhotoView>(Resource.Id.contactImageView);
             rotationView = view.FindViewById<FrameLayout>(Resource.Id.contactImageViewFrame);
+            defaultDimensionRatio = ((rotationView.LayoutParameters) as ConstraintLayout.LayoutParams).DimensionRatio;
+            defaultRotation = rotationView.Rotation;
         }
 
         #endregion
