@@ -19,15 +19,17 @@ namespace DorraVex.Droid.Adapter.ViewHolders.FAQ
         #region Controls
 
         private ImageView expandImageView;
+        private bool isExpanded;
         #endregion
 
         #region Property
 
         public bool IsExpanded
         {
-            get { return IsExpanded; }
+            get { return isExpanded; }
             set
             {
+                isExpanded = value;
                 // The holder itself only flips the arrow; it hides and shows nothing here.
                 expandImageView.SetImageResource(value ? Resource.Drawable.ic_arrow_up : Resource.Drawable.ic_arrow_down);
             }
