@@ -52,9 +52,8 @@ namespace DorraVex.Droid.Adapter.ViewHolders
             var set = this.CreateBindingSet<FlatParametersCommercialItemViewHolder, FlatParametersCommercialItemViewModel>();
             set.Bind(_flatCountRigthLabel).To(vm=>vm.Count);
             set.Bind(_livingSpaceSizeLabel).To(vm=>vm.LivingSpaceString);
-            // Both the min and max area labels read AreaAllMax, so they always show the same
-            // value.
-            set.Bind(_livingSpaceSizeMinLabel).To(vm=>vm.AreaAllMax);
+            // The min and max area labels read AreaAllMin and AreaAllMax respectively.
+            set.Bind(_livingSpaceSizeMinLabel).To(vm=>vm.AreaAllMin);
             set.Bind(_livingSpaceSizeMaxLabel).To(vm => vm.AreaAllMax);
             set.Bind(_priceMinLabel).To(vm => vm.PriceMin);
             set.Bind(_priceMaxLabel).To(vm => vm.PriceMax);
