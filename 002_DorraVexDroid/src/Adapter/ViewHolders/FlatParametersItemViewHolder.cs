@@ -64,9 +64,9 @@ namespace DorraVex.Droid.Adapter.ViewHolders
             // room-counter wording used in the filters.
             set.Bind(flatTypeLabel).To(vm=>vm.FlatType).WithConversion(RoomCounterToStringConverter.Instance);
             set.Bind(livingSpaceSizeLabel).To(vm=>vm.LivingSpaceString);
-            // Both the min and max area labels read AreaAllMax, so they always show the same
-            // value.
-            set.Bind(livingSpaceSizeMinLabel).To(vm=>vm.AreaAllMax);
+            // The min and max area labels read AreaAllMin and AreaAllMax, so together they show
+            // the area range.
+            set.Bind(livingSpaceSizeMinLabel).To(vm=>vm.AreaAllMin);
             set.Bind(livingSpaceSizeMaxLabel).To(vm => vm.AreaAllMax);
             // The summary strings sit beside separate min and max labels; all come from the same
             // view model, each bound to its own property.
