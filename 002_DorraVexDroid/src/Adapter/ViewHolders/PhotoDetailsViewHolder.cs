@@ -21,6 +21,7 @@ namespace DorraVex.Droid.Adapter.ViewHolders
     {
         private PhotoView imageView;
         private FrameLayout rotationView;
+        private string originalRatio;
         private ScaleGestureDetector scaleGestureDetector;
 
         public PhotoDetailsViewHolder(View view, IMvxAndroidBindingContext context) : base(view, context)
@@ -50,7 +51,7 @@ namespace DorraVex.Droid.Adapter.ViewHolders
         }
 
         /// <summary>
-        /// Only true has an effect; false never undoes an earlier rotation on a reused holder.
+        /// True turns the frame; false restores the layout's ratio and an unrotated frame on a reused holder.
         /// </summary>
         public bool Rotate
         {
@@ -63,6 +64,14 @@ namespace DorraVex.Droid.Adapter.ViewHolders
                     (rotationView.LayoutParameters as XAndroidX.ConstraintLayout.Widget.ConstraintLayout.LayoutParams).DimensionRatio = "1:1";
                     rotationView.Rotation = 90;
                 }
+                else
+                {
+                    if (rotationView.LayoutParameters is XAndroidX.ConstraintLayout.Widget.ConstraintLayout.LayoutParams layoutParams)
+                    {
+                        layoutParams.DimensionRatio = originalRatio;
+                    }
+                    rotationView.Rotation = 0;
+                }
             }
         }
 
@@ -71,6 +80,7 @@ namespace DorraVex.Droid.Adapter.ViewHolders
             base.DoInit(view);
             imageView = view.FindViewById<PhotoView>(Resource.Id.iv_image_toggle);
             rotationView = view.FindViewById<FrameLayout>(Resource.Id.rotation_view);
+            originalRatio = (rotationView.LayoutParameters as XAndroidX.ConstraintLayout.Widget.ConstraintLayout.LayoutParams)?.DimensionRatio;
         }
 
         public override void BindData()
