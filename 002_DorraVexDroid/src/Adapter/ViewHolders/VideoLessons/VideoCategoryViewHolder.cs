@@ -24,11 +24,14 @@ namespace DorraVex.Droid.Adapter.ViewHolders.VideoLessons
 
         #region Property
 
+        private bool isExpanded;
+
         public bool IsExpanded
         {
-            get { return IsExpanded; }
+            get { return isExpanded; }
             set
             {
+                isExpanded = value;
                 // The holder itself only flips the arrow; it hides and shows nothing here.
                 expandImageView.SetImageResource(value ? Resource.Drawable.ic_arrow_up : Resource.Drawable.ic_arrow_down);
             }
