@@ -79,6 +79,7 @@ namespace DorraVex.Droid.Controls
             set
             {
                 _base64 = value;
+                var requested = value;
                 if (!string.IsNullOrEmpty(value))
                 {
                     if (value.StartsWith(Base64Meta))
@@ -92,7 +93,7 @@ namespace DorraVex.Droid.Controls
                                                                          {
                                                                              // The activity may have closed while decoding ran,
                                                                              // so the context is checked again before loading.
-                                                                             if (SafeContext)
+                                                                             if (SafeContext && requested == _base64)
                                                                                  Glide.With(Context)
                                                                                       .AsBitmap()
                                                                                       .Load(imageArray)
