@@ -28,6 +28,6 @@ namespace DorraVex.Droid.Extensions
         /// </summary>
         public static IEnumerable<TViewModel> Items<TViewModel>(this ViewPager viewPager) where TViewModel : class
             => (viewPager.Adapter as MvxCachingFragmentStatePagerAdapter)!.FragmentsInfo
-                .Select(x => (x.Request as MvxViewModelInstanceRequest).ViewModelInstance as TViewModel);
+                .Select(x => (x.Request as MvxViewModelInstanceRequest)?.ViewModelInstance as TViewModel);
     }
 }
