@@ -12,7 +12,7 @@ namespace DorraVex.Droid.Platform.Formatter
     public class NumberTextWatcher : Java.Lang.Object, ITextWatcher
     {
         private readonly NumberFormatInfo _nfi;
-        private const string _defaultTextFormat = "###,###,###,###,###";
+        private const string _defaultTextFormat = "###,###,###,###,##0";
         private bool _isFormatting = false;
 
         public NumberTextWatcher()
