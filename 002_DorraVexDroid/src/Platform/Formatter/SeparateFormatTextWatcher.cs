@@ -40,7 +40,7 @@ namespace DorraVex.Droid.Platform.Formatter
                     // For example, after "123" the mask position 3 is '-', so "123-" results.
                     text.Append(_format.ElementAt(digits));
                 }
-                else if (_format.ElementAt(digits - 1) != '#')
+                else if (digits > 0 && _format.ElementAt(digits - 1) != '#')
                 {
                     var separator = _format.ElementAt(digits - 1);
                     text.Insert(digits - 1, separator.ToString());
