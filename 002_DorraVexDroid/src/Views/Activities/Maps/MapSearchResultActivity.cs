@@ -366,7 +366,7 @@ namespace DorraVex.Droid.Views.Activities.Maps
 		private bool MarkerClicked(Marker marker)
 		{
 			// Tags are set to ObjectId in UpdateMarkers. The user-position marker has no tag.
-			var id = marker.Tag.ToString();
+			var id = marker.Tag?.ToString();
 			var item = searchResultItems.FirstOrDefault(vm => vm.ObjectId == id);
 			if (item.IsNull())
 			{
