@@ -41,6 +41,7 @@ namespace DorraVex.Droid.Views.Activities.Photos
         private TextView _text_title;
         private TextView _text_subtitle;
         private global::Android.Views.View _view_tint;
+        private ManualOrientationEventListener orientationListener;
 
         public PhotoDetailsActivity() : base(Resource.Layout.activity_gallery) { }
 
@@ -95,9 +96,17 @@ namespace DorraVex.Droid.Views.Activities.Photos
         protected override void OnCreate(Bundle bundle)
         {
             /*Auto rotation logic incase screen has been locked*/
-            new ManualOrientationEventListener(this).Enable();
+            this.orientationListener = new ManualOrientationEventListener(this);
+            this.orientationListener.Enable();
 
             base.OnCreate(bundle);
+        }
+
+        protected override void DoOnDestroy()
+        {
+            this.orientationListener?.Disable();
+            this.orientationListener = null;
+            base.DoOnDestroy();
         }
 
         protected override void OnResume()
