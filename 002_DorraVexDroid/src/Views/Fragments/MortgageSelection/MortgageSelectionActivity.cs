@@ -36,29 +36,29 @@ namespace DorraVex.Droid.Views.Fragments.MortgageSelection
         public string InitialPaymentError
         {
             set => _initialPaymentEditText.SetBackgroundResource(value.IsNullOrEmpty() 
-                ? Resource.Drawable.background_field_error 
-                : Resource.Drawable.background_input_edit);
+                ? Resource.Drawable.background_input_edit 
+                : Resource.Drawable.background_field_error);
         }
         
         public string MonthlyPaymentError
         {
             set => _monthlyPaymentEditText.SetBackgroundResource(value.IsNullOrEmpty()
-                ? Resource.Drawable.background_field_error
-                : Resource.Drawable.background_input_edit);
+                ? Resource.Drawable.background_input_edit
+                : Resource.Drawable.background_field_error);
         }
         
         public string CreditTermError
         {
             set => _creditTermEditText.SetBackgroundResource(value.IsNullOrEmpty()
-                ? Resource.Drawable.background_field_error
-                : Resource.Drawable.background_input_edit);
+                ? Resource.Drawable.background_input_edit
+                : Resource.Drawable.background_field_error);
         }
         
         public string RateError
         {
             set => _rateEditText.SetBackgroundResource(value.IsNullOrEmpty()
-                ? Resource.Drawable.background_field_error
-                : Resource.Drawable.background_input_edit);
+                ? Resource.Drawable.background_input_edit
+                : Resource.Drawable.background_field_error);
         }
 
         public MortgageSelectionActivity() : base(Resource.Layout.activity_mortgage_selection)
