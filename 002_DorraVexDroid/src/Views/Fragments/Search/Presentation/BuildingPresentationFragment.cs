@@ -49,9 +49,9 @@ public class BuildingPresentationFragment : BaseFragmentTitled<BuildingPresentat
                 return;
             }
 
-            // The document is shown through the Google Docs viewer, with the raw URL appended
-            // unencoded.
-            _webView.LoadUrl("https://docs.google.com/gview?embedded=true&url=" + value);
+            // The document is shown through the Google Docs viewer, with the URL appended
+            // percent-encoded.
+            _webView.LoadUrl("https://docs.google.com/gview?embedded=true&url=" + Uri.EscapeDataString(value));
         }
     }
 
