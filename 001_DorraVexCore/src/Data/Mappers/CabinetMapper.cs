@@ -157,8 +157,8 @@ namespace DorraVex.Core.Data.Mappers
                 Period = entity.Period.IsNotNull()
                     ? new[]
                       {
-                          entity.Period.Start.Date.ToString("dd.MM.yyyy"),
-                          entity.Period.End.Date.ToString("dd.MM.yyyy")
+                          entity.Period.Start.Date.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture),
+                          entity.Period.End.Date.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)
                       }
                     : null,
                 Sort = entity.Sort,

@@ -603,7 +603,7 @@ namespace DorraVex.Core.Data.Managers.SearchObjects
 
         public async Task<CommissionDto> GetCommissionByObjectAndDate(int objectId, bool isCommercial, DateTime date)
         {
-            var response = await _searchObjectsService.GetCommissionByObjectAndDate(objectId, isCommercial, date.ToString(DateFormat));
+            var response = await _searchObjectsService.GetCommissionByObjectAndDate(objectId, isCommercial, date.ToString(DateFormat, System.Globalization.CultureInfo.InvariantCulture));
             return response?.Result;
         }
 
@@ -615,7 +615,7 @@ namespace DorraVex.Core.Data.Managers.SearchObjects
             var request = new ComplexCommissionRequestDto
             {
                 Id = flatId,
-                Date = commissionForDate?.ToString(DateFormat)
+                Date = commissionForDate?.ToString(DateFormat, System.Globalization.CultureInfo.InvariantCulture)
             };
 
             var response = await _searchObjectsService.GetCommissionByFlat(request);
@@ -633,7 +633,7 @@ namespace DorraVex.Core.Data.Managers.SearchObjects
         /// </summary>
         public async Task<CommissionKvDto> GetCommissionKVAndDate(int objectId, DateTime date)
         {
-            var response = await _searchObjectsService.GetCommissionKVAndDate(objectId, date.ToString(DateFormat));
+            var response = await _searchObjectsService.GetCommissionKVAndDate(objectId, date.ToString(DateFormat, System.Globalization.CultureInfo.InvariantCulture));
             return response?.Result;
         }
 

@@ -258,7 +258,7 @@ namespace DorraVex.Core.ViewModels.Cabinet.Reservations
             CreditManagerListArgs args = new CreditManagerListArgs(_flatId, Name, Surname, Phone)
             {
                 Patronymic = Patronymic,
-                Birthday = Birthday?.ToString("yyyy-MM-dd"),
+                Birthday = Birthday?.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture),
                 Gender = Gender,
                 CreditManager = SelectedCreditManager,
             };
