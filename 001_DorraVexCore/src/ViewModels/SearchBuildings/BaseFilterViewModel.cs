@@ -1016,11 +1016,17 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
         }
 
         /// <summary>
-        /// Zero on either side means that bound is open. The settings are saved before the range
-        /// check.
+        /// Zero on either side means that bound is open. For a reversed range, only the alert is
+        /// shown, and the settings, label and cached bounds keep their previous values.
         /// </summary>
         private void ApplyAreaFilter(int from, int to)
         {
+            if (from >= to && from != 0 && to != 0)
+            {
+                Dialog.Alert("Максимальная площадь должна быть больше минимальной");
+                return;
+            }
+
             _areaMetersFrom = from;
             _areaMetersTo = to;
             Mvx.IoCProvider.Resolve<IAnalyticsService>().Report("page_main_field_FlatAreaM2");
@@ -1042,14 +1048,6 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
             if (from != 0 && to == 0)
             {
                 AreaMetersValue = $"от {from}";
-            }
-
-            // For a reversed range, the alert is shown and the combined label is skipped. The
-            // settings saved above keep the entered values.
-            if (from >= to && from != 0 && to != 0)
-            {
-                Dialog.Alert("Максимальная площадь должна быть больше минимальной");
-                return;
             }
 
             if (from != 0 && to != 0)
