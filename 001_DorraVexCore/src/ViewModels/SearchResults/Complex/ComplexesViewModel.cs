@@ -237,7 +237,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Complex
 
             var sortItemVms = await NavigationService.Navigate<SortViewModel, SortNavigationArgs, List<SortItemViewModel>>(navArgs);
 
-            if (sortItemVms.Count != 0)
+            if (sortItemVms != null && sortItemVms.Count != 0)
             {
                 _currentSort = sortItemVms.FirstOrDefault();
                 SortAscension = _currentSort.Ascension;
