@@ -656,10 +656,12 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
 
         private async Task SelectCityAsync()
         {
-            // The chosen city, or null when nothing was picked, is broadcast. This view model,
-            // like other subscribers, picks it up in CityChanged rather than here.
+            // The chosen city is broadcast; nothing is when the picker is left without a choice.
+            // This view model, like other subscribers, picks it up in CityChanged rather than here.
             var response = await NavigationService.Navigate<SelectCityViewModel, CityEntity, List<CityItemViewModel>>(selectedCity);
             var city = response?.FirstOrDefault()?.Entity;
+            if (city == null)
+                return;
             mvxMessenger.Publish(new CityChangedMessage(this, city));
         }
 
