@@ -224,6 +224,12 @@ namespace DorraVex.Tests
             Assert.Equal("Отсортировано По стоимости по возрастанию", deals.SortText);
             Assert.Equal("7 400 000 ₽", Plain(deals.Items[0].Price));
 
+            // The sort screen left without a choice keeps the sort.
+            var sorting = deals.SortCmd.ExecuteAsync();
+            await _server.Navigation.Close(await _server.Shown<SortViewModel>());
+            await sorting;
+            Assert.Equal("Отсортировано По стоимости по возрастанию", deals.SortText);
+
             deals.SearchCmd.Execute();
             var search = await _server.Shown<SearchClientsViewModel>();
             await search.SelectCommand.ExecuteAsync(search.Items.Single(client => client.Name == "Смирнова Ольга Викторовна"));
@@ -377,6 +383,9 @@ namespace DorraVex.Tests
         {
             await _server.SignIn();
             var form = await _server.Open<SendReservationViewModel, ReservationFlatNavArgs>(new ReservationFlatNavArgs(101118, false));
+            // The issue-date picker cancelled leaves the date unset.
+            form.DateSelectCommnd.Execute();
+            Assert.Null(form.DateOfIssue);
             form.SelectClientCommand.Execute();
             var select = await _server.Shown<SelectClientViewModel>();
             select.SelectItemCommand.Execute(select.Items.Single(client => client.Name == "Алексеева Марина Игоревна"));

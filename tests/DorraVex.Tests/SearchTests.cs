@@ -107,6 +107,13 @@ namespace DorraVex.Tests
             Assert.Equal("до 15 млн. руб.", filter.PriceValue);
             await AssertCount("15 квартир, 1 ЖК", filter);
 
+            // A reversed range is refused and the search keeps the shown one.
+            _server.Answers.Add("20000 5000");
+            filter.ShowPriceBottomSheetCommand.Execute();
+            Assert.Contains("[alert] Максимальная цена должна быть больше минимальной", _server.Screen.ToString());
+            Assert.Equal("до 15 млн. руб.", filter.PriceValue);
+            await AssertCount("15 квартир, 1 ЖК", filter);
+
             _server.Answers.Add("50 60");
             filter.ShowAreaBottomSheetCommand.Execute();
             Assert.Equal("от 50 до 60 м²", filter.AreaMetersValue);
@@ -175,6 +182,12 @@ namespace DorraVex.Tests
 
             Assert.Equal("Отсортировано по убыванию цены", results.SortText);
             await ServerFixture.Until(() => list.ItemsCollection.FirstOrDefault()?.ComplexTitle == "Московские высоты" && list.ItemsCount == 2);
+
+            // The sort screen left without a choice keeps the sort.
+            sorting = results.SortCmd.ExecuteAsync();
+            await _server.Navigation.Close(await _server.Shown<SortViewModel>());
+            await sorting;
+            Assert.Equal("Отсортировано по убыванию цены", results.SortText);
         }
 
         [Fact]
@@ -224,6 +237,23 @@ namespace DorraVex.Tests
             await filtering;
 
             Assert.Equal("Невская гавань", near.ItemsCollection.Single().Title);
+
+            // A room picked and left without applying is not kept.
+            filtering = near.FiltersCommand.ExecuteAsync();
+            filters = await _server.Shown<LCNearFiltersViewModel>();
+            filters.RoomCountersItemsCollection.Single(room => room.Text == "2").SelectCommand.Execute();
+            await filters.ApplyFilter.ExecuteAsync();
+            await filtering;
+            filtering = near.FiltersCommand.ExecuteAsync();
+            filters = await _server.Shown<LCNearFiltersViewModel>();
+            filters.RoomCountersItemsCollection.Single(room => room.Text == "1").SelectCommand.Execute();
+            await _server.Navigation.Close(filters);
+            await filtering;
+            filtering = near.FiltersCommand.ExecuteAsync();
+            filters = await _server.Shown<LCNearFiltersViewModel>();
+            Assert.Equal(new[] { "2" }, filters.RoomCountersItemsCollection.Where(room => room.IsSelected).Select(room => room.Text));
+            await _server.Navigation.Close(filters);
+            await filtering;
         }
 
         [Fact]

@@ -12,15 +12,18 @@ using DorraVex.Core.ViewModels.Idea;
 using DorraVex.Core.ViewModels.Interaction;
 using DorraVex.Core.ViewModels.LifeComplexNear;
 using DorraVex.Core.ViewModels.Login;
+using DorraVex.Core.ViewModels.Messages;
 using DorraVex.Core.ViewModels.MortgageSection;
 using DorraVex.Core.ViewModels.Onboardings;
 using DorraVex.Core.ViewModels.QuickTour;
+using DorraVex.Core.ViewModels.Rating;
 using DorraVex.Core.ViewModels.SearchApartments.Search;
 using DorraVex.Core.ViewModels.SearchBuildings;
 using DorraVex.Core.ViewModels.SpecialOffers;
 using DorraVex.Core.ViewModels.VideoLessons;
 using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using Xamarin.Essentials;
 using Xunit;
@@ -261,6 +264,43 @@ namespace DorraVex.Tests
             var cities = await _server.Shown<SelectCityViewModel>();
             await cities.SelectCommand.ExecuteAsync(cities.ItemsCollection.Single(city => city.Text == "Калининград"));
             await ServerFixture.Until(() => menu.SelectedCityName == "Калининград");
+
+            // The city picker left without a choice keeps the city.
+            var choosing = menu.SelectCityCommand.ExecuteAsync();
+            await _server.Navigation.Close(await _server.Shown<SelectCityViewModel>());
+            await choosing;
+            Assert.Equal("Калининград", menu.SelectedCityName);
+        }
+
+        [Fact]
+        public async Task OfflineLaunchAfterAnUpdateStillOpensTheMainPage()
+        {
+            await _server.SignIn();
+            Preferences.Set("IsFirstLaunchKey", false);
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            await Launch();
+
+            await _server.Shown<MainViewModel>();
+            Assert.Contains("[alert] Нет подключения к интернету", _server.Screen.ToString());
+            foreach (var splash in _server.Presenter.Screens.OfType<SplashViewModel>())
+                _server.Presenter.Close(splash);
+        }
+
+        [Fact]
+        public async Task LowRatingOpensTheCommentPageAndIsNotAskedForAgain()
+        {
+            await _server.SignIn();
+            Preferences.Set("LaunchCountKey", 15);
+            Preferences.Set("InstallationDateKey", DateTime.Today.AddDays(-30));
+            await _server.Open<AboutViewModel>();
+            Assert.Contains("[sheet] rate the app", _server.Screen.ToString());
+
+            Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new AppRatedMessage(this, 2));
+            await _server.Navigation.Close(await _server.Shown<LeaveCommentViewModel>());
+            await _server.Navigation.Close(_server.Presenter.Top);
+            await _server.Open<AboutViewModel>();
+
+            Assert.Single(_server.Screen.ToString().Split("[sheet] rate the app").Skip(1));
         }
 
         [Fact]
