@@ -579,10 +579,9 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
 
             Mvx.IoCProvider.Resolve<IAnalyticsService>().Report("page_main_field_SearchString");
             // Null means the search screen was closed without a pick, and nothing changes.
-            var response = await NavigationService.Navigate<SearchFilterViewModel, BuildingType,
+            var result = await NavigationService.Navigate<SearchFilterViewModel, BuildingType,
                 SearchFilterItemViewModel>(SearchBuildingType);
 
-            var result = response;
             if (result == null)
             {
                 return;

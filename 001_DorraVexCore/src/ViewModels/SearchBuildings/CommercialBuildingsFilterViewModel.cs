@@ -121,7 +121,7 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
                     sb.Append("clearedStatuses/");
                 }
 
-                var searchFilter = new SearchObjectsEntity()
+                var entity = new SearchObjectsEntity()
                 {
                     CityId = SelectedCityId ?? 0,
                     DevelopersIds = DevelopersItemsCollection.IsNotNullNorEmpty() ? DevelopersItemsCollection.Select(d => d.Entity.Id) : new List<int>(),
@@ -138,7 +138,6 @@ namespace DorraVex.Core.ViewModels.SearchBuildings
                 };
 
                 sb.Append("searchFilterCreated/");
-                var entity = searchFilter;
                 //Метро
                 if (FilterSettings.MetroMovementType != string.Empty)
                 {

@@ -24,12 +24,10 @@ namespace DorraVex.Core.ViewModels.Developers.Information
             {
                 var booking = await developersManager.GetBookingAsync(developerId, id);
 
-                var apartment = booking;
-
                 // Description is set on the main thread because bound views update from it.
                 InvokeOnMainThread(() =>
                 {
-                    Description = apartment.Description;
+                    Description = booking.Description;
                 });
             });
 

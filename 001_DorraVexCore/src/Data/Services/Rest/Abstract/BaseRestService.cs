@@ -160,9 +160,7 @@ namespace DorraVex.Core.Data.Services.Rest.Abstract
 						.ConfigureAwait(false);
                     // The body is read both as an error envelope and as TResult; a set Error field
                     // decides the outcome, whatever the HTTP status.
-                    var (data, error) = TryDeserializeObject<TResult>(response.Content);
-					var loginResponse = data;
-					var errorResponse = error;
+                    var (data, errorResponse) = TryDeserializeObject<TResult>(response.Content);
 					if (errorResponse?.Error != null)
 					{
 						// Code 105 ends the session: the stored session token is removed and the
@@ -198,7 +196,7 @@ namespace DorraVex.Core.Data.Services.Rest.Abstract
                     {
                         IsSuccessful = response.IsSuccessful,
                         StatusCode = response.StatusCode,
-                        Data = loginResponse,
+                        Data = data,
                     };
                 }
                 catch (Exception exception)
