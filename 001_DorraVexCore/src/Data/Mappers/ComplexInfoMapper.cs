@@ -67,7 +67,7 @@ namespace DorraVex.Core.Data.Mappers
             entity.Advantages = dto.Advantages;
             
             // Null advantage and mortgage lists stay null rather than becoming empty arrays.
-            entity.AdvantagesFlat = dto.AdvantagesFlat?.Select(aaa => new AdvantageFlatViewModel(aaa.id, aaa.title)).ToArray();
+            entity.AdvantagesFlat = dto.AdvantagesFlat?.Select(advantage => new AdvantageFlatViewModel(advantage.id, advantage.title)).ToArray();
 
             entity.DateKeys = dto.DateKeys;
             entity.DateKeysInfo = dto.DateKeysInfo;

@@ -259,20 +259,20 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
             {
                 var viewModels = new MvxObservableCollection<ObjectPhotoItemViewModel>();
 
-                foreach (var crutch in _allFinishings ?? Enumerable.Empty<FinishingResponseListDto>())
+                foreach (var finishing in _allFinishings ?? Enumerable.Empty<FinishingResponseListDto>())
                 {
-                    if (crutch.Title == Title)
+                    if (finishing.Title == Title)
                     {
                         // A null description keeps the previous one, while an empty one replaces
                         // it. This differs from the load, which skips empty descriptions.
-                        if (crutch.Description.IsNotNull())
+                        if (finishing.Description.IsNotNull())
                         {
-                            Description = crutch?.Description;
+                            Description = finishing?.Description;
                         }
 
-                        for (int i = 0; i < crutch.Photo.Count; i++)
+                        for (int i = 0; i < finishing.Photo.Count; i++)
                         {
-                            viewModels.Add(new ObjectPhotoItemViewModel(crutch.Photo[i]));
+                            viewModels.Add(new ObjectPhotoItemViewModel(finishing.Photo[i]));
                         }
                     }
                 }

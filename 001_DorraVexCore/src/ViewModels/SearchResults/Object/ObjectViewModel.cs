@@ -230,8 +230,8 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
                 if (_objectEntity.Presentations is null)
                     return false;
 
-                var buildingPresentation = _objectEntity.Presentations.FirstOrDefault(aaa =>
-                    aaa.Key == _buildingId.ToString() && !string.IsNullOrEmpty(aaa.Value));
+                var buildingPresentation = _objectEntity.Presentations.FirstOrDefault(presentation =>
+                    presentation.Key == _buildingId.ToString() && !string.IsNullOrEmpty(presentation.Value));
 
                 return !string.IsNullOrEmpty(buildingPresentation.Value);
             }
@@ -248,8 +248,8 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
                 if (_objectEntity.Presentations is null)
                     return string.Empty;
 
-                var buildingPresentation = _objectEntity.Presentations.FirstOrDefault(aaa =>
-                    aaa.Key == _buildingId.ToString() && !string.IsNullOrEmpty(aaa.Value));
+                var buildingPresentation = _objectEntity.Presentations.FirstOrDefault(presentation =>
+                    presentation.Key == _buildingId.ToString() && !string.IsNullOrEmpty(presentation.Value));
 
                 if (buildingPresentation.IsNull())
                     return string.Empty;
