@@ -1,86 +1,125 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
-using DorraVex.Core.Commands;
+using DorraVex.Core.Data.Entity.Cabinet;
 using DorraVex.Core.Data.Managers.Cabinet;
 using DorraVex.Core.Extensions;
+using DorraVex.Core.Interceptors;
 using DorraVex.Core.Resources;
-using DorraVex.Core.ViewModels.Abstractions;
-using DorraVex.Core.ViewModels.NavigationArgs;
 
 namespace DorraVex.Core.ViewModels.Cabinet
 {
     /// <summary>
-    /// Base class for one archive tab. Subclasses set Title and Type, and the content is supplied
-    /// from outside.
+    /// Lists archived clients on two tabs, one for clients whose deal was closed and one for the
+    /// rest, filtered from a single list fetched once.
     /// </summary>
-    public abstract class ArchiveClientBaseViewModel : BasePageModel, IArhciveClientPageViewModel
+    public sealed class ArchiveClientViewModel : CabinetBasePageModel<ClientItemViewModel> 
     {
-        private bool _loaded;
-        private bool selected;
+        private List<IArhciveClientPageViewModel> _pageItems;
 
-        public virtual ArhciveClientPageType Type { get; } = ArhciveClientPageType.Unknown;
-        public bool Selected { get => selected; set => SetProperty(ref selected, value); }
-
-        #region Properties
-
-        private List<ClientItemViewModel> _items;
-        public List<ClientItemViewModel> Items
+        public List<IArhciveClientPageViewModel> PageItems
         {
-            get => _items;
-            set => SetProperty(ref _items, value);
+            get => _pageItems;
+            set => SetProperty(ref _pageItems, value);
         }
 
-        #endregion
+        private IArhciveClientPageViewModel selectedItem;
 
-        #region Commands
+        private IMvxCommand<IArhciveClientPageViewModel> _selectionChangedCommand;
 
-        protected IMvxCommand<ClientItemViewModel> _selectionChangedCommand;
-        public IMvxCommand<ClientItemViewModel> SelectionChangedCommand => _selectionChangedCommand ?? (_selectionChangedCommand = new MvxAsyncCommand<ClientItemViewModel>(OnSelectionChangedExecute));
-
-        #endregion
-
-        #region Cmmand actions
-
-        private async Task OnSelectionChangedExecute(ClientItemViewModel item)
-        {
-            // Opens the client card by Id. A null item would throw here.
-            await NavigateTo<ClientViewModel, IdNavigationArgs>(new IdNavigationArgs { Id = item.Id });
-        }
-
-        #endregion
+        public override string Title => AppStrings.ArchiveClient;
 
         /// <summary>
-        /// Only the first call assigns Items. Later calls are ignored even with new data, so
-        /// refreshing needs a new instance.
+        /// Tapping a tab selects it; the page loads through the SelectedItem setter.
         /// </summary>
-        public void LoadContentIfNeeded(List<ClientItemViewModel> items)
+        public IMvxCommand<IArhciveClientPageViewModel> SelectionChangedCommand => _selectionChangedCommand ??
+            (_selectionChangedCommand = new MvxCommand<IArhciveClientPageViewModel>(OnSelectionChangedExecute));
+
+        public ArchiveClientViewModel(ICabinetManager cabinetManager) : base(cabinetManager)
         {
-            if (_loaded)
+            PageItems = new List<IArhciveClientPageViewModel>()
+            {
+                new ArchiveClientTransactionTrue(),
+                new ArchiveClientTransactionFalse(),
+            };
+        }
+
+        public IArhciveClientPageViewModel SelectedItem
+        {
+            get => selectedItem;
+            set
+            {
+                // Runs only when the selection actually changes, so reselecting the current tab
+                // neither reloads nor re-marks items.
+                if (SetProperty(ref selectedItem, value))
+                {
+                    foreach (var pageItem in PageItems)
+                    {
+                        pageItem.Selected = pageItem == value;
+                    }
+
+                    // Fire-and-forget: the setter cannot await, so LoadData runs on a worker
+                    // thread and its result is not observed here.
+                    Task.Run(LoadData);
+                }
+            }
+        }
+
+        public override async Task Initialize()
+        {
+            await base.Initialize();
+
+            // Selecting the first tab triggers the first load through the setter.
+            SelectedItem = PageItems[0];
+        }
+
+        private void OnSelectionChangedExecute(IArhciveClientPageViewModel item)
+        {
+            SelectedItem = item;
+        }
+
+        public async Task LoadData()
+        {
+            if (!Xamarin.Essentials.Connectivity.NetworkAccess.HasConnection())
+            {
+                await Dialog.AlertWithDelayAsync(AppStrings.NoInternetConnectionMessage);
+
                 return;
+            }
 
-            Items = items;
+            if (SelectedItem == null) return;
+            // Items is fetched once; later tab switches only filter the cached list and do not hit
+            // the network again.
+            if (Items != null)
+            {
+                SelectedItem.LoadContentIfNeeded(Items
+                    .Where(x => x.Transaction == (SelectedItem.Type == ArhciveClientPageType.TrasnactionTrue))
+                    .ToList());
+                return;
+            }
 
-            this._loaded = true;
-        }
+            Loading = true;
+            await ExceptionInterceptor.Intercept(async () =>
+            {
+                var entities = await _cabinetManager.GetArchiveClientAsync();
 
-    }
+                var viewModels = entities == null
+                    ? new List<ClientItemViewModel>()
+                    : entities.Select(x => new ClientItemViewModel(x)).ToList();
 
-    public class ArchiveClientTransactionTrue : ArchiveClientBaseViewModel
-    {
-        public override string Title => AppStrings.ArchiveClientTransactionTrue.ToUpper();
-        public override ArhciveClientPageType Type { get; } = ArhciveClientPageType.TrasnactionTrue;
-        public ArchiveClientTransactionTrue() : base()
-        {
-        }
-    }
+                Items = new MvvmCross.ViewModels.MvxObservableCollection<ClientItemViewModel>(viewModels);
+            });
 
-    public class ArchiveClientTransactionFalse : ArchiveClientBaseViewModel
-    {
-        public override string Title => AppStrings.ArchiveClientTransactionFalse.ToUpper();
-        public override ArhciveClientPageType Type { get; } = ArhciveClientPageType.TrasnactionFalse;
-        public ArchiveClientTransactionFalse() : base()
-        {
+            // If the request failed inside the interceptor, Items may still be null here.
+            if (Items != null)
+            {
+                SelectedItem.LoadContentIfNeeded(Items
+                    .Where(x => x.Transaction == (SelectedItem.Type == ArhciveClientPageType.TrasnactionTrue))
+                    .ToList());
+            }
+
+            Loading = false;
         }
     }
 }
