@@ -20,7 +20,7 @@ using Xunit;
 namespace DorraVex.Tests
 {
     /// <summary>
-    /// The agent's cabinet (issue 8) through its view models against the server stand-in: the
+    /// The agent's cabinet through its view models against the server stand-in: the
     /// agent's data, clients, deals, reservations, bookings and transactions, the commission
     /// limit, the basket and the comparison.
     /// </summary>

@@ -26,7 +26,7 @@ using Xunit;
 namespace DorraVex.Tests
 {
     /// <summary>
-    /// Complexes and flats (issue 6): a complex's page and its floor plans, a flat's page, its
+    /// Complexes and flats: a complex's page and its floor plans, a flat's page, its
     /// documents, webcams, presentations, booking, parkings and storages, commissions and the
     /// recently viewed flats, through the app's view models against the server stand-in.
     /// </summary>

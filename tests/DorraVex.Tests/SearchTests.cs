@@ -19,7 +19,7 @@ using Xunit;
 namespace DorraVex.Tests
 {
     /// <summary>
-    /// Issue 5: the search tab's filters and their found count, the results list, map and sort,
+    /// The search tab's filters and their found count, the results list, map and sort,
     /// commercial premises, and complexes near a point.
     /// </summary>
     [Collection(ServerCollection.Name)]

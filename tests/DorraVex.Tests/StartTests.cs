@@ -31,7 +31,7 @@ using Xunit;
 namespace DorraVex.Tests
 {
     /// <summary>
-    /// The start (issue 10): the splash's choice of first screen, sign-in by phone and e-mail, trial
+    /// The start: the splash's choice of first screen, sign-in by phone and e-mail, trial
     /// access and the partner page, the update prompt and new-app banner, the main page's tabs, the
     /// side menu and logout.
     /// </summary>
