@@ -26,12 +26,12 @@ namespace DorraVex.Droid.Views.Fragments.MortgageCalculator
     /// Presentations for several hosts. The two login hosts place it in fragment_container without
     /// a host fragment, and only the LoginViewModel entry adds to the back stack.
     /// </summary>
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131297235, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(SideMenuFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(SideMenuFragment))]
     [MvxFragmentPresentation(typeof(LoginViewModel), Resource.Id.fragment_container, false, ActivityHostViewModelType = typeof(LoginViewModel), AddToBackStack = true)]
     [MvxFragmentPresentation(typeof(LoginByEmailViewModel), Resource.Id.fragment_container, false, ActivityHostViewModelType = typeof(LoginByEmailViewModel))]
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131296902, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(MortgageMainFragment))]
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131297107, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(HomeFragment))]
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131296452, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(CabinetFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.mortgage_content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(MortgageMainFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.home_content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(HomeFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.cabinet_content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(CabinetFragment))]
     public class MortgageCalculatorResultFragment : BaseFragmentTitled<MortgageCalculatorResultViewModel>
     {
         public MortgageCalculatorResultFragment() : base(Resource.Layout.fragment_mortgage_calculator_result)

@@ -10,11 +10,11 @@ using DorraVex.Droid.Views.Fragments.MortgageSection;
 
 namespace DorraVex.Droid.Views.Fragments.MortgageSelection
 {
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131297107, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(HomeFragment))]
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131297235, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(SideMenuFragment))]
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131296452, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(CabinetFragment))]
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131296902, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(MortgageMainFragment))]
-    [MvxFragmentPresentation(typeof(MainViewModel), 2131296413, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(DorraVex.Droid.Views.Activities.Cabinet.BasketFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.home_content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(HomeFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(SideMenuFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.cabinet_content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(CabinetFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.mortgage_content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(MortgageMainFragment))]
+    [MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.basket_content_frame, true, AddToBackStack = true, ActivityHostViewModelType = typeof(MainViewModel), FragmentHostViewType = typeof(DorraVex.Droid.Views.Activities.Cabinet.BasketFragment))]
     public class AllMortgageOffersFragment : BaseFragmentTitled<AllMortgageOffersViewModel>
     {
         /// <summary>

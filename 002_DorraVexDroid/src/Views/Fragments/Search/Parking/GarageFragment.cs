@@ -21,11 +21,11 @@ namespace DorraVex.Droid.Views.Fragments.Search.Parking;
     true,
     fragmentHostViewType: typeof(HomeFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131297235,
+    Resource.Id.content_frame,
     true,
     fragmentHostViewType: typeof(SideMenuFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296902,
+    Resource.Id.mortgage_content_frame,
     true,
     fragmentHostViewType: typeof(MortgageSection.MortgageMainFragment))]
 public class GarageFragment : BaseFragmentTitled<GarageViewModel>
@@ -71,7 +71,7 @@ public class GarageFragment : BaseFragmentTitled<GarageViewModel>
     {
         base.DoOnViewCreated(view, savedInstanceState);
 
-        _recyclerView = view.FindViewById<MvxRecyclerView>(2131296928);
+        _recyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
         _recyclerView.Adapter = new RecycleViewBindableAdapter((IMvxAndroidBindingContext)BindingContext);
         // Only one row type is registered, so every item must be a CarPlaceGroupItemViewModel.
         _recyclerView.ItemTemplateSelector = new TemplateSelector()

@@ -27,11 +27,11 @@ namespace DorraVex.Droid.Views.Fragments.Search.Parking;
     true,
     fragmentHostViewType: typeof(HomeFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131297235,
+    Resource.Id.content_frame,
     true,
     fragmentHostViewType: typeof(SideMenuFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296902,
+    Resource.Id.mortgage_content_frame,
     true,
     fragmentHostViewType: typeof(MortgageSection.MortgageMainFragment))]
 public class ParkingFragment : BaseFragmentTitled<ParkingViewModel>

@@ -14,7 +14,7 @@ using DorraVex.Droid.Views.Fragments.Abstractions;
 
 namespace DorraVex.Droid.Views.Fragments.Search.Presentation;
 
-[MvxFragmentPresentation(typeof(MainViewModel), 2131296413,
+[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.basket_content_frame,
     true,
     fragmentHostViewType: typeof(Activities.Cabinet.BasketFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
@@ -22,15 +22,15 @@ namespace DorraVex.Droid.Views.Fragments.Search.Presentation;
     true,
     fragmentHostViewType: typeof(HomeFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131297235,
+    Resource.Id.content_frame,
     true,
     fragmentHostViewType: typeof(SideMenuFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296452,
+    Resource.Id.cabinet_content_frame,
     true,
     fragmentHostViewType: typeof(Interaction.CabinetFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296902,
+    Resource.Id.mortgage_content_frame,
     true,
     fragmentHostViewType: typeof(MortgageSection.MortgageMainFragment))]
 public class BuildingPresentationFragment : BaseFragmentTitled<BuildingPresentationViewModel>

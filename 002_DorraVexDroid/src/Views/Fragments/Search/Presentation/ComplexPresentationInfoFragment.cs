@@ -15,7 +15,7 @@ namespace DorraVex.Droid.Views.Fragments.Search.Presentation;
 
 [MvxFragmentPresentation(
     typeof(MainViewModel),
-    2131296413,
+    Resource.Id.basket_content_frame,
     true,
     fragmentHostViewType: typeof(Activities.Cabinet.BasketFragment))]
 [MvxFragmentPresentation(
@@ -25,15 +25,15 @@ namespace DorraVex.Droid.Views.Fragments.Search.Presentation;
     fragmentHostViewType: typeof(HomeFragment))]
 [MvxFragmentPresentation(
     typeof(MainViewModel),
-    2131297235,
+    Resource.Id.content_frame,
     true,
     fragmentHostViewType: typeof(SideMenuFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296452,
+    Resource.Id.cabinet_content_frame,
     true,
     fragmentHostViewType: typeof(Interaction.CabinetFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296902,
+    Resource.Id.mortgage_content_frame,
     true,
     fragmentHostViewType: typeof(MortgageSection.MortgageMainFragment))]
 public class ComplexPresentationInfoFragment : BaseFragmentTitled<ComplexPresentationInfoViewModel>

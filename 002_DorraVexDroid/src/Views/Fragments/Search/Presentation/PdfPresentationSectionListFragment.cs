@@ -11,7 +11,7 @@ namespace DorraVex.Droid.Views.Fragments.Search.Presentation;
 /// </summary>
 [MvxFragmentPresentation(
     typeof(MainViewModel),
-    2131296413,
+    Resource.Id.basket_content_frame,
     true,
     fragmentHostViewType: typeof(Activities.Cabinet.BasketFragment))]
 [MvxFragmentPresentation(
@@ -21,15 +21,15 @@ namespace DorraVex.Droid.Views.Fragments.Search.Presentation;
     fragmentHostViewType: typeof(HomeFragment))]
 [MvxFragmentPresentation(
     typeof(MainViewModel),
-    2131297235,
+    Resource.Id.content_frame,
     true,
     fragmentHostViewType: typeof(SideMenuFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296452,
+    Resource.Id.cabinet_content_frame,
     true,
     fragmentHostViewType: typeof(Interaction.CabinetFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296902,
+    Resource.Id.mortgage_content_frame,
     true,
     fragmentHostViewType: typeof(MortgageSection.MortgageMainFragment))]
 public class PdfPresentationSectionListFragment : BaseFragmentTitled<PdfPresentationSectionListViewModel>
@@ -37,7 +37,7 @@ public class PdfPresentationSectionListFragment : BaseFragmentTitled<PdfPresenta
     /// <summary>
     /// Uses a raw layout id instead of a Resource constant; only the layout is supplied here.
     /// </summary>
-    public PdfPresentationSectionListFragment() : base(2131493040)
+    public PdfPresentationSectionListFragment() : base(Resource.Layout.fragment_presentation_pdf_section_list)
     {
     }
 }

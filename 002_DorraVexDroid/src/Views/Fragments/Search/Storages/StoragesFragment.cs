@@ -22,11 +22,11 @@ namespace DorraVex.Droid.Views.Fragments.Search.Storages;
     true,
     fragmentHostViewType: typeof(HomeFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131296902,
+    Resource.Id.mortgage_content_frame,
     true,
     fragmentHostViewType: typeof(MortgageSection.MortgageMainFragment))]
 [MvxFragmentPresentation(typeof(MainViewModel),
-    2131297235,
+    Resource.Id.content_frame,
     true,
     fragmentHostViewType: typeof(SideMenuFragment))]
 public class StoragesFragment : BaseFragmentTitled<StoragesViewModel>
