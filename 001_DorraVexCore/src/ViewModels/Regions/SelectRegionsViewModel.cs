@@ -10,7 +10,6 @@ using DorraVex.Core.Data.Entity;
 using DorraVex.Core.Data.Managers.Regions;
 using DorraVex.Core.Data.Managers.SearchObjects;
 using DorraVex.Core.Extensions;
-using DorraVex.Core.Helpers;
 using DorraVex.Core.Interceptors;
 using DorraVex.Core.Resources;
 using DorraVex.Core.ViewModels.Abstractions;
