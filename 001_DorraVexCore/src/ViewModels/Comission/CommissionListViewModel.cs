@@ -134,14 +134,12 @@ namespace DorraVex.Core.ViewModels.Comission
                 lastQueryTime = stopwatch.ElapsedMilliseconds;
             }
 
-            // The token is checked after the delay and again before Items is replaced, so a
+            // The token ends the delay and is checked again before Items is replaced, so a
             // cancelled search does not overwrite Items.
             var token = searchCTS.Token;
             Task.Run(async () =>
             {
-                await Task.Delay(SearchDelay);
-                if (token.IsCancellationRequested)
-                    return;
+                await Task.Delay(SearchDelay, token);
                 await ExceptionInterceptor.Intercept(async () =>
                 {
                     var result = await _cabinetManager.GetCommissionList(SearchText);
