@@ -24,11 +24,12 @@ namespace DorraVex.Core.Data.Item
         /// <summary>
         /// The callback receives, in order: offer id, developer id, developer name and end date.
         /// </summary>
-        public ImageBannerItemViewModel(string imageUrl, int offerId, string dateEnd, string developer,
+        public ImageBannerItemViewModel(string imageUrl, int offerId, int developerId, string dateEnd, string developer,
             Func<int, int, string, string, Task> imageSelectedFunc)
         {
             this.ImageUrl = imageUrl;
             this._offerId = offerId;
+            this._developerId = developerId;
             this._dateEnd = dateEnd;
             this._developer = developer;
             this.ImageSelectedFunc = imageSelectedFunc;

@@ -156,7 +156,7 @@ namespace DorraVex.Core.ViewModels.SpecialOffers
                 var bannerOffers = await _developersManager.GetSpecialOffersBannerAsync();
                 // A banner with an end date shows it in Russian long format, for example "По 05
                 // марта 2024 г."; without an end date it shows the preview description.
-                var bannerItems = bannerOffers.Select(offer => new ImageBannerItemViewModel(offer.Image, offer.Id,
+                var bannerItems = bannerOffers.Select(offer => new ImageBannerItemViewModel(offer.Image, offer.Id, offer.DeveloperId.GetValueOrDefault(),
                     offer.DateEnd.HasValue ? $"По {offer.DateEnd.Value.ToString("dd MMMM yyyy г.", CultureInfo.GetCultureInfo("ru-ru"))}" : offer.PreviewDescription, offer.DeveloperName, OnSelectedBannerImage));
 
                 // Both collections are replaced as new instances on the main thread, so bound
