@@ -143,6 +143,7 @@ namespace DorraVex.Core.ViewModels.SearchResults.Object
 				if (finishings?.Finishings.IsNotNullNorEmpty() == true)
 				{
 					HasFinishings = true;
+					viewModels.AddRange(finishings.Finishings.Select(item => new FinishItemViewModel(item.Title, item.Photo)));
 				}
 				else
 				{
