@@ -38,13 +38,16 @@ namespace DorraVex.Droid.Adapter.ViewHolders
 
         #region Property
 
+        private bool isExpanded;
+
         public bool IsExpanded
         {
-            get { return IsExpanded; }
+            get { return isExpanded; }
             // Only the setter drives the view. It swaps the arrow icon, tints the header and shows
             // or hides the bottom section.
             set
             {
+                isExpanded = value;
                 expandImageView.SetImageResource(value ? Resource.Drawable.ic_arrow_up : Resource.Drawable.ic_arrow_down);
                 // Collapsed state uses white with alpha 1 of 255, which is almost fully
                 // transparent, so whatever is behind the header shows through.
@@ -129,8 +132,8 @@ namespace DorraVex.Droid.Adapter.ViewHolders
 
         public PropertyType IconType
         {
-            // Only Parking and Storage change anything. Any other value leaves visibility as
-            // last set, which on a recycled holder may be the previous item's state.
+            // Parking and Storage show their icon in place of the type label; any other value
+            // shows the label again, so a recycled holder drops the previous item's icon.
             set
             {
                 if (value == PropertyType.Parking)
@@ -141,11 +144,17 @@ namespace DorraVex.Droid.Adapter.ViewHolders
                     // columns stay aligned.
                     typeTextView.Visibility = ViewStates.Invisible;
                 }
-                if (value == PropertyType.Storage)
+                else if (value == PropertyType.Storage)
                 {
                     parkingIcon.Visibility = ViewStates.Invisible;
                     storageIcon.Visibility = ViewStates.Visible;
                     typeTextView.Visibility = ViewStates.Invisible;
+                }
+                else
+                {
+                    parkingIcon.Visibility = ViewStates.Invisible;
+                    storageIcon.Visibility = ViewStates.Invisible;
+                    typeTextView.Visibility = ViewStates.Visible;
                 }
             }
         }
@@ -241,11 +250,14 @@ namespace DorraVex.Droid.Adapter.ViewHolders
 
         #region Property
 
+        private bool isExpanded;
+
         public bool IsExpanded
         {
-            get { return IsExpanded; }
+            get { return isExpanded; }
             set
             {
+                isExpanded = value;
                 expandImageView.SetImageResource(value ? Resource.Drawable.ic_arrow_up : Resource.Drawable.ic_arrow_down);
                 titleLayout.SetBackgroundColor(value ? Color.ParseColor("#F2F5F9") : Color.Argb(1, 255, 255, 255));
                 bottomLayout.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
