@@ -27,7 +27,7 @@ using System.Threading.Tasks;
 
 namespace DorraVex.Droid.Views.Fragments
 {
-    [MvxViewPagerFragmentPresentation(ViewPagerResourceId = Resource.Id.HomeViewPager, ActivityHostViewModelType = typeof(MainViewModel), Title = nameof(HomeFragment))]
+    [MvxViewPagerFragmentPresentation(ViewPagerResourceId = Resource.Id.viewpager, ActivityHostViewModelType = typeof(MainViewModel), Title = nameof(HomeFragment))]
     [Android.Runtime.Register("HomeFragment")]
     public class HomeFragment : BaseFragmentTitled<SearchBuildingsViewModel>
     {

@@ -20,7 +20,7 @@ namespace DorraVex.Droid.Views.Fragments.Interaction
     /// than pushed into a frame.
     /// </summary>
     [MvxViewPagerFragmentPresentation(
-        ViewPagerResourceId = Resource.Id.content_pager,
+        ViewPagerResourceId = Resource.Id.viewpager,
         ActivityHostViewModelType = typeof(MainViewModel),
         Title = nameof(CabinetFragment))]
     [Register(nameof(CabinetFragment))]

@@ -15,7 +15,7 @@ namespace DorraVex.Droid.Views.Fragments.MortgageSection
 	/// </summary>
 	[MvxViewPagerFragmentPresentation
 	(
-		ViewPagerResourceId = Resource.Id.pager,
+		ViewPagerResourceId = Resource.Id.viewpager,
 		ActivityHostViewModelType = typeof(MainViewModel),
 		Title = nameof(MortgageMainFragment)
 	)]
