@@ -140,10 +140,10 @@ namespace DorraVex.Droid.Views.Fragments.Object.Documents
 
             var set = this.CreateBindingSet<DocumentItemViewHolder, DocumentItemViewModel>();
 
-            // Binding order matters: IsFile is set before the margin conversion and FileType read
-            // it.
-            set.Bind(this).For(v => v.IsExpanded).To(vm => vm.IsExpanded);
+            // Binding order matters: IsFile is set first, since IsExpanded, the margin conversion and
+            // FileType read it.
             set.Bind(this).For(v => v.IsFile).To(vm => vm.IsFile);
+            set.Bind(this).For(v => v.IsExpanded).To(vm => vm.IsExpanded);
             // Files sit one level in from their folder, so depth is reduced by one: at
             // NestingIndex 3 a file gets 40 and a folder 60.
             set.Bind(_leftImageView).For(v => v.BindMarginLeft()).To(vm => vm.NestingIndex).WithConversion(new BaseValueConverter<int, int>(arg => IsFile ? (arg - 1) * 20 : arg * 20));
