@@ -262,6 +262,9 @@ namespace DorraVex.Tests
 
             _ = menu.SelectCityCommand.ExecuteAsync();
             var cities = await _server.Shown<SelectCityViewModel>();
+            // Reloading the list replaces it rather than adding the cities again.
+            await cities.ReloadDataCommand.ExecuteAsync();
+            Assert.Equal(new[] { "Санкт-Петербург", "Калининград" }, cities.ItemsCollection.Select(city => city.Text));
             await cities.SelectCommand.ExecuteAsync(cities.ItemsCollection.Single(city => city.Text == "Калининград"));
             await ServerFixture.Until(() => menu.SelectedCityName == "Калининград");
 

@@ -24,7 +24,7 @@ namespace DorraVex.Core.ViewModels.Abstractions
             RefreshCommand = new SafeAsyncCommand(DoRefreshAsync, CanRefresh);
             LoadNextPageCommand = new SafeAsyncCommand(LoadNextPage,CanLoadNextPage);
             SelectCommand = new MvxAsyncCommand<TFeedItemViewModel>(OnItemSelectedAsync);
-            ReloadDataCommand = new SafeAsyncCommand(ReloadDataAsync);
+            ReloadDataCommand = new SafeAsyncCommand(RefreshAsync);
         }
         #region Public Properties
         public virtual string NoDataTitle { get; }
@@ -110,7 +110,7 @@ namespace DorraVex.Core.ViewModels.Abstractions
         {
             // IsLoading is not reset if ReloadDataAsync throws.
             IsLoading = true;
-            // A reload appends the next page and never clears the list; only a refresh clears it.
+            // The first load appends a page to the list; the reload and refresh commands replace it.
             await ReloadDataAsync();
             IsLoading = false;
         }
