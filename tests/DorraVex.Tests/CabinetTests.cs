@@ -444,6 +444,19 @@ namespace DorraVex.Tests
             await ServerFixture.Until(() => basket.Items != shown && !basket.Loading);
             Assert.NotEmpty(basket.Items);
             Assert.DoesNotContain(basket.Items, item => item.FlatId == 101106);
+
+            // A parking place picked blocks sharing until it is deleted.
+            var parkingCard = await _server.Open<ComplexDetailsViewModel, ComplexDetailsNavigationArgs>(
+                new ComplexDetailsNavigationArgs(101301, "Невская гавань", string.Empty, string.Empty, true, PropertyType.Parking));
+            await parkingCard.AddToCartCommand.ExecuteAsync();
+            await parkingCard.CloseCommand.ExecuteAsync();
+            await ServerFixture.Until(() => !basket.Loading && basket.Items.Any(item => item.FlatId == 101301));
+            basket.Items.Single(item => item.FlatId == 101301).Select.Execute();
+            Assert.False(basket.IsShareEnabled);
+            _server.Answers.Add("y");
+            await basket.DeleteItemsCommand.ExecuteAsync();
+            Assert.DoesNotContain(basket.Items, item => item.FlatId == 101301);
+            Assert.True(basket.IsShareEnabled);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using MvvmCross;
 using MvvmCross.Commands;
 using DorraVex.Core.Common;
 using DorraVex.Core.Data.Entity.Cabinet;
+using DorraVex.Core.Data.Enums;
 using DorraVex.Core.Data.Managers.Cabinet;
 using DorraVex.Core.Data.Managers.SearchObjects;
 using DorraVex.Core.Extensions;
@@ -118,7 +119,13 @@ namespace DorraVex.Core.ViewModels.Cabinet
             var item = Items.FirstOrDefault(x => x.FlatId == flatId);
 
             if (item != null)
+            {
+                // Removing a selected parking or storage item lowers the share counter, as deselecting it
+                // does.
+                if (item.IsSelected && item.PropertyType != PropertyType.Flat)
+                    ParkingOrStorageSelectedMethod(true);
                 Items.Remove(item);
+            }
 
             IsEmpty = Items.IsNullOrEmpty();
         }
